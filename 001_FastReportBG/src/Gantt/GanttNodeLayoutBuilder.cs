@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using FastReport.BG.Common;
+
+namespace FastReport.BG.Gantt
+{
+    /// <summary>
+    /// Lays out the rows top to bottom, one per node, each a full chart width and the height of
+    /// ActvivitiesSize.
+    /// </summary>
+    internal class GanttNodeLayoutBuilder
+    {
+        private readonly GanttGeometry geometry;
+        private GanttChart owner;
+        private List<GanttNode> nodes;
+
+        public GanttNodeLayoutBuilder(GanttChart owner, List<GanttNode> nodes, GanttGeometry geometry)
+        {
+            this.owner = owner;
+            this.nodes = nodes;
+            this.geometry = geometry;
+        }
+
+        public void BuildNodes()
+        {
+            // Rows start under the header only when the header is at the top; every other position
+            // starts them at 0.
+            float offsetY = 0;
+            switch(owner.HeaderPosition)
+            {
+                case HeaderPosition.Top:
+                    offsetY = geometry.HeaderHeight;
+                break;
+
+                case HeaderPosition.Bottom:
+                    offsetY = 0;
+                break;
+
+                case HeaderPosition.First:
+                break;
+
+                case HeaderPosition.None:
+                            break;
+            }
+
+
+            for(int i = 0; i < nodes.Count; i++)
+            { 
+                Rectangle nodeBounds;
+                // The last row is two pixels shorter so its bottom border stays inside the drawing
+                // area.
+                if (i != nodes.Count - 1)
+                    nodeBounds = new Rectangle(0, (int)Math.Round(offsetY + geometry.ActvivitiesSize.Height * i), owner.Width,
+                        (int)Math.Round(geometry.ActvivitiesSize.Height));
+                else
+                    nodeBounds = new Rectangle(0, (int)Math.Round(offsetY + geometry.ActvivitiesSize.Height * i), owner.Width, (int)Math.Round(geometry.ActvivitiesSize.Height - 2));
+
+                // Each node gets a copy of the shared geometry with its own row bounds.
+                GanttGeometry ganttGeometry = new GanttGeometry(geometry, nodeBounds);
+                GanttNode node = nodes[i];
+                node.Build(ganttGeometry);
+            }
+
+        }
+    }
+}

@@ -1,0 +1,34 @@
+namespace FastReport.BG.Gantt
+{
+    public enum HeaderPosition
+    {
+        Top,
+        Bottom,
+        /// <summary>
+        /// Set explicitly to 3, so value 2 is not used.
+        /// </summary>
+        None = 3,
+    }
+
+    /// <summary>
+    /// Unit of time used by the Gantt chart.
+    /// </summary>
+    public enum Distance
+    {
+        Year,
+        Month,
+        Day
+    }
+
+    public enum TextPosition
+    {
+        Left,
+        Center
+    }
+
+    public enum BottomDateView
+    {
+        Center,
+        Cell
+    }
+}

@@ -1,0 +1,13 @@
+namespace FastReport.BG.Icicle
+{
+    /// <summary>
+    /// The direction in which icicle levels grow away from the root.
+    /// </summary>
+    public enum IcicleDirection
+    {
+        Down,
+        Up,
+        Right,
+        Left,
+    }
+}

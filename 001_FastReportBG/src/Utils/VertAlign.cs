@@ -1,0 +1,12 @@
+namespace FastReport.BG.Utils
+{
+    /// <summary>
+    /// Vertical text alignment.
+    /// </summary>
+    public enum VertAlign
+    {
+        Top,
+        Center,
+        Bottom
+    }
+}

@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+
+namespace FastReport.Olap.Web
+{
+	/// <summary>
+	/// Holds each grid strongly for CacheDuration minutes after it is added or last found, then
+	/// only weakly, so the collector can reclaim it. Clean drops the entries whose grids are gone.
+	/// </summary>
+	internal class WebGridCache
+	{
+		public static readonly WebGridCache Instance;
+
+		static WebGridCache()
+		{
+			Instance = new WebGridCache();
+		}
+
+		List<CacheItem> cache = new List<CacheItem>();
+
+		private WebGridCache()
+		{
+		}
+
+		public void Add(WebGrid webGrid)
+		{
+			Clean();
+
+			if (webGrid == null)
+				throw new ArgumentNullException("webGrid");
+
+			var item = new CacheItem 
+			{
+				WebGrid1 = webGrid,
+				WebGrid2 = new WeakReference<WebGrid>(webGrid)
+			};
+
+			// This is a one-shot timer. When it fires, only the strong reference is dropped. Find
+			// re-arms it.
+			item.Timer = new Timer((object state) =>
+			{
+				CacheItem theItem = (CacheItem)state;
+				theItem.WebGrid1 = null;
+			}, item, TimeSpan.FromMinutes(FastCubeGlobal.FastCubeOptions.CacheDuration), Timeout.InfiniteTimeSpan);
+
+			cache.Add(item);
+		}
+
+		public bool Touch(string id)
+		{
+			Clean();
+
+			return Find(id) != null;
+		}
+
+		public WebGrid Find(string id)
+		{
+			Clean();
+
+			return cache.Find((item) => {
+				if (item.WebGrid2.TryGetTarget(out var webGrid) && webGrid.ID == id)
+				{
+					// A hit restores the strong reference and restarts the expiry, so grids in use
+					// stay alive.
+					item.WebGrid1 = webGrid;
+					item.Timer.Change(TimeSpan.FromMinutes(FastCubeGlobal.FastCubeOptions.CacheDuration), Timeout.InfiniteTimeSpan);
+					return true;
+				}
+				else
+					return false;
+			})?.WebGrid1;
+		}
+
+		public void Remove(WebGrid webGrid)
+		{
+			// Entries whose grid was already collected are dropped as well.
+			cache = cache.Where((item) => {
+				if (item.WebGrid2.TryGetTarget(out var theGrid))
+					return theGrid != webGrid;
+
+				return false;
+			}).ToList();
+		}
+
+		private void Clean()
+		{
+			cache = cache.Where((item) => {
+				if (item.WebGrid2.TryGetTarget(out var webGrid))
+					return true;
+
+				return false;
+			}).ToList();
+		}
+
+		class CacheItem
+		{
+			public WebGrid WebGrid1;
+			public WeakReference<WebGrid> WebGrid2;
+			public Timer Timer;
+		}
+	}
+}
