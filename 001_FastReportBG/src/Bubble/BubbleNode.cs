@@ -334,7 +334,7 @@ namespace FastReport.BG.Bubble
             children.Clear();
             circle.Packer.Clear();
             circle.Object = this;
-            if (Record.Children != null)
+            if (Record?.Children != null)
                 foreach (Data.HierarchicalRecord rec in Record.Children)
                     if (rec.Value != 0)
                     {

@@ -33,7 +33,7 @@ namespace FastReport.BG.Data
             // Changes raised by the root are forwarded as changes of this source.
             root.Change += Root_Change;
             // This collection is owned by the root, so records added here get the root as Parent.
-            records = new HierarchicalRecords(root);
+            records = root.Children;
             records.CollectionChanged += Records_CollectionChanged;
         }
 
@@ -54,8 +54,7 @@ namespace FastReport.BG.Data
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public override HierarchicalRecords Records
         {
-            // Returns the root's own child collection, which is a separate object from the
-            // collection created in the constructor.
+            // Returns the root's own child collection, which the constructor watches for changes.
             get { return root.Children; }
         }
 

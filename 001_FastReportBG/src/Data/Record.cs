@@ -15,3 +15,80 @@ namespace FastReport.BG.Data
         IRecord Record { get; }
     }
 }
+
+namespace FastReport.BG.Data
+{
+    using System;
+
+    /// <summary>
+    /// Base class of chart records: stores the text, value and tag and raises Change when one of
+    /// them changes.
+    /// </summary>
+    public abstract class RecordBase : IRecord
+    {
+        private string text = "";
+        private double value;
+        private object tag;
+
+        /// <summary>
+        /// Occurs when the record changes.
+        /// </summary>
+        public event EventHandler Change;
+
+        /// <summary>
+        /// Gets or sets the text (caption) of the record.
+        /// </summary>
+        public virtual string Text
+        {
+            get { return text; }
+            set
+            {
+                if (text != value)
+                {
+                    text = value;
+                    DoChange();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the value of the record.
+        /// </summary>
+        public virtual double Value
+        {
+            get { return value; }
+            set
+            {
+                if (this.value != value)
+                {
+                    this.value = value;
+                    DoChange();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets user data.
+        /// </summary>
+        public virtual object Tag
+        {
+            get { return tag; }
+            set
+            {
+                if (tag != value)
+                {
+                    tag = value;
+                    DoChange();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Raises the Change event.
+        /// </summary>
+        protected void DoChange()
+        {
+            Change?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

@@ -78,6 +78,7 @@ namespace FastReport.BG.Forms
             {
                 DialogResult = DialogResult.OK;
                 Close();
+                return;
             }
             provider.SetError(tbTaskName, Res.Get("Forms,NodeEditor,TaskNameError"));
         }

@@ -10,14 +10,14 @@ namespace FastReport.BG.Forms
 {
     public class SunburstEditorForm : BaseDialogForm
     {
-    Sunburst.Sunburst Sunburst;
+    Common.HierarchicalChartBase Sunburst;
     private System.ComponentModel.IContainer components;
     private System.Windows.Forms.Panel panel2;
     private System.Windows.Forms.PictureBox paletteBox;
     private System.Windows.Forms.ComboBox cbPalette;
     private System.Windows.Forms.Label lblColorPalette;
 
-        public SunburstEditorForm(Sunburst.Sunburst Sunburst)
+        public SunburstEditorForm(Common.HierarchicalChartBase Sunburst)
         {
             this.Sunburst = Sunburst;
 
@@ -53,48 +53,13 @@ namespace FastReport.BG.Forms
 
         private void paletteBox_Paint(object sender, PaintEventArgs e)
         {
-            Rectangle box = paletteBox.ClientRectangle;
-            e.Graphics.FillRectangle(SystemBrushes.Window, box);
-            int offset = 5;
-            box.Inflate(-offset, -offset);
-
-            {
-                // The preview follows the combo, not the chart, so it shows a choice before it is
-                // confirmed.
-                Color[] paletteColors = PaletteColors.GetPaletteColors((PaletteType)cbPalette.SelectedIndex);
-
-                int x = box.Left;
-                int y = box.Top;
-
-                for (int i = 0; i < paletteColors.Length; i++)
-                {
-                    // Swatches are 20 px with 5 px gaps, so each cell steps 25 px. A row wraps
-                    // before a cell would pass the box width, and drawing stops once a row starts
-                    // below the box.
-                    Rectangle rc = new Rectangle(x, y, 20, 20);
-                    using (Brush brush = new SolidBrush(paletteColors[i]))
-                    {
-                        e.Graphics.FillRectangle(brush, rc);
-                    }
-
-                    e.Graphics.DrawRectangle(Pens.Black, rc);
-
-                    x += rc.Width + offset;
-                    if (x + rc.Width + offset > box.Width)
-                    {
-                        x = box.Left;
-                        y += rc.Height + offset;
-                    }
-
-                    if (y >= box.Height)
-                    {
-                        break;
-                    }
-                }
-            }
+            // The preview follows the combo, not the chart, so it shows a choice before it is
+            // confirmed.
+            PaletteControl.DrawPalette(e.Graphics, paletteBox.ClientRectangle,
+                PaletteColors.GetPaletteColors((PaletteType)cbPalette.SelectedIndex));
         }
 
-        public static bool Edit(Sunburst.Sunburst Sunburst)
+        public static bool Edit(Common.HierarchicalChartBase Sunburst)
         {
             SunburstEditorForm f = new SunburstEditorForm(Sunburst);
             return f.Execute();

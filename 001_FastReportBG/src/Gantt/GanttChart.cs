@@ -6,6 +6,7 @@ using System.IO;
 using System.Xml.Linq;
 using FastReport.BG.Common;
 using FastReport.BG.Forms;
+using FastReport.BG.Styling;
 using System.Linq;
 using System.ComponentModel;
 using System.Drawing.Drawing2D;
@@ -207,8 +208,7 @@ namespace FastReport.BG.Gantt
             }
             set
             {
-                // Assigning null skips the event hookup but LoadNodesFromDataSource still
-                // dereferences it and throws.
+                // Assigning null skips the event hookup and leaves the chart without nodes.
                 dataSource = value;
                 // Subscribes to the new source without unsubscribing from any previous one, so an
                 // old source can still trigger reloads of this chart.
@@ -622,6 +622,7 @@ namespace FastReport.BG.Gantt
         private void LoadNodesFromDataSource()
         {
             ganttNodes.Clear();
+            if (dataSource == null) return;
             // Clears resource indexes along with the nodes, so any resource mapping is lost on
             // every reload.
             dataSource.ResourceIndexes.Clear();

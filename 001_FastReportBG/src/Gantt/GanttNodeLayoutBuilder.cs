@@ -37,9 +37,6 @@ namespace FastReport.BG.Gantt
                     offsetY = 0;
                 break;
 
-                case HeaderPosition.First:
-                break;
-
                 case HeaderPosition.None:
                             break;
             }

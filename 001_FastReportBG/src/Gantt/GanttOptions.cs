@@ -4,9 +4,7 @@ namespace FastReport.BG.Gantt
     {
         Top,
         Bottom,
-        /// <summary>
-        /// Set explicitly to 3, so value 2 is not used.
-        /// </summary>
+        All = 2,
         None = 3,
     }
 

@@ -41,14 +41,13 @@ namespace FastReport.BG.Gantt
         }
 
         /// <summary>
-        /// EndDate is copied before StartDate, so Value is derived from this record's old
-        /// StartDate.
+        /// StartDate is copied before EndDate, so Value is derived from the copied dates.
         /// </summary>
         public void Assign(GanttRecord record)
         {
             this.Text = record.Text;
-            this.EndDate = record.EndDate;
             this.StartDate = record.StartDate;
+            this.EndDate = record.EndDate;
             this.Index = record.Index;
         }
     }

@@ -108,11 +108,11 @@ namespace FastReport.BG.Gantt
 
                             float cutomcurrentX = currentX;
 
-                            // In half view the label is shifted back half a segment, so it is
+                            // In centre view the label is shifted back half a segment, so it is
                             // centred on the tick, and the tick shrinks to a quarter of the
                             // segment height; with the header on top the tick is lowered into the
                             // bottom quarter.
-                            if (owner.BottomDateView == BottomDateView.Half)
+                            if (owner.BottomDateView == BottomDateView.Center)
                             {
                                 if (owner.HeaderPosition == HeaderPosition.Top)
                                     currentStartY = currentStartY + SegmentHeight / 2 + SegmentHeight / 4;
@@ -121,7 +121,7 @@ namespace FastReport.BG.Gantt
                                 height = SegmentHeight / 4;
                             }
 
-                            // The label is drawn at startY with the full height even in half view;
+                            // The label is drawn at startY with the full height even in centre view;
                             // only the tick uses the adjusted values.
                             FastReport.BG.Styling.Drawer.DrawText(g, new RectangleF(cutomcurrentX, startY, intervalWidth, SegmentHeight), owner.Styles.DefaultDraw, ((int)currentDay).ToString(), verticalStringFormat);
                         }

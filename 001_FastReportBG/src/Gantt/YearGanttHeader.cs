@@ -57,9 +57,9 @@ namespace FastReport.BG.Gantt
                     if (owner.HeaderPosition != HeaderPosition.None)
                     {
                         float customCurrentX = currentX;
-                        // Half view moves the label back half a month and shortens the tick, as in
+                        // Centre view moves the label back half a month and shortens the tick, as in
                         // the month header.
-                        if (owner.BottomDateView == BottomDateView.Half)
+                        if (owner.BottomDateView == BottomDateView.Center)
                         {
                             if (owner.HeaderPosition == HeaderPosition.Top)
                                 currentStartY = currentStartY + SegmentHeight / 2 + SegmentHeight / 4;

@@ -334,7 +334,8 @@ namespace FastReport.BG.Icicle
 			if (item != null)
 			{
 				ContextMenuStrip menu = item.Owner as ContextMenuStrip;
-				menu.Items.IndexOf(item);
+				if (menu.Items.IndexOf(item) == 1)
+					Forms.SunburstEditorForm.Edit(this);
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace FastReport.BG.TreeMap
     {
       // Replaces all children; the old ones keep their event subscriptions on treeMap.
       this.children.Clear();
-      if (Record.Children == null)
+      if (Record?.Children == null)
         return;
 
       foreach(var childRecord in Record.Children)
