@@ -42,11 +42,12 @@ namespace FastReport.BG.Data
         /// </summary>
         public HierarchicalRecord Add(HierarchicalRecord record)
         {
-            // Index is the position at the time of adding. Removals or inserts through the base
-            // collection do not renumber the remaining records.
-            base.Add(record);
-            record.index = Count - 1;
+            // Index is the position at the time of adding, set before the collection raises its
+            // change. Removals or inserts through the base collection do not renumber the
+            // remaining records.
+            record.index = Count;
             record.parent = owner;
+            base.Add(record);
             return record;
         }
 

@@ -63,7 +63,7 @@ namespace FastReport.BG.Gantt
             DateTime currentDate = renderer.MinDate.Date;
             float currentX = X;
             // Labels are thinned out so that each one has room for two digits.
-            float labelWidth = g.MeasureString("00", owner.Styles.DefaultDraw.Font).Width;
+            float labelWidth = g.MeasureString("000", owner.Styles.DefaultDraw.Font).Width;
             int step = Math.Max(1, (int)Math.Ceiling(labelWidth / oneDayWidth));
 
             using (StringFormat sf = new StringFormat())

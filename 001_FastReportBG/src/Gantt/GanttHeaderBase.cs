@@ -116,13 +116,14 @@ namespace FastReport.BG.Gantt
             return value;
         }
         /// <summary>
-        /// Y where the segment row starts. Any position other than Top and Bottom returns 0.
+        /// Y where the segment row starts. All places it as Top does; None returns 0.
         /// </summary>
         protected float GetYBottom()
         {
             float value = 0;
             switch (owner.HeaderPosition)
             {
+                case HeaderPosition.All:
                 case HeaderPosition.Top:
                     if (owner.ShowTopDateInHeader)
                     {

@@ -24,11 +24,12 @@ namespace FastReport.BG.Gantt
 
         public void BuildNodes()
         {
-            // Rows start under the header only when the header is at the top; every other position
-            // starts them at 0.
+            // Rows start under the header when the header is at the top (Top or All); every other
+            // position starts them at 0.
             float offsetY = 0;
             switch(owner.HeaderPosition)
             {
+                case HeaderPosition.All:
                 case HeaderPosition.Top:
                     offsetY = geometry.HeaderHeight;
                 break;
