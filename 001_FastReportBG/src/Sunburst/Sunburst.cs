@@ -146,7 +146,8 @@ namespace FastReport.BG.Sunburst
       // Drill-down is cleared before the hierarchy is rebuilt so the view never points at a
       // discarded node, and reset to the root afterwards.
       DrillDownNode = null;
-      rootNode.SetRecord(DataSource?.Root);
+      // Without a data source the root keeps an empty record, as in the constructor.
+      rootNode.SetRecord(DataSource?.Root ?? new HierarchicalRecord());
       (rootNode as SunburstRootNode).RebuildNodeHierarchy();
 
       FullUpdate();
