@@ -42,7 +42,7 @@ namespace FastReport.BG.Common
     public ChartBase()
     {
       SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer |
-        ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
+        ControlStyles.UserPaint | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor, true);
       tip = new ToolTip(this);
     }
 
