@@ -12,7 +12,29 @@ namespace FastReport.Olap.Controls
   {
     private SliceField field;
     
-    public SliceField Field { get { return field;} }
+    private bool showAvailable;
+
+    /// <summary>
+    /// The field whose values are listed; setting another field rebuilds the tree.
+    /// </summary>
+    public SliceField Field
+    {
+      get { return this.field; }
+      set
+      {
+        this.field = value;
+        UpdateTree();
+      }
+    }
+
+    /// <summary>
+    /// Rebuilds the tree from the field's values, listing only the available ones when the provider or the field asks for it.
+    /// </summary>
+    public override void UpdateTree()
+    {
+      Tree = field == null ? new NodeTree() : field.BuildUniqueValuesTree(showAvailable || field.PopupShowAvailable);
+      DoDataChanged();
+    }
 
     public override bool IsTreeLike()
     {
@@ -209,6 +231,16 @@ namespace FastReport.Olap.Controls
       // The tree is built once, at construction, and honours PopupShowAvailable.
       Tree = field.BuildUniqueValuesTree(field.PopupShowAvailable);
     }
+
+    /// <summary>
+    /// Creates the provider; with showAvailable the values that the other filters remove are left out as well.
+    /// </summary>
+    public SliceFieldDataProvider(SliceField field, bool showAvailable)
+    {
+      this.field = field;
+      this.showAvailable = showAvailable;
+      Tree = field.BuildUniqueValuesTree(showAvailable || field.PopupShowAvailable);
+    }
   }
     
   /// <summary>
@@ -233,6 +265,15 @@ namespace FastReport.Olap.Controls
       return GetMeasure(Node);
     }
     
+    /// <summary>
+    /// Moves the measure at index to newIndex; positions out of range are ignored.
+    /// </summary>
+    public void Move(int index, int newIndex)
+    {
+      if(container.MoveMeasure(index, newIndex))
+        DoDataChanged();
+    }
+
     public MeasureField GetMeasure(object Node)
     {
       return (MeasureField)Node;

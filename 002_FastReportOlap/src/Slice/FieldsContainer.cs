@@ -1,7 +1,5 @@
 using FastReport;
-using FastReport.Olap.Design;
 using FastReport.Olap.Slice;
-using System.Windows.Forms;
 
 namespace FastReport.Olap.Slice
 {

@@ -1,0 +1,654 @@
+namespace FastReport.Olap.Slice
+{
+  using System;
+  using System.Collections.Generic;
+  using FastReport.Olap.Types;
+  using FastReport.Olap.Utils;
+
+  /// <summary>
+  /// Called for each header cell of an axis; returns true to stop the traversal.
+  /// </summary>
+  public delegate bool SliceAxisDrawCellHandler(AxisContainer sender, SliceDrawHeader rec);
+
+  /// <summary>
+  /// The span of a header cell in the level × cell grid of an axis.
+  /// </summary>
+  public class SliceTreeRect
+  {
+    /// <summary>First level.</summary>
+    public int Level { get; internal set; }
+    /// <summary>Number of levels.</summary>
+    public int SizeLevel { get; internal set; }
+    /// <summary>First cell.</summary>
+    public int Cell { get; internal set; }
+    /// <summary>Number of cells.</summary>
+    public int SizeCell { get; internal set; }
+  }
+
+  /// <summary>
+  /// A header cell of an axis.
+  /// </summary>
+  public class SliceDrawHeader
+  {
+    /// <summary>Text of the header.</summary>
+    public string Text { get; internal set; }
+    /// <summary>The span of the header.</summary>
+    public SliceTreeRect TreeRect { get; internal set; }
+    /// <summary>First level of the header within the traversed levels.</summary>
+    public int Level { get; internal set; }
+    /// <summary>First cell of the header within the traversed cells.</summary>
+    public int Cell { get; internal set; }
+    /// <summary>Level of a member or measure header; -1 for totals.</summary>
+    public int NodeLevel { get; internal set; }
+    /// <summary>Index of the member node (pass it to the expand calls).</summary>
+    public int NodeIndex { get; internal set; }
+    /// <summary>Index of the measure of the header, or of the measure above it; -1 when none.</summary>
+    public int MeasureIndex { get; internal set; }
+    /// <summary>0 for a member or main total; k for the k-th additional total.</summary>
+    public int TotalIndex { get; internal set; }
+    /// <summary>Unique value id of the member (group id for group headers); -1 when none.</summary>
+    public int ValueIndex { get; internal set; }
+    /// <summary>Alignment of the text.</summary>
+    public Alignment Alignment { get; internal set; }
+    /// <summary>Properties of the header.</summary>
+    public PropertyOfCellAxis CellProperties { get; internal set; }
+  }
+
+  /// <summary>
+  /// Description of a header level of an axis.
+  /// </summary>
+  public class AxisLevelInfo
+  {
+    internal const int DefaultHeight = 20;
+
+    /// <summary>The axis field of the level (the measures field for the measures level).</summary>
+    public AxisField RegionField { get; internal set; }
+    /// <summary>Kind of the level.</summary>
+    public AxisLevelType LevelType { get; internal set; }
+    /// <summary>True for the measures level.</summary>
+    public bool IsMeasure { get { return LevelType == AxisLevelType.Measures; } }
+  }
+
+  /// <summary>
+  /// A data cell of a slice.
+  /// </summary>
+  public class MeasureCell
+  {
+    /// <summary>The formatted value.</summary>
+    public string Text { get; set; }
+    /// <summary>The value (no value for an empty cell).</summary>
+    public Variant Value { get; set; }
+    /// <summary>Index of the measure of the cell, -1 when none.</summary>
+    public int MeasureIndex { get; set; }
+    /// <summary>Alignment of the text.</summary>
+    public Alignment Alignment { get; set; }
+    /// <summary>True for a cell of a total (grand totals included).</summary>
+    public bool IsTotal { get; set; }
+    /// <summary>True for a cell of a grand total.</summary>
+    public bool IsGrandTotal { get; set; }
+    /// <summary>True when the cell is shown as a trial cell.</summary>
+    public bool IsTrial { get; set; }
+    /// <summary>Column of the cell.</summary>
+    public int Col { get; set; }
+    /// <summary>Row of the cell.</summary>
+    public int Row { get; set; }
+    /// <summary>Index of the scan line of the cell (for highlights).</summary>
+    public int BaseIndex { get; set; }
+    /// <summary>Index of the other line of the cell (for highlights).</summary>
+    public int SecondIndex { get; set; }
+
+    /// <summary>Creates an empty cell.</summary>
+    public MeasureCell()
+    {
+      Text = "";
+      MeasureIndex = -1;
+    }
+  }
+
+  /// <summary>
+  /// A member of an axis tree: the root (grand total) or a value of a field under its parent.
+  /// </summary>
+  internal class AxisNode
+  {
+    internal int Id;
+    internal AxisNode Parent;
+    internal AxisField Field;
+    internal int ValueId = -1;
+    internal int Depth;
+    internal string Key = "";
+    internal readonly List<AxisNode> Children = new List<AxisNode>();
+    private Dictionary<int, AxisNode> childMap;
+
+    internal AxisNode GetChild(int valueId, AxisField field, AxisLayout layout)
+    {
+      if (childMap == null)
+        childMap = new Dictionary<int, AxisNode>();
+      AxisNode child;
+      if (!childMap.TryGetValue(valueId, out child))
+      {
+        child = new AxisNode() { Parent = this, Field = field, ValueId = valueId, Depth = Depth + 1 };
+        child.Key = Key + "/" + field.Name + ":" + valueId.ToString();
+        layout.AddNode(child);
+        childMap[valueId] = child;
+        Children.Add(child);
+      }
+      return child;
+    }
+  }
+
+  /// <summary>
+  /// A cell along an axis (a column or a row of the matrix).
+  /// </summary>
+  internal class AxisLeaf
+  {
+    internal AxisNode Node;
+    internal int Measure = -1;
+    internal bool IsTotal;
+    internal bool IsGrandTotal;
+    internal int TotalIndex;
+    internal AggregateFunction Function;
+
+    internal string Key
+    {
+      get { return Node.Key + "|" + Measure.ToString() + (IsTotal ? "|T" + TotalIndex.ToString() : ""); }
+    }
+  }
+
+  /// <summary>
+  /// Running aggregate of the values of one measure over the records of one cell.
+  /// </summary>
+  internal class Accumulator
+  {
+    internal int Records;
+    internal int ValueCount;
+    internal int NumCount;
+    internal double Sum;
+    internal double Min = double.MaxValue;
+    internal double Max = double.MinValue;
+
+    internal void Add(Variant v)
+    {
+      Records++;
+      if (v.IsNull)
+        return;
+      ValueCount++;
+      if (v.IsNumeric)
+      {
+        double d = (double)v;
+        NumCount++;
+        Sum += d;
+        if (d < Min) Min = d;
+        if (d > Max) Max = d;
+      }
+    }
+
+    internal Variant Result(AggregateFunction function, bool hasField)
+    {
+      switch (function)
+      {
+        case AggregateFunction.Count:
+          return hasField ? ValueCount : Records;
+        case AggregateFunction.Sum:
+          return NumCount > 0 ? (Variant)Sum : new Variant();
+        case AggregateFunction.Min:
+          return NumCount > 0 ? (Variant)Min : new Variant();
+        case AggregateFunction.Max:
+          return NumCount > 0 ? (Variant)Max : new Variant();
+        case AggregateFunction.Avg:
+          return NumCount > 0 ? (Variant)(Sum / NumCount) : new Variant();
+      }
+      return Records;
+    }
+  }
+
+  /// <summary>
+  /// The levels, member tree, cells and headers of one axis.
+  /// </summary>
+  internal class AxisLayout
+  {
+    internal readonly AxisContainer Axis;
+    internal readonly List<AxisLevelInfo> Levels = new List<AxisLevelInfo>();
+    internal int MeasuresLevel = -1;
+    internal readonly List<AxisField> DimFields = new List<AxisField>();
+    internal readonly AxisNode Root = new AxisNode();
+    internal readonly List<AxisNode> Nodes = new List<AxisNode>();
+    internal readonly Dictionary<string, AxisNode> NodesByKey = new Dictionary<string, AxisNode>();
+    internal readonly List<AxisLeaf> Leaves = new List<AxisLeaf>();
+    internal readonly List<SliceDrawHeader> Headers = new List<SliceDrawHeader>();
+
+    internal AxisLayout(AxisContainer axis)
+    {
+      Axis = axis;
+      AddNode(Root);
+    }
+
+    internal void AddNode(AxisNode node)
+    {
+      node.Id = Nodes.Count;
+      Nodes.Add(node);
+      NodesByKey[node.Key] = node;
+    }
+
+    /// <summary>Returns the ancestor (or the node itself) that is a member of the field of the level.</summary>
+    internal AxisNode NodeAtLevel(AxisNode node, int level)
+    {
+      if (level < 0 || level >= Levels.Count)
+        return null;
+      AxisField field = Levels[level].RegionField;
+      for (; node != null; node = node.Parent)
+        if (node.Field == field)
+          return node;
+      return null;
+    }
+
+    /// <summary>True when a field level follows the level.</summary>
+    internal bool HasFieldLevelAfter(int level)
+    {
+      for (int i = level + 1; i < Levels.Count; i++)
+        if (!Levels[i].IsMeasure)
+          return true;
+      return false;
+    }
+  }
+
+  /// <summary>
+  /// The computed matrix of a slice: the aggregates of every pair of row and column members, and the layout of both axes.
+  /// </summary>
+  internal partial class SliceMatrix
+  {
+    private readonly Slice slice;
+    internal AxisLayout X;
+    internal AxisLayout Y;
+    internal readonly List<MeasureField> VisibleMeasures = new List<MeasureField>();
+    internal int DefaultMeasure = -1;
+    private readonly Dictionary<long, Accumulator[]> cells = new Dictionary<long, Accumulator[]>();
+    private Func<AxisLeaf, bool> keep;
+
+    internal SliceMatrix(Slice slice)
+    {
+      this.slice = slice;
+      X = new AxisLayout(slice.XAxisContainer);
+      Y = new AxisLayout(slice.YAxisContainer);
+    }
+
+    internal void Build()
+    {
+      MeasuresContainer mc = slice.MeasuresContainer;
+      for (int i = 0; i < mc.MeasuresCount; i++)
+        if (mc.MeasureFields[i].Visible)
+          VisibleMeasures.Add(mc.MeasureFields[i]);
+      BuildLevels(X);
+      BuildLevels(Y);
+      bool measuresOnAxis = X.MeasuresLevel >= 0 || Y.MeasuresLevel >= 0;
+      if (!measuresOnAxis && VisibleMeasures.Count > 0)
+        DefaultMeasure = VisibleMeasures[0].Index;
+      Aggregate();
+
+      BuildLayout(X, null);
+      BuildLayout(Y, slice.HideRowZeros ? (Func<AxisLeaf, bool>)(row => HasValue(row, X.Leaves, true)) : null);
+      if (slice.HideColZeros)
+        BuildLayout(X, col => HasValue(col, Y.Leaves, false));
+    }
+
+    private void BuildLevels(AxisLayout layout)
+    {
+      AxisFields fields = layout.Axis.AxisFields;
+      for (int i = 0; i < fields.Count; i++)
+      {
+        AxisField f = fields.GetAxisFieldByIndex(i);
+        if (f.IsMeasuresField)
+        {
+          if (VisibleMeasures.Count > 0)
+          {
+            layout.MeasuresLevel = layout.Levels.Count;
+            layout.Levels.Add(new AxisLevelInfo() { RegionField = f, LevelType = AxisLevelType.Measures });
+          }
+        }
+        else if (f.SliceField != null)
+          AddFieldLevels(layout, f);
+      }
+    }
+
+    /// <summary>Adds the levels of a dimension field.</summary>
+    private void AddFieldLevels(AxisLayout layout, AxisField f)
+    {
+      layout.DimFields.Add(f);
+      layout.Levels.Add(new AxisLevelInfo() { RegionField = f, LevelType = AxisLevelType.Field });
+    }
+
+    /// <summary>Returns the value id of a record for a dimension field.</summary>
+    private int RecordValueId(AxisField f, int record)
+    {
+      return f.SliceField.recordIds[record];
+    }
+
+    private void Aggregate()
+    {
+      if (slice.Cube == null)
+        return;
+      int mCount = slice.MeasuresContainer.MeasuresCount;
+      AxisNode[] rowPath = new AxisNode[Y.DimFields.Count + 1];
+      AxisNode[] colPath = new AxisNode[X.DimFields.Count + 1];
+      rowPath[0] = Y.Root;
+      colPath[0] = X.Root;
+      Variant[] values = new Variant[mCount];
+      int recordCount = slice.Cube.RecordCount;
+      for (int r = 0; r < recordCount; r++)
+      {
+        if (!slice.IsRecordAllowed(r, null))
+          continue;
+        for (int d = 0; d < Y.DimFields.Count; d++)
+          rowPath[d + 1] = rowPath[d].GetChild(RecordValueId(Y.DimFields[d], r), Y.DimFields[d], Y);
+        for (int d = 0; d < X.DimFields.Count; d++)
+          colPath[d + 1] = colPath[d].GetChild(RecordValueId(X.DimFields[d], r), X.DimFields[d], X);
+        for (int m = 0; m < mCount; m++)
+        {
+          MeasureField mf = slice.MeasuresContainer.MeasureFields[m];
+          values[m] = mf.Visible && mf.BaseSliceField != null ? mf.BaseSliceField.GetRecordValue(r) : new Variant();
+        }
+        foreach (AxisNode row in rowPath)
+          foreach (AxisNode col in colPath)
+          {
+            long key = ((long)row.Id << 32) | (uint)col.Id;
+            Accumulator[] accs;
+            if (!cells.TryGetValue(key, out accs))
+            {
+              accs = new Accumulator[mCount];
+              for (int m = 0; m < mCount; m++)
+                accs[m] = new Accumulator();
+              cells[key] = accs;
+            }
+            for (int m = 0; m < mCount; m++)
+              accs[m].Add(values[m]);
+          }
+      }
+    }
+
+    /// <summary>Returns the aggregate of a measure over the records of a row member and a column member.</summary>
+    internal Variant GetValue(AxisNode row, AxisNode col, int measure, AggregateFunction function)
+    {
+      Accumulator[] accs;
+      if (row == null || col == null || measure < 0 || !cells.TryGetValue(((long)row.Id << 32) | (uint)col.Id, out accs) || measure >= accs.Length)
+        return new Variant();
+      return accs[measure].Result(function, slice.MeasuresContainer.MeasureFields[measure].BaseSliceField != null);
+    }
+
+    /// <summary>Returns the raw value of a cell of the matrix, with its measure and function.</summary>
+    internal Variant GetCellValue(AxisLeaf col, AxisLeaf row, out int measure, out AggregateFunction function)
+    {
+      measure = row.Measure >= 0 ? row.Measure : col.Measure >= 0 ? col.Measure : DefaultMeasure;
+      function = AggregateFunction.None;
+      if (measure < 0)
+        return new Variant();
+      MeasureField mf = slice.MeasuresContainer.MeasureFields[measure];
+      function = row.TotalIndex > 0 ? row.Function : col.TotalIndex > 0 ? col.Function : mf.EffectiveFunction;
+      if (function == AggregateFunction.None)
+        function = AggregateFunction.Count;
+      return GetValue(row.Node, col.Node, measure, function);
+    }
+
+    /// <summary>Fills a cell of the matrix from its column and row.</summary>
+    internal void FillCell(MeasureCell cell, AxisLeaf col, AxisLeaf row)
+    {
+      int measure;
+      AggregateFunction function;
+      Variant value = GetCellValue(col, row, out measure, out function);
+      cell.MeasureIndex = measure;
+      cell.IsTotal = col.IsTotal || row.IsTotal;
+      cell.IsGrandTotal = col.IsGrandTotal || row.IsGrandTotal;
+      cell.BaseIndex = cell.Row;
+      cell.SecondIndex = cell.Col;
+      if (measure < 0)
+        return;
+      MeasureField mf = slice.MeasuresContainer.MeasureFields[measure];
+      cell.Alignment = mf.Alignment;
+      cell.Value = value;
+      cell.Text = mf.FormatValue(value, function);
+    }
+
+    private bool HasValue(AxisLeaf leaf, List<AxisLeaf> others, bool leafIsRow)
+    {
+      int m;
+      AggregateFunction f;
+      foreach (AxisLeaf other in others)
+      {
+        Variant v = leafIsRow ? GetCellValue(other, leaf, out m, out f) : GetCellValue(leaf, other, out m, out f);
+        if (!v.IsNull && !(v.IsNumeric && (double)v == 0))
+          return true;
+      }
+      return false;
+    }
+
+    private void BuildLayout(AxisLayout layout, Func<AxisLeaf, bool> keep)
+    {
+      this.keep = keep;
+      layout.Leaves.Clear();
+      layout.Headers.Clear();
+      if (layout.Levels.Count == 0)
+        AddLeaf(layout, new AxisLeaf() { Node = layout.Root });
+      else
+        EmitLevel(layout, 0, layout.Root, -1);
+      layout.Headers.Sort((a, b) => a.TreeRect.Cell != b.TreeRect.Cell ? a.TreeRect.Cell.CompareTo(b.TreeRect.Cell) : a.TreeRect.Level.CompareTo(b.TreeRect.Level));
+      this.keep = null;
+    }
+
+    private bool AddLeaf(AxisLayout layout, AxisLeaf leaf)
+    {
+      if (keep != null && !keep(leaf))
+        return false;
+      layout.Leaves.Add(leaf);
+      return true;
+    }
+
+    private void AddHeader(AxisLayout layout, int level, int sizeLevel, int cell, int sizeCell, string text, PropertyOfCellAxis props,
+      AxisNode node, int nodeLevel, int measure, int totalIndex, int valueIndex, Alignment alignment)
+    {
+      layout.Headers.Add(new SliceDrawHeader()
+      {
+        Text = text,
+        TreeRect = new SliceTreeRect() { Level = level, SizeLevel = sizeLevel, Cell = cell, SizeCell = sizeCell },
+        Level = level,
+        Cell = cell,
+        NodeLevel = nodeLevel,
+        NodeIndex = node.Id,
+        MeasureIndex = measure,
+        TotalIndex = totalIndex,
+        ValueIndex = valueIndex,
+        Alignment = alignment,
+        CellProperties = props
+      });
+    }
+
+    private bool IsHidden(AxisLayout layout, int level, AxisNode node, int measure, bool isTotal, int totalIndex)
+    {
+      return layout.Axis.hidden.Count > 0 && layout.Axis.hidden.Contains(AxisContainer.HiddenKey(level, node, measure, isTotal, totalIndex));
+    }
+
+    /// <summary>Emits the cells and headers of the levels from level on, for the members under node.</summary>
+    private int EmitLevel(AxisLayout layout, int level, AxisNode node, int measure)
+    {
+      if (level >= layout.Levels.Count)
+        return AddLeaf(layout, new AxisLeaf() { Node = node, Measure = measure }) ? 1 : 0;
+      AxisLevelInfo info = layout.Levels[level];
+      if (info.IsMeasure)
+      {
+        int total = 0;
+        foreach (MeasureField m in VisibleMeasures)
+        {
+          if (IsHidden(layout, level, node, m.Index, false, 0))
+            continue;
+          int start = layout.Leaves.Count;
+          int n = EmitLevel(layout, level + 1, node, m.Index);
+          if (n > 0)
+            AddHeader(layout, level, 1, start, n, m.Caption, PropertyOfCellAxis.MeasureCell, node, level, m.Index, 0, -1, m.Alignment);
+          total += n;
+        }
+        return total;
+      }
+      bool isRoot = node.Parent == null;
+      if (isRoot && node.Children.Count > 0 && !layout.Axis.IsExpanded(node, measure))
+        return EmitTotals(layout, level, node, measure, true);
+      TotalPosition pos = isRoot ? layout.Axis.GrandTotalPosition : TotalPositionOf(layout, node.Field);
+      int count = 0;
+      if (pos == TotalPosition.Before)
+        count += EmitTotals(layout, level, node, measure, false);
+      foreach (AxisNode child in SortChildren(layout, node, measure))
+        count += EmitMember(layout, level, child, measure);
+      if (pos == TotalPosition.After)
+        count += EmitTotals(layout, level, node, measure, false);
+      return count;
+    }
+
+    private TotalPosition TotalPositionOf(AxisLayout layout, AxisField field)
+    {
+      if (field.UseTotalPositionFromMeasure && layout.MeasuresLevel >= 0)
+        return layout.Levels[layout.MeasuresLevel].RegionField.TotalPosition;
+      return field.TotalPosition;
+    }
+
+    /// <summary>Text of a member header.</summary>
+    private string MemberText(AxisNode node)
+    {
+      return node.Field.SliceField.GetUniqueValueCaption(node.ValueId);
+    }
+
+    private int EmitMember(AxisLayout layout, int level, AxisNode node, int measure)
+    {
+      if (IsHidden(layout, level, node, measure, false, 0))
+        return 0;
+      int start = layout.Leaves.Count;
+      bool deeper = layout.HasFieldLevelAfter(level);
+      PropertyOfCellAxis props = PropertyOfCellAxis.None;
+      int n, sizeLevel;
+      if (!deeper || layout.Axis.IsExpanded(node, measure))
+      {
+        n = EmitLevel(layout, level + 1, node, measure);
+        sizeLevel = 1;
+        if (deeper)
+          props |= PropertyOfCellAxis.Expanded;
+      }
+      else
+      {
+        int spanEnd = measure < 0 && layout.MeasuresLevel > level ? layout.MeasuresLevel : layout.Levels.Count;
+        n = EmitTail(layout, spanEnd, node, measure, false, false, 0, AggregateFunction.None);
+        sizeLevel = spanEnd - level;
+        props |= PropertyOfCellAxis.Collapsed;
+      }
+      if (n > 0)
+        AddHeader(layout, level, sizeLevel, start, n, MemberText(node), props, node, level, measure, 0, node.ValueId, node.Field.Alignment);
+      return n;
+    }
+
+    /// <summary>Emits the cells of a member that spans the levels down to spanEnd, with measure headers when spanEnd is the measures level.</summary>
+    private int EmitTail(AxisLayout layout, int spanEnd, AxisNode node, int measure, bool isTotal, bool isGrandTotal, int totalIndex, AggregateFunction function)
+    {
+      if (spanEnd >= layout.Levels.Count)
+        return AddLeaf(layout, new AxisLeaf() { Node = node, Measure = measure, IsTotal = isTotal, IsGrandTotal = isGrandTotal, TotalIndex = totalIndex, Function = function }) ? 1 : 0;
+      int total = 0;
+      foreach (MeasureField m in VisibleMeasures)
+      {
+        int start = layout.Leaves.Count;
+        if (AddLeaf(layout, new AxisLeaf() { Node = node, Measure = m.Index, IsTotal = isTotal, IsGrandTotal = isGrandTotal, TotalIndex = totalIndex, Function = function }))
+        {
+          AddHeader(layout, spanEnd, layout.Levels.Count - spanEnd, start, 1, m.Caption, PropertyOfCellAxis.MeasureCell, node, spanEnd, m.Index, totalIndex, -1, m.Alignment);
+          total++;
+        }
+      }
+      return total;
+    }
+
+    private int EmitTotals(AxisLayout layout, int level, AxisNode node, int measure, bool collapsed)
+    {
+      bool isGrand = node.Parent == null;
+      List<AggregateFunction> functions = new List<AggregateFunction>() { AggregateFunction.None };
+      functions.AddRange(isGrand ? layout.Axis.AdditionalGrandTotalFunctions : node.Field.AdditionalTotalFunctions);
+      int spanEnd = measure < 0 && layout.MeasuresLevel > level ? layout.MeasuresLevel : layout.Levels.Count;
+      int count = 0;
+      for (int k = 0; k < functions.Count; k++)
+      {
+        if (IsHidden(layout, level, node, measure, true, k))
+          continue;
+        int start = layout.Leaves.Count;
+        int n = EmitTail(layout, spanEnd, node, measure, true, isGrand, k, functions[k]);
+        if (n == 0)
+          continue;
+        string funcText = k == 0 ? Res.Get("Strings,sTotal") : Res.Get(Constants.aggregateStr[(int)functions[k]]);
+        string text;
+        PropertyOfCellAxis props;
+        if (isGrand)
+        {
+          text = k == 0 ? Res.Get("Strings,sGrandTotal") : Res.Get("Strings,sGrandTotal") + " " + funcText;
+          props = PropertyOfCellAxis.GrandTotal;
+          if (k == 0 && node.Children.Count > 0)
+            props |= collapsed ? PropertyOfCellAxis.Collapsed : PropertyOfCellAxis.Expanded;
+        }
+        else
+        {
+          text = MemberText(node) + " " + funcText;
+          props = PropertyOfCellAxis.StartTotal;
+        }
+        AddHeader(layout, level, spanEnd - level, start, n, text, props, node, -1, measure, k, node.ValueId, isGrand ? Alignment.Left : node.Field.Alignment);
+        count += n;
+      }
+      return count;
+    }
+
+    /// <summary>Orders the children of a member by the sort of their field and of the axis.</summary>
+    private List<AxisNode> SortChildren(AxisLayout layout, AxisNode node, int measure)
+    {
+      List<AxisNode> list = new List<AxisNode>(node.Children);
+      if (list.Count < 2)
+        return list;
+      AxisField field = list[0].Field;
+      int dir = field.SortDirection == SortDirection.Descending ? -1 : 1;
+      AxisSortType sortType = layout.Axis.AxisSortType;
+      Dictionary<AxisNode, double> keys = null;
+      if (sortType != AxisSortType.ByAxisValue && field.SortDirection != SortDirection.None)
+        keys = SortKeys(layout, list, measure, sortType);
+      if (keys == null)
+        list.Sort((a, b) => dir * CompareMembers(field, a, b));
+      else
+        list.Sort((a, b) =>
+        {
+          int c = keys[a].CompareTo(keys[b]);
+          return dir * (c != 0 ? c : CompareMembers(field, a, b));
+        });
+      return list;
+    }
+
+    /// <summary>Compares two members of a field by value (the value ids follow the order of the values).</summary>
+    private int CompareMembers(AxisField field, AxisNode a, AxisNode b)
+    {
+      return a.ValueId.CompareTo(b.ValueId);
+    }
+
+    private Dictionary<AxisNode, double> SortKeys(AxisLayout layout, List<AxisNode> nodes, int measure, AxisSortType sortType)
+    {
+      bool isRows = layout == Y;
+      AxisLayout other = isRows ? X : Y;
+      AxisNode otherNode = other.Root;
+      int m = measure;
+      if (sortType == AxisSortType.BySelected)
+      {
+        Slice.Selection sel = layout.Axis.sortSelection;
+        string key = isRows ? sel.ColNodeKey : sel.RowNodeKey;
+        if (key == null || !other.NodesByKey.TryGetValue(key, out otherNode))
+          return null;
+        if (m < 0)
+          m = sel.Measure;
+      }
+      if (m < 0)
+        m = VisibleMeasures.Count > 0 ? VisibleMeasures[0].Index : -1;
+      if (m < 0)
+        return null;
+      AggregateFunction f = slice.MeasuresContainer.MeasureFields[m].EffectiveFunction;
+      Dictionary<AxisNode, double> result = new Dictionary<AxisNode, double>();
+      foreach (AxisNode n in nodes)
+      {
+        Variant v = isRows ? GetValue(n, otherNode, m, f) : GetValue(otherNode, n, m, f);
+        result[n] = v.IsNumeric ? (double)v : double.NegativeInfinity;
+      }
+      return result;
+    }
+  }
+}
