@@ -344,6 +344,23 @@ namespace FastReport.Olap.Slice
       return level.ToString() + "|" + measure.ToString() + "|" + node.Key + (isTotal ? "|T" + totalIndex.ToString() : "");
     }
 
+    /// <summary>Expands or collapses a group member; a collapsed group shows only its total.</summary>
+    public void SetExpandedGroup(int level, int nodeIndex, int measureIndex, bool expanded)
+    {
+      AxisLayout layout = Layout;
+      if (nodeIndex < 0 || nodeIndex >= layout.Nodes.Count)
+        return;
+      AxisNode node = layout.Nodes[nodeIndex];
+      expandStates["G" + ExpandKey(node, measureIndex)] = new ExpandState(node.Field, expanded);
+      slice.Changed(SliceAlerts.None);
+    }
+
+    internal bool IsGroupExpanded(AxisNode node, int measure)
+    {
+      ExpandState state;
+      return !expandStates.TryGetValue("G" + ExpandKey(node, measure), out state) || state.Expanded;
+    }
+
     internal bool IsExpanded(AxisNode node, int measure)
     {
       ExpandState state;

@@ -202,6 +202,49 @@ namespace FastReport.Olap.Slice
     }
   }
 
+  /// <summary>
+  /// The values level of a grouped axis field (the groups are on the level of the field itself).
+  /// </summary>
+  public class SubGroupField : AxisField
+  {
+    /// <summary>The grouped axis field.</summary>
+    public AxisField ParentAxisField { get; private set; }
+
+    /// <inheritdoc/>
+    public override bool IsSubGroup { get { return true; } }
+
+    internal SubGroupField(AxisField parent) : base(parent.slice, parent.SliceField)
+    {
+      ParentAxisField = parent;
+      Name = parent.Name + ".Values";
+    }
+  }
+
+  public partial class AxisField
+  {
+    private SubGroupField subGroupField;
+
+    /// <summary>The values level of the field when it has groups.</summary>
+    internal SubGroupField SubGroupField
+    {
+      get
+      {
+        if (subGroupField == null)
+          subGroupField = new SubGroupField(this);
+        return subGroupField;
+      }
+    }
+
+    /// <summary>Number of groups of the field.</summary>
+    public int GroupsCount { get { return SliceField == null ? 0 : SliceField.GroupsManager.Count; } }
+
+    /// <summary>Returns the name of the group at the given position.</summary>
+    public string GetGroupNameByOrder(int index)
+    {
+      return SliceField == null ? "" : SliceField.GetGroupName(index);
+    }
+  }
+
   public partial class SliceField
   {
     private GroupsManager groupsManager;

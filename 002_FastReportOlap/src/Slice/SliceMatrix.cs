@@ -116,20 +116,32 @@ namespace FastReport.Olap.Slice
     internal int ValueId = -1;
     internal int Depth;
     internal string Key = "";
+    /// <summary>A group of values; ValueId is the group order.</summary>
+    internal bool IsGroup;
+    /// <summary>The subgroup placeholder of a value that is in no group.</summary>
+    internal bool IsEmptySub;
+    /// <summary>The "others" member of a TopN.</summary>
+    internal bool IsOthers;
+    /// <summary>A member a TopN leaves out of the axis (its records still count in the totals).</summary>
+    internal bool Hidden;
     internal readonly List<AxisNode> Children = new List<AxisNode>();
     private Dictionary<int, AxisNode> childMap;
 
-    internal AxisNode GetChild(int valueId, AxisField field, AxisLayout layout)
+    /// <summary>Returns the child with the key (a value id, ~order for a group), making it when missing.</summary>
+    internal AxisNode GetChild(int key, AxisField field, AxisLayout layout)
     {
       if (childMap == null)
         childMap = new Dictionary<int, AxisNode>();
       AxisNode child;
-      if (!childMap.TryGetValue(valueId, out child))
+      if (!childMap.TryGetValue(key, out child))
       {
-        child = new AxisNode() { Parent = this, Field = field, ValueId = valueId, Depth = Depth + 1 };
-        child.Key = Key + "/" + field.Name + ":" + valueId.ToString();
+        bool isGroup = key < 0;
+        child = new AxisNode() { Parent = this, Field = field, ValueId = isGroup ? ~key : key, IsGroup = isGroup, Depth = Depth + 1 };
+        child.IsOthers = key == SliceMatrix.OthersId;
+        child.IsEmptySub = field.IsSubGroup && !IsGroup;
+        child.Key = Key + "/" + field.Name + (isGroup ? ":g" : ":") + child.ValueId.ToString();
+        childMap[key] = child;
         layout.AddNode(child);
-        childMap[valueId] = child;
         Children.Add(child);
       }
       return child;
@@ -209,7 +221,8 @@ namespace FastReport.Olap.Slice
     internal readonly AxisContainer Axis;
     internal readonly List<AxisLevelInfo> Levels = new List<AxisLevelInfo>();
     internal int MeasuresLevel = -1;
-    internal readonly List<AxisField> DimFields = new List<AxisField>();
+    /// <summary>The member levels (all levels but the measures level).</summary>
+    internal readonly List<AxisLevelInfo> Dims = new List<AxisLevelInfo>();
     internal readonly AxisNode Root = new AxisNode();
     internal readonly List<AxisNode> Nodes = new List<AxisNode>();
     internal readonly Dictionary<string, AxisNode> NodesByKey = new Dictionary<string, AxisNode>();
@@ -279,6 +292,7 @@ namespace FastReport.Olap.Slice
           VisibleMeasures.Add(mc.MeasureFields[i]);
       BuildLevels(X);
       BuildLevels(Y);
+      slice.ComputeTopNs();
       bool measuresOnAxis = X.MeasuresLevel >= 0 || Y.MeasuresLevel >= 0;
       if (!measuresOnAxis && VisibleMeasures.Count > 0)
         DefaultMeasure = VisibleMeasures[0].Index;
@@ -309,17 +323,60 @@ namespace FastReport.Olap.Slice
       }
     }
 
-    /// <summary>Adds the levels of a dimension field.</summary>
+    /// <summary>Adds the levels of a dimension field: one, or a group level and a subgroup level when the field has groups.</summary>
     private void AddFieldLevels(AxisLayout layout, AxisField f)
     {
-      layout.DimFields.Add(f);
-      layout.Levels.Add(new AxisLevelInfo() { RegionField = f, LevelType = AxisLevelType.Field });
+      AxisLevelInfo info = new AxisLevelInfo() { RegionField = f, LevelType = AxisLevelType.Field };
+      layout.Dims.Add(info);
+      layout.Levels.Add(info);
+      if (f.SliceField.HasGroups)
+      {
+        SubGroupField sub = f.SubGroupField;
+        sub.ItemsContainer = f.ItemsContainer;
+        info = new AxisLevelInfo() { RegionField = sub, LevelType = AxisLevelType.SubGroup };
+        layout.Dims.Add(info);
+        layout.Levels.Add(info);
+        int[] groupOf = new int[f.SliceField.UniqueValueCount];
+        for (int i = 0; i < groupOf.Length; i++)
+          groupOf[i] = f.SliceField.GroupsManager.GetGroupOrderOfValue(i);
+        groupOfValue[f.SliceField] = groupOf;
+      }
     }
 
-    /// <summary>Returns the value id of a record for a dimension field.</summary>
-    private int RecordValueId(AxisField f, int record)
+    internal const int OthersId = int.MaxValue;
+    private readonly Dictionary<SliceField, int[]> groupOfValue = new Dictionary<SliceField, int[]>();
+
+    /// <summary>Fills the member path of a record along an axis (path[0] is the root); false when a TopN leaves the record out.</summary>
+    private bool BuildPath(AxisLayout layout, int record, AxisNode[] path)
     {
-      return f.SliceField.recordIds[record];
+      AxisNode node = layout.Root;
+      int lastId = -1;
+      for (int d = 0; d < layout.Dims.Count; d++)
+      {
+        AxisLevelInfo info = layout.Dims[d];
+        AxisField f = info.RegionField;
+        if (info.LevelType == AxisLevelType.SubGroup)
+        {
+          // The subgroup level repeats the value under its group, or under itself when it is in no group.
+          node = node.GetChild(lastId, f, layout);
+          path[d + 1] = node;
+          continue;
+        }
+        int id = f.SliceField.recordIds[record];
+        bool hidden = false;
+        if (!ApplyTopN(f, ref id, ref hidden))
+          return false;
+        int[] groupOf;
+        int key = id;
+        if (id != OthersId && groupOfValue.TryGetValue(f.SliceField, out groupOf) && groupOf[id] >= 0)
+          key = ~groupOf[id];
+        node = node.GetChild(key, f, layout);
+        lastId = id;
+        if (hidden && key == id)
+          node.Hidden = true;
+        path[d + 1] = node;
+      }
+      return true;
     }
 
     private void Aggregate()
@@ -327,8 +384,8 @@ namespace FastReport.Olap.Slice
       if (slice.Cube == null)
         return;
       int mCount = slice.MeasuresContainer.MeasuresCount;
-      AxisNode[] rowPath = new AxisNode[Y.DimFields.Count + 1];
-      AxisNode[] colPath = new AxisNode[X.DimFields.Count + 1];
+      AxisNode[] rowPath = new AxisNode[Y.Dims.Count + 1];
+      AxisNode[] colPath = new AxisNode[X.Dims.Count + 1];
       rowPath[0] = Y.Root;
       colPath[0] = X.Root;
       Variant[] values = new Variant[mCount];
@@ -337,10 +394,8 @@ namespace FastReport.Olap.Slice
       {
         if (!slice.IsRecordAllowed(r, null))
           continue;
-        for (int d = 0; d < Y.DimFields.Count; d++)
-          rowPath[d + 1] = rowPath[d].GetChild(RecordValueId(Y.DimFields[d], r), Y.DimFields[d], Y);
-        for (int d = 0; d < X.DimFields.Count; d++)
-          colPath[d + 1] = colPath[d].GetChild(RecordValueId(X.DimFields[d], r), X.DimFields[d], X);
+        if (!BuildPath(Y, r, rowPath) || !BuildPath(X, r, colPath))
+          continue;
         for (int m = 0; m < mCount; m++)
         {
           MeasureField mf = slice.MeasuresContainer.MeasureFields[m];
@@ -489,6 +544,9 @@ namespace FastReport.Olap.Slice
       if (isRoot && node.Children.Count > 0 && !layout.Axis.IsExpanded(node, measure))
         return EmitTotals(layout, level, node, measure, true);
       TotalPosition pos = isRoot ? layout.Axis.GrandTotalPosition : TotalPositionOf(layout, node.Field);
+      // A value in no group has only its placeholder below it: a total would repeat it.
+      if (!isRoot && !node.IsGroup && node.Children.Count == 1 && node.Children[0].IsEmptySub)
+        pos = TotalPosition.Hide;
       int count = 0;
       if (pos == TotalPosition.Before)
         count += EmitTotals(layout, level, node, measure, false);
@@ -509,6 +567,12 @@ namespace FastReport.Olap.Slice
     /// <summary>Text of a member header.</summary>
     private string MemberText(AxisNode node)
     {
+      if (node.IsOthers)
+        return node.IsEmptySub ? "" : Res.Get("Strings,sOthers");
+      if (node.IsGroup)
+        return node.Field.SliceField.GetGroupName(node.ValueId);
+      if (node.IsEmptySub)
+        return "";
       return node.Field.SliceField.GetUniqueValueCaption(node.ValueId);
     }
 
@@ -518,9 +582,18 @@ namespace FastReport.Olap.Slice
         return 0;
       int start = layout.Leaves.Count;
       bool deeper = layout.HasFieldLevelAfter(level);
-      PropertyOfCellAxis props = PropertyOfCellAxis.None;
+      PropertyOfCellAxis props = node.IsEmptySub ? PropertyOfCellAxis.EmptySubGroup : PropertyOfCellAxis.None;
       int n, sizeLevel;
-      if (!deeper || layout.Axis.IsExpanded(node, measure))
+      bool groupLevel = level + 1 < layout.Levels.Count && layout.Levels[level + 1].LevelType == AxisLevelType.SubGroup;
+      if (node.IsGroup)
+      {
+        bool expanded = layout.Axis.IsGroupExpanded(node, measure);
+        props |= expanded ? PropertyOfCellAxis.GExpanded : PropertyOfCellAxis.GCollapsed;
+        deeper = !expanded;
+      }
+      else if (groupLevel)
+        deeper = false;
+      if (!deeper || (!node.IsGroup && layout.Axis.IsExpanded(node, measure)))
       {
         n = EmitLevel(layout, level + 1, node, measure);
         sizeLevel = 1;
@@ -532,7 +605,8 @@ namespace FastReport.Olap.Slice
         int spanEnd = measure < 0 && layout.MeasuresLevel > level ? layout.MeasuresLevel : layout.Levels.Count;
         n = EmitTail(layout, spanEnd, node, measure, false, false, 0, AggregateFunction.None);
         sizeLevel = spanEnd - level;
-        props |= PropertyOfCellAxis.Collapsed;
+        if (!node.IsGroup)
+          props |= PropertyOfCellAxis.Collapsed;
       }
       if (n > 0)
         AddHeader(layout, level, sizeLevel, start, n, MemberText(node), props, node, level, measure, 0, node.ValueId, node.Field.Alignment);
@@ -596,7 +670,7 @@ namespace FastReport.Olap.Slice
     /// <summary>Orders the children of a member by the sort of their field and of the axis.</summary>
     private List<AxisNode> SortChildren(AxisLayout layout, AxisNode node, int measure)
     {
-      List<AxisNode> list = new List<AxisNode>(node.Children);
+      List<AxisNode> list = node.Children.FindAll(c => !c.Hidden);
       if (list.Count < 2)
         return list;
       AxisField field = list[0].Field;
@@ -606,10 +680,12 @@ namespace FastReport.Olap.Slice
       if (sortType != AxisSortType.ByAxisValue && field.SortDirection != SortDirection.None)
         keys = SortKeys(layout, list, measure, sortType);
       if (keys == null)
-        list.Sort((a, b) => dir * CompareMembers(field, a, b));
+        list.Sort((a, b) => a.IsOthers != b.IsOthers ? (a.IsOthers ? 1 : -1) : dir * CompareMembers(field, a, b));
       else
         list.Sort((a, b) =>
         {
+          if (a.IsOthers != b.IsOthers)
+            return a.IsOthers ? 1 : -1;
           int c = keys[a].CompareTo(keys[b]);
           return dir * (c != 0 ? c : CompareMembers(field, a, b));
         });
@@ -619,6 +695,10 @@ namespace FastReport.Olap.Slice
     /// <summary>Compares two members of a field by value (the value ids follow the order of the values).</summary>
     private int CompareMembers(AxisField field, AxisNode a, AxisNode b)
     {
+      if (a.IsOthers != b.IsOthers)
+        return a.IsOthers ? 1 : -1;
+      if (a.IsGroup != b.IsGroup)
+        return a.IsGroup ? -1 : 1;
       return a.ValueId.CompareTo(b.ValueId);
     }
 

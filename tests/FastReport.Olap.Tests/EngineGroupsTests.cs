@@ -1,0 +1,76 @@
+namespace FastReport.Olap.Tests
+{
+  using System.Linq;
+  using FastReport.Olap.Controls;
+  using FastReport.Olap.Cube;
+  using FastReport.Olap.Slice;
+  using FastReport.Olap.Types;
+  using Xunit;
+  using static EngineCoreTests;
+
+  public class EngineGroupsTests
+  {
+    [Fact]
+    public void GroupsShowAsGroupAndSubgroupLevels()
+    {
+      Cube cube = LoadCube();
+      Slice slice = MakeSlice(cube, new[] { "Region" }, new string[0]);
+      SliceField region = slice.SliceFields.GetFieldByName("Region");
+      GroupsManager groups = region.GroupsManager;
+      Group americas = groups.CreateGroup("Americas");
+      groups.BeginUpdate();
+      groups.AddUniqueValueIdToGroup(region.GetUniqueValueId("North America"), americas);
+      groups.AddUniqueValueIdToGroup(region.GetUniqueValueId("South America"), americas);
+      groups.EndUpdate();
+      groups.CreateOtherGroup("Rest");
+      Assert.Equal(2, slice.YAxisContainer.LevelsCount);
+      Assert.Equal(AxisLevelType.SubGroup, slice.YAxisContainer.GetLevelInfo(1).LevelType);
+      var level0 = Headers(slice.YAxisContainer, 0);
+      SliceDrawHeader g = level0[0];
+      Assert.Equal("Americas", g.Text);
+      Assert.True((g.CellProperties & PropertyOfCellAxis.GExpanded) != 0);
+      Assert.Equal(new[] { "North America", "South America", "Americas Total" }, Enumerable.Range(0, 3).Select(i => Headers(slice.YAxisContainer, 1)[i].Text));
+      double americasSum = Sum(cube, r => Is(cube, "Region", "North America")(r) || Is(cube, "Region", "South America")(r));
+      Assert.Equal(americasSum, Value(slice, 0, 2), 6);
+      Assert.Equal("Rest", level0[3].Text);
+      int rows = slice.RowCount;
+      slice.YAxisContainer.SetExpandedGroup(0, g.NodeIndex, g.MeasureIndex, false);
+      Assert.Equal(rows - 2, slice.RowCount);
+      Assert.True((Headers(slice.YAxisContainer, 0)[0].CellProperties & PropertyOfCellAxis.GCollapsed) != 0);
+      Assert.Equal(americasSum, Value(slice, 0, 0), 6);
+      // The filter popup shows the groups; unchecking one denies its values.
+      SliceFieldDataProvider provider = new SliceFieldDataProvider(region, false);
+      Assert.True(provider.IsTreeLike());
+      provider.SetNodeState(provider.GetFirstNode(), CheckState.Unchecked);
+      Assert.Equal(2, region.DeniedUniqueValuesCount);
+      Assert.Equal(CheckState.Unchecked, region.GetUniqueValuesFilterStateOfGroup(0));
+      Assert.Equal(Sum(cube, r => true) - americasSum, Value(slice, 0, slice.RowCount - 1), 6);
+    }
+
+    [Fact]
+    public void TopNKeepsTheBestMembersWithOthers()
+    {
+      Cube cube = LoadCube();
+      Slice slice = MakeSlice(cube, new[] { "Country" }, new string[0]);
+      AxisField country = slice.YAxisContainer.AxisFields.GetAxisFieldByIndex(0);
+      double total = Sum(cube, r => true);
+      string[] top3 = Enumerable.Range(0, slice.SliceFields.GetFieldByName("Country").UniqueValueCount)
+        .Select(i => slice.SliceFields.GetFieldByName("Country").GetUniqueValueCaption(i))
+        .OrderByDescending(n => Sum(cube, Is(cube, "Country", n))).Take(3).ToArray();
+      slice.TopNs.SetTopN(country, slice.MeasuresContainer.GetMeasureField(0), TopType.Top, 3, true);
+      Assert.Equal(1, slice.TopNs.ActiveCount);
+      Assert.Equal(5, slice.RowCount);
+      var rows = Headers(slice.YAxisContainer, 0);
+      Assert.Equal(top3.OrderBy(n => n, System.StringComparer.CurrentCulture), Enumerable.Range(0, 3).Select(i => rows[i].Text));
+      Assert.Equal(total - top3.Sum(n => Sum(cube, Is(cube, "Country", n))), Value(slice, 0, 3), 6);
+      Assert.Equal(total, Value(slice, 0, 4), 6);
+      slice.TopNs.SetTopN(country, slice.MeasuresContainer.GetMeasureField(0), TopType.Top, 3, false);
+      slice.TopNs.AsFilter = true;
+      Assert.Equal(4, slice.RowCount);
+      Assert.Equal(top3.Sum(n => Sum(cube, Is(cube, "Country", n))), Value(slice, 0, 3), 6);
+      slice.TopNs.ClearTopN();
+      Assert.Equal(0, slice.TopNs.ActiveCount);
+      Assert.Equal(total, Value(slice, 0, slice.RowCount - 1), 6);
+    }
+  }
+}
