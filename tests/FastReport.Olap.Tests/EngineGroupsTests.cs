@@ -72,5 +72,49 @@ namespace FastReport.Olap.Tests
       Assert.Equal(0, slice.TopNs.ActiveCount);
       Assert.Equal(total, Value(slice, 0, slice.RowCount - 1), 6);
     }
+
+    [Fact]
+    public void DateSplitGivesYearAndMonthFields()
+    {
+      Cube cube = LoadCube();
+      Slice slice = MakeSlice(cube, new[] { "Date" }, new string[0]);
+      SliceField date = slice.SliceFields.GetFieldByName("Date");
+      Assert.True(date.CanUseDateTimeSplit);
+      date.AddDateTimeSplit(DateTimePart.Year);
+      date.AddDateTimeSplit(DateTimePart.Month);
+      Assert.True(date.HaveDateTimeSplit(DateTimePart.Month));
+      // The splits go before the date on its axis; the date itself is then taken off.
+      Assert.Equal(new[] { "Date.Year", "Date.Month", "Date" }, Enumerable.Range(0, 3).Select(i => slice.YAxisContainer.AxisFields.GetAxisFieldByIndex(i).Name));
+      slice.YAxisContainer.RemoveAxisField(slice.YAxisContainer.AxisFields.GetAxisFieldByIndex(2));
+      int dateIndex = cube.GetFieldByName("Date").Index;
+      var years = Enumerable.Range(0, cube.RecordCount).Select(r => ((System.DateTime)cube.GetValue(r, dateIndex)).Year).Distinct().OrderBy(y => y).ToArray();
+      var level0 = Headers(slice.YAxisContainer, 0).Values.Where(h => h.NodeLevel == 0).Select(h => h.Text).Distinct();
+      Assert.Equal(years.Select(y => y.ToString()), level0);
+      // Row 0: the first month of the first year.
+      var level1 = Headers(slice.YAxisContainer, 1);
+      int month = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.MonthNames.ToList().IndexOf(level1[0].Text) + 1;
+      Assert.Equal(Sum(cube, r => ((System.DateTime)cube.GetValue(r, dateIndex)).Year == years[0] && ((System.DateTime)cube.GetValue(r, dateIndex)).Month == month), Value(slice, 0, 0), 6);
+      date.RemoveDateTimeSplit(DateTimePart.Month);
+      Assert.Equal(1, slice.YAxisContainer.AxisFields.Count);
+      Assert.Null(slice.SliceFields.GetFieldByName("Date.Month"));
+    }
+
+    [Fact]
+    public void DisplayValueAsPercentAndRank()
+    {
+      Cube cube = LoadCube();
+      Slice slice = MakeSlice(cube, new[] { "Region" }, new[] { "Category" });
+      slice.MeasuresContainer.DeleteMeasure(1);
+      MeasureField amount = slice.MeasuresContainer.GetMeasureField(0);
+      int cols = slice.ColCount;
+      double[] row0 = Enumerable.Range(0, cols).Select(c => Value(slice, c, 0)).ToArray();
+      amount.DisplayValueAs = DisplayValueAs.RowPercentTotal;
+      for (int c = 0; c < cols; c++)
+        Assert.Equal(row0[c] / row0[cols - 1] * 100, Value(slice, c, 0), 6);
+      Assert.EndsWith("%", slice.GetMeasureCell(0, 0).Text);
+      amount.DisplayValueAs = DisplayValueAs.RowRank;
+      for (int c = 0; c < cols - 1; c++)
+        Assert.Equal(1 + row0.Take(cols - 1).Count(v => v > row0[c]), Value(slice, c, 0));
+    }
   }
 }

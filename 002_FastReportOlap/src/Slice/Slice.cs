@@ -334,7 +334,7 @@ namespace FastReport.Olap.Slice
           for (int i = 0; i < cube.FieldCount; i++)
           {
             CubeField cf = cube.GetField(i);
-            SliceField sf = old.Find(f => f.cubeField != null && f.Name == cf.Name);
+            SliceField sf = old.Find(f => f.cubeField != null && f.Name == cf.Name && !(f is DateSplitField));
             if (sf == null)
               sf = new SliceField(this, cf, cf.Name, cf.Caption);
             else
@@ -344,11 +344,15 @@ namespace FastReport.Olap.Slice
             }
             sliceFields.list.Add(sf);
           }
+        UpdateDerivedFields(old);
         foreach (SliceField f in old)
           RemoveSliceField(f);
-        UpdateDerivedFields(old);
         foreach (SliceField f in AllFields())
+        {
           f.BuildUniqueValues();
+          if (f.HasGroups)
+            f.GroupsManager.Validate();
+        }
         Changed(SliceAlerts.RebuildMeasuresContaner);
       }
       finally
@@ -358,7 +362,7 @@ namespace FastReport.Olap.Slice
     }
 
     /// <summary>Takes a slice field that left the cube off every container and measure.</summary>
-    private void RemoveSliceField(SliceField field)
+    internal void RemoveSliceField(SliceField field)
     {
       foreach (ItemsContainer c in new ItemsContainer[] { xAxisContainer, yAxisContainer, filtersContainer })
         for (int i = c.AxisFields.Count - 1; i >= 0; i--)
@@ -370,12 +374,9 @@ namespace FastReport.Olap.Slice
     }
 
     /// <summary>Every slice field that filters records: the cube fields and the derived fields.</summary>
-    internal IEnumerable<SliceField> AllFields()
+    internal List<SliceField> AllFields()
     {
-      foreach (SliceField f in sliceFields.list)
-        yield return f;
-      foreach (SliceField f in DerivedFields())
-        yield return f;
+      return sliceFields.list;
     }
 
     /// <summary>Returns the axis field that shows a slice field, or null.</summary>

@@ -457,8 +457,75 @@ namespace FastReport.Olap.Slice
         return;
       MeasureField mf = slice.MeasuresContainer.MeasureFields[measure];
       cell.Alignment = mf.Alignment;
+      DisplayValueAs display = DisplayOf(mf);
+      if (display != DisplayValueAs.OriginalValue)
+        value = Display(display, col.Node, row.Node, measure, function, value);
       cell.Value = value;
-      cell.Text = mf.FormatValue(value, function);
+      if (value.IsNumeric && display >= DisplayValueAs.RowPercentTotal && display <= DisplayValueAs.GrandTotalPercent)
+        cell.Text = ((double)value).ToString("0.00", System.Globalization.CultureInfo.CurrentCulture) + "%";
+      else
+        cell.Text = mf.FormatValue(value, display == DisplayValueAs.OriginalValue ? function : AggregateFunction.Count);
+    }
+
+    /// <summary>The way a measure is shown: the first flag set after OriginalValue, else the value itself.</summary>
+    private static DisplayValueAs DisplayOf(MeasureField mf)
+    {
+      foreach (DisplayValueAs d in Enum.GetValues(typeof(DisplayValueAs)))
+        if (d != DisplayValueAs.OriginalValue && (mf.DisplayValueAs & d) != 0)
+          return d;
+      return DisplayValueAs.OriginalValue;
+    }
+
+    /// <summary>
+    /// Turns the value of a cell into a percent of its row total, column total, parent member along the row or the column,
+    /// or grand total; or into its rank among its sibling cells of the row or the column (1 = greatest).
+    /// </summary>
+    private Variant Display(DisplayValueAs display, AxisNode col, AxisNode row, int measure, AggregateFunction function, Variant value)
+    {
+      if (!value.IsNumeric)
+        return value;
+      double v = (double)value;
+      Variant denominator;
+      switch (display)
+      {
+        case DisplayValueAs.RowPercentTotal:
+          denominator = GetValue(row, X.Root, measure, function);
+          break;
+        case DisplayValueAs.ColPercentTotal:
+          denominator = GetValue(Y.Root, col, measure, function);
+          break;
+        case DisplayValueAs.RowPercentGroup:
+          denominator = GetValue(row, col.Parent ?? col, measure, function);
+          break;
+        case DisplayValueAs.ColPercentGroup:
+          denominator = GetValue(row.Parent ?? row, col, measure, function);
+          break;
+        case DisplayValueAs.GrandTotalPercent:
+          denominator = GetValue(Y.Root, X.Root, measure, function);
+          break;
+        case DisplayValueAs.RowRank:
+          return Rank(v, col, sibling => GetValue(row, sibling, measure, function));
+        case DisplayValueAs.ColRank:
+          return Rank(v, row, sibling => GetValue(sibling, col, measure, function));
+        default:
+          return value;
+      }
+      if (!denominator.IsNumeric || (double)denominator == 0)
+        return new Variant();
+      return v / (double)denominator * 100;
+    }
+
+    private static Variant Rank(double value, AxisNode node, Func<AxisNode, Variant> valueOf)
+    {
+      int rank = 1;
+      if (node.Parent != null)
+        foreach (AxisNode sibling in node.Parent.Children)
+        {
+          Variant s = valueOf(sibling);
+          if (sibling != node && !sibling.Hidden && s.IsNumeric && (double)s > value)
+            rank++;
+        }
+      return rank;
     }
 
     private bool HasValue(AxisLeaf leaf, List<AxisLeaf> others, bool leafIsRow)
