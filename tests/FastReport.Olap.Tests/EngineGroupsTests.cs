@@ -48,6 +48,28 @@ namespace FastReport.Olap.Tests
     }
 
     [Fact]
+    public void RangesMakeGroupsAndFilters()
+    {
+      Slice slice = MakeSlice(LoadCube(), new[] { "Country" }, new string[0]);
+      SliceField country = slice.SliceFields.GetFieldByName("Country");
+      Ranges ranges = new Ranges() { DefaultCompareObject = RangeCompareObject.Text };
+      ranges.Add();
+      ranges[0].TextCondition = RangeTextCondition.BeginsWith;
+      ranges[0].Text = "c";
+      ranges[0].IgnoreCase = true;
+      country.GroupsManager.CreateGroupByRange("C countries", ranges);
+      Assert.Equal(new[] { "Canada", "Chile", "China" }, Enumerable.Range(0, 3).Select(i => country.GetGroupedUniqueValueCaption(0, i)));
+      SliceField quantity = slice.SliceFields.GetFieldByName("Quantity");
+      Ranges between = new Ranges() { DefaultCompareObject = RangeCompareObject.Value };
+      between.Add();
+      between[0].ValueCondition = RangeValueCondition.Between;
+      between[0].LowRange = 10.0;
+      between[0].HighRange = 20.0;
+      quantity.SetRangeFilter(between);
+      Assert.Equal(quantity.UniqueValueCount - 11, quantity.DeniedUniqueValuesCount);
+    }
+
+    [Fact]
     public void TopNKeepsTheBestMembersWithOthers()
     {
       Cube cube = LoadCube();

@@ -87,6 +87,23 @@ namespace FastReport.Olap.Slice
       Changed();
     }
 
+    /// <summary>Creates a group of the values that match the ranges and are in no group yet.</summary>
+    public void CreateGroupByRange(string name, Ranges ranges)
+    {
+      BeginUpdate();
+      try
+      {
+        Group g = CreateGroup(name);
+        for (int i = 0; i < field.UniqueValueCount; i++)
+          if (GetRegularGroupOfValue(i) == null && ranges.Match(field.GetUniqueValue(i)))
+            AddUniqueValueIdToGroup(i, g);
+      }
+      finally
+      {
+        EndUpdate();
+      }
+    }
+
     /// <summary>Returns the group with the given name, or null.</summary>
     public Group GetGroupByName(string name)
     {

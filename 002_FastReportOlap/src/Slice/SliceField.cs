@@ -192,6 +192,15 @@ namespace FastReport.Olap.Slice
         FilterChanged();
     }
 
+    /// <summary>Allows exactly the values that match the ranges.</summary>
+    public void SetRangeFilter(Ranges ranges)
+    {
+      uvFilterType = UniqueValuesFilterType.MultiSelect;
+      for (int i = 0; i < allowed.Length; i++)
+        allowed[i] = ranges.Match(uniqueValues[i]);
+      FilterChanged();
+    }
+
     /// <summary>Number of values the filter hides.</summary>
     public int DeniedUniqueValuesCount
     {
