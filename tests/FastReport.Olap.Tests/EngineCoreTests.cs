@@ -254,16 +254,22 @@ namespace FastReport.Olap.Tests
       slice.SliceFields.GetFieldByName("Category").SetAllowedUniqueValue(0, false);
       slice.MeasuresContainer.GetMeasureField(1).Visible = false;
       slice.SetColWidth(1, 150);
+      SliceField region = slice.SliceFields.GetFieldByName("Region");
+      region.GroupsManager.AddUniqueValueIdToGroup(region.GetUniqueValueId("Asia"), region.GroupsManager.CreateGroup("East"));
+      slice.SliceFields.GetFieldByName("Date").AddDateTimeSplit(DateTimePart.Year);
+      slice.FiltersContainer.InsertSliceFieldToPosition(slice.SliceFields.GetFieldByName("Date.Year"), 0);
       string path = Path.GetTempFileName();
       try
       {
-        slice.Save(path, SliceSaveExtras.Filters);
+        slice.Save(path, SliceSaveExtras.Filters | SliceSaveExtras.Groups);
         Slice copy = new Slice() { Cube = cube };
         copy.Load(path);
         Assert.Equal(slice.ColCount, copy.ColCount);
         Assert.Equal(slice.RowCount, copy.RowCount);
         Assert.Equal(150, copy.GetColWidth(1));
         Assert.Equal(1, copy.SliceFields.GetFieldByName("Category").DeniedUniqueValuesCount);
+        Assert.Equal("East", copy.SliceFields.GetFieldByName("Region").GetGroupName(0));
+        Assert.Equal("Date.Year", copy.FiltersContainer.AxisFields.GetAxisFieldByIndex(0).Name);
         for (int r = 0; r < slice.RowCount; r++)
           for (int c = 0; c < slice.ColCount; c++)
             Assert.Equal(slice.GetMeasureCell(c, r).Text, copy.GetMeasureCell(c, r).Text);
