@@ -1,0 +1,122 @@
+namespace FastReport.Olap.Slice
+{
+  using System;
+  using System.Collections.Generic;
+  using FastReport.Olap.Cube;
+  using FastReport.Olap.Types;
+
+  /// <summary>
+  /// Flat list of the fields of a cube (Node.Data is the CubeField) with a check state per node that
+  /// the caller sets and reads; the node kind can be changed through <see cref="NodeKindNeeded"/>.
+  /// </summary>
+  public class CubeFieldsDataProvider : CustomTreeProvider
+  {
+    /// <summary>The cube whose fields are listed.</summary>
+    public Cube.Cube cube;
+    private Dictionary<Node, CheckState> states = new Dictionary<Node, CheckState>();
+
+    /// <summary>Asks for the kind of a node (Check by default).</summary>
+    public event NodeKindEventHandler NodeKindNeeded;
+
+    /// <summary>Lists the fields of the cube.</summary>
+    public CubeFieldsDataProvider(Cube.Cube cube)
+    {
+      this.cube = cube;
+      if (cube != null)
+        for (int i = 0; i < cube.FieldCount; i++)
+          Tree.Add(null, cube.GetField(i), 0);
+    }
+
+    /// <inheritdoc/>
+    public override string GetNodeText(object node)
+    {
+      return ((CubeField)((Node)node).Data).Caption;
+    }
+
+    /// <inheritdoc/>
+    public override NodeKind GetNodeKind(object node)
+    {
+      NodeKindEventArgs e = new NodeKindEventArgs() { Node = node, NodeKind = NodeKind.Check };
+      if (NodeKindNeeded != null)
+        NodeKindNeeded(this, e);
+      return e.NodeKind;
+    }
+
+    /// <inheritdoc/>
+    public override CheckState GetNodeState(object node)
+    {
+      CheckState result;
+      return states.TryGetValue((Node)node, out result) ? result : CheckState.Unchecked;
+    }
+
+    /// <inheritdoc/>
+    public override void SetNodeState(object node, CheckState state)
+    {
+      states[(Node)node] = state;
+      DoStateChanged(node);
+    }
+
+    /// <inheritdoc/>
+    public override void SetSingleCheck(object node)
+    {
+      Traverse(GetFirstNode(), n => { SetNodeState(n, n == node ? CheckState.Checked : CheckState.Unchecked); return false; });
+    }
+  }
+
+  /// <summary>
+  /// Flat list of the values of a cube field filter (Node.Data is the value index); a checked node
+  /// is an allowed value.
+  /// </summary>
+  public class UniqueValuesFieldFilterDataProvider : CustomTreeProvider
+  {
+    /// <summary>The filter shown.</summary>
+    public UniqueValuesFieldFilter Filter { get; private set; }
+
+    /// <summary>Lists the values of the filter.</summary>
+    public UniqueValuesFieldFilterDataProvider(UniqueValuesFieldFilter filter)
+    {
+      Filter = filter;
+      UpdateTree();
+    }
+
+    /// <summary>Rebuilds the list; with PopupShowAvailable only the values present under the other filters.</summary>
+    public override void UpdateTree()
+    {
+      NodeTree tree = new NodeTree();
+      bool[] available = Filter.PopupShowAvailable ? Filter.GetAvailableValues() : null;
+      for (int i = 0; i < Filter.UniqueValueCount; i++)
+        if (available == null || available[i])
+          tree.Add(null, i, 0x0100);
+      Tree = tree;
+      base.UpdateTree();
+    }
+
+    /// <inheritdoc/>
+    public override string GetNodeText(object node)
+    {
+      return Filter.GetUniqueValueCaption((int)((Node)node).Data);
+    }
+
+    /// <inheritdoc/>
+    public override CheckState GetNodeState(object node)
+    {
+      return Filter.GetAllowed((int)((Node)node).Data) ? CheckState.Checked : CheckState.Unchecked;
+    }
+
+    /// <inheritdoc/>
+    public override void SetNodeState(object node, CheckState state)
+    {
+      Filter.SetAllowed((int)((Node)node).Data, state == CheckState.Checked);
+      DoStateChanged(node);
+    }
+
+    /// <inheritdoc/>
+    public override void SetSingleCheck(object node)
+    {
+      int index = (int)((Node)node).Data;
+      for (int i = 0; i < Filter.UniqueValueCount; i++)
+        Filter.SetAllowed(i, i == index);
+      DoDataChanged();
+    }
+  }
+}

@@ -1,0 +1,143 @@
+namespace FastReport.Olap.Slice
+{
+  using System;
+  using System.Collections.Generic;
+  using FastReport.Olap.Cube;
+  using FastReport.Olap.Types;
+  using FastReport.Olap.Utils;
+
+  /// <summary>
+  /// The filter of one cube field in a <see cref="FilterManager"/>: an allowed flag for each distinct
+  /// value of the field, the values sorted.
+  /// </summary>
+  public class UniqueValuesFieldFilter
+  {
+    private FilterManager manager;
+    private List<Variant> values = new List<Variant>();
+    private int[] recordValues;
+    private bool[] allowed;
+
+    internal UniqueValuesFieldFilter(FilterManager manager, CubeField cubeField)
+    {
+      this.manager = manager;
+      CubeField = cubeField;
+      Cube.Cube cube = cubeField.Cube;
+      Dictionary<Variant, int> index = new Dictionary<Variant, int>();
+      int[] raw = new int[cube.RecordCount];
+      for (int r = 0; r < raw.Length; r++)
+      {
+        Variant v = cube.GetValue(r, cubeField.Index);
+        int i;
+        if (!index.TryGetValue(v, out i))
+        {
+          i = values.Count;
+          values.Add(v);
+          index.Add(v, i);
+        }
+        raw[r] = i;
+      }
+      // The values are sorted and each record is mapped to the sorted position of its value.
+      int[] order = new int[values.Count];
+      for (int i = 0; i < order.Length; i++)
+        order[i] = i;
+      Array.Sort(order, (a, b) => values[a].CompareTo(values[b]));
+      int[] position = new int[order.Length];
+      List<Variant> sorted = new List<Variant>();
+      for (int i = 0; i < order.Length; i++)
+      {
+        position[order[i]] = i;
+        sorted.Add(values[order[i]]);
+      }
+      values = sorted;
+      recordValues = new int[raw.Length];
+      for (int r = 0; r < raw.Length; r++)
+        recordValues[r] = position[raw[r]];
+      allowed = new bool[values.Count];
+      for (int i = 0; i < allowed.Length; i++)
+        allowed[i] = true;
+    }
+
+    /// <summary>The filtered cube field.</summary>
+    public CubeField CubeField { get; private set; }
+
+    /// <summary>True when the popup lists only the values still present under the other filters.</summary>
+    public bool PopupShowAvailable { get; set; }
+
+    /// <summary>The number of distinct values.</summary>
+    public int UniqueValueCount { get { return values.Count; } }
+
+    /// <summary>The text of the distinct value at the index.</summary>
+    public string GetUniqueValueCaption(int index)
+    {
+      return values[index].IsNull ? Res.Get("Strings,sNull") : values[index].ToString();
+    }
+
+    /// <summary>True when the value at the index is allowed.</summary>
+    public bool GetAllowed(int index)
+    {
+      return allowed[index];
+    }
+
+    /// <summary>Allows or denies the value at the index.</summary>
+    public void SetAllowed(int index, bool value)
+    {
+      if (allowed[index] != value)
+      {
+        allowed[index] = value;
+        manager.DoChange();
+      }
+    }
+
+    /// <summary>The number of denied values.</summary>
+    public int GetDeniedValuesCount()
+    {
+      int result = 0;
+      foreach (bool a in allowed)
+        if (!a)
+          result++;
+      return result;
+    }
+
+    /// <summary>Allows every value.</summary>
+    public void SetAllAllowed()
+    {
+      SetAll(i => true);
+    }
+
+    /// <summary>Allows exactly the values that match the ranges.</summary>
+    public void SetRangeFilter(Ranges ranges)
+    {
+      SetAll(i => ranges.Match(values[i]));
+    }
+
+    private void SetAll(Func<int, bool> allow)
+    {
+      bool changed = false;
+      for (int i = 0; i < allowed.Length; i++)
+      {
+        bool a = allow(i);
+        changed |= allowed[i] != a;
+        allowed[i] = a;
+      }
+      if (changed)
+        manager.DoChange();
+    }
+
+    /// <summary>
+    /// For each value, true when it occurs in a record that passes the filters of the other fields.
+    /// </summary>
+    public bool[] GetAvailableValues()
+    {
+      bool[] result = new bool[values.Count];
+      for (int r = 0; r < recordValues.Length; r++)
+        if (!result[recordValues[r]] && manager.UniqueValuesFilter.IsRecordAllowed(r, this))
+          result[recordValues[r]] = true;
+      return result;
+    }
+
+    internal bool IsRecordAllowed(int recordIndex)
+    {
+      return allowed[recordValues[recordIndex]];
+    }
+  }
+}
