@@ -12,14 +12,14 @@ namespace FastReport.Olap.Slice
   public class CubeFieldsDataProvider : CustomTreeProvider
   {
     /// <summary>The cube whose fields are listed.</summary>
-    public Cube.Cube cube;
+    public Cube cube;
     private Dictionary<Node, CheckState> states = new Dictionary<Node, CheckState>();
 
     /// <summary>Asks for the kind of a node (Check by default).</summary>
     public event NodeKindEventHandler NodeKindNeeded;
 
     /// <summary>Lists the fields of the cube.</summary>
-    public CubeFieldsDataProvider(Cube.Cube cube)
+    public CubeFieldsDataProvider(Cube cube)
     {
       this.cube = cube;
       if (cube != null)
@@ -119,4 +119,96 @@ namespace FastReport.Olap.Slice
       DoDataChanged();
     }
   }
+
+  /// <summary>
+  /// Flat list of the fields of a slice (Node.Data is the SliceField or VirtualField) that can be
+  /// dragged onto the axes and the measures.
+  /// </summary>
+  public class SliceFieldsDataProvider : CustomTreeProvider
+  {
+    /// <summary>The slice whose fields are listed.</summary>
+    public Slice slice;
+
+    /// <summary>Lists the fields of the slice.</summary>
+    public SliceFieldsDataProvider(Slice slice)
+    {
+      this.slice = slice;
+      UpdateTree();
+    }
+
+    /// <summary>Rebuilds the list from the slice fields.</summary>
+    public override void UpdateTree()
+    {
+      NodeTree tree = new NodeTree();
+      if (slice != null)
+        foreach (SliceField f in slice.SliceFields)
+          tree.Add(null, f, 0);
+      Tree = tree;
+      base.UpdateTree();
+    }
+
+    /// <inheritdoc/>
+    public override bool AllowDrag { get { return true; } }
+
+    /// <inheritdoc/>
+    public override object GetDragItem(object node)
+    {
+      return ((Node)node).Data;
+    }
+
+    /// <inheritdoc/>
+    public override NodeKind GetNodeKind(object node)
+    {
+      return NodeKind.None;
+    }
+
+    /// <inheritdoc/>
+    public override string GetNodeText(object node)
+    {
+      return ((SliceField)((Node)node).Data).Caption;
+    }
+  }
+
+  /// <summary>
+  /// The values (and groups) of the slice field of an axis field, as the member filter of that axis field.
+  /// </summary>
+  public class AxisFieldDataProvider : FastReport.Olap.Controls.SliceFieldDataProvider
+  {
+    private AxisField axisField;
+
+    /// <summary>Lists the values of the axis field; with showAvailable only those the other filters leave.</summary>
+    public AxisFieldDataProvider(AxisField axisField, bool showAvailable) : base(axisField.SliceField, showAvailable)
+    {
+      this.axisField = axisField;
+    }
+
+    /// <summary>The axis field; setting another one rebuilds the tree.</summary>
+    public AxisField AxisField
+    {
+      get { return axisField; }
+      set
+      {
+        axisField = value;
+        Field = value.SliceField;
+      }
+    }
+
+    /// <summary>The unique value id of a value node; -1 for a group node.</summary>
+    public int GetNodeIndex(object node)
+    {
+      Node n = (Node)node;
+      int d = Convert.ToInt32(n.Data);
+      switch (n.Tag & 0xFF00)
+      {
+        case 0x0100:
+          return d;
+        case 0x0300:
+          return Field.GetUniqueValueIdInGroupByOrder(Convert.ToInt32(n.Parent.Data), d);
+        case 0x0400:
+          return Field.GetUnGroupedUniqueValueIdByOrder(d);
+      }
+      return -1;
+    }
+  }
 }
+

@@ -200,4 +200,42 @@ namespace FastReport.Olap.Cube
           records.Add(i);
     }
   }
+
+  /// <summary>
+  /// The records behind one cell of a slice: those that pass the slice filters and belong to the
+  /// cell's row and column members (for a total, to the members it totals).
+  /// </summary>
+  public class DetailOrderedRecordSet : OrderedRecordSet
+  {
+    private int col = -1;
+    private int row = -1;
+
+    /// <summary>Creates the set for the slice.</summary>
+    public DetailOrderedRecordSet(Slice.Slice slice)
+    {
+      Slice = slice;
+    }
+
+    /// <summary>The slice.</summary>
+    public Slice.Slice Slice { get; set; }
+
+    /// <summary>Chooses the cell by its column and row; <see cref="OrderedRecordSet.Initialize"/> collects its records.</summary>
+    public void SetPosition(int x, int y)
+    {
+      col = x;
+      row = y;
+    }
+
+    /// <inheritdoc/>
+    protected override Cube GetCube()
+    {
+      return Slice == null ? null : Slice.Cube;
+    }
+
+    /// <inheritdoc/>
+    protected override void GetRecords(List<int> records)
+    {
+      Slice.GetCellRecords(col, row, records);
+    }
+  }
 }

@@ -234,9 +234,9 @@ namespace FastReport.Olap.Slice
       return null;
     }
 
-    private MeasureCellHighlights GetStatistics(MeasureCell cell, bool byCol)
+    private MeasureCellHighlights GetStatistics(MeasureCell cell)
     {
-      return MeasureField.Slice.GetHighlightStatistics(cell, byCol);
+      return MeasureField.slice.GetHighlightStatistics(cell);
     }
 
     /// <summary>The number of the cell (0 when it has no number).</summary>
@@ -248,7 +248,7 @@ namespace FastReport.Olap.Slice
     /// <summary>The maximum (max true) or minimum of the measure's cells of the same kind in the cell's row, or column (byCol).</summary>
     public double RequestMinMax(MeasureCell cell, bool max, bool byCol)
     {
-      MeasureCellHighlights s = GetStatistics(cell, byCol);
+      MeasureCellHighlights s = GetStatistics(cell);
       if (byCol)
         return max ? s.MaxSecond : s.MinSecond;
       return max ? s.MaxBase : s.MinBase;
@@ -263,7 +263,7 @@ namespace FastReport.Olap.Slice
     /// <summary>The given percentile (0 to 100) of the cell's row, or column (byCol), interpolated linearly.</summary>
     public double RequestPercentile(MeasureCell cell, double value, bool byCol)
     {
-      MeasureCellHighlights s = GetStatistics(cell, byCol);
+      MeasureCellHighlights s = GetStatistics(cell);
       double[] p = byCol ? s.PercentilesSecond : s.PercentilesBase;
       double max = byCol ? s.MaxSecond : s.MaxBase;
       value = Math.Max(0, Math.Min(100, value));

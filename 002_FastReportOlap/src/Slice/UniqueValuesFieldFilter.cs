@@ -21,7 +21,7 @@ namespace FastReport.Olap.Slice
     {
       this.manager = manager;
       CubeField = cubeField;
-      Cube.Cube cube = cubeField.Cube;
+      Cube cube = cubeField.Cube;
       Dictionary<Variant, int> index = new Dictionary<Variant, int>();
       int[] raw = new int[cube.RecordCount];
       for (int r = 0; r < raw.Length; r++)

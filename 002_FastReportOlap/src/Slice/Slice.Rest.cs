@@ -1,0 +1,216 @@
+namespace FastReport.Olap.Slice
+{
+  using System;
+  using System.Collections.Generic;
+  using System.Drawing;
+  using FastReport.Olap.Types;
+  using FastReport.Olap.Utils;
+
+  /// <summary>
+  /// What <see cref="Slice.GetHierarchicalData"/> walks: the axis and the name of the measure.
+  /// </summary>
+  public class HierarchicalDataParams
+  {
+    /// <summary>The axis whose members are walked.</summary>
+    public AxisRegion axis;
+    /// <summary>The Name of the measure whose totals are reported (the first measure when not found).</summary>
+    public string measureName;
+  }
+
+  /// <summary>
+  /// Receives one member of <see cref="Slice.GetHierarchicalData"/>: level -1 is the root (grand total).
+  /// </summary>
+  public delegate void HierarchicalDataHandler(Slice sender, HierarchicalDataParams hierarchicalDataParams, int levelIndex, string levelText, double levelValue);
+
+  public partial class Slice
+  {
+    /// <summary>
+    /// Applies the function to the numeric values of the cells in the selection; no value for an empty selection.
+    /// </summary>
+    public Variant CalcFuncForSelectedArea(AggregateFunction function, FastReport.Olap.Controls.Selection selection)
+    {
+      if (selection == null || selection.IsEmpty)
+        return new Variant();
+      Rectangle r = selection.Rect;
+      Accumulator acc = new Accumulator();
+      for (int row = Math.Max(0, r.Top); row <= r.Bottom && row < RowCount; row++)
+        for (int col = Math.Max(0, r.Left); col <= r.Right && col < ColCount; col++)
+        {
+          Variant v = GetMeasureCell(col, row).Value;
+          if (v.IsNumeric)
+            acc.Add(v);
+        }
+      return acc.Result(function, true);
+    }
+
+    /// <summary>
+    /// Reports the grand total of the measure (level -1), then every member of the axis depth-first
+    /// (level 0 for the first field) with the measure's total over the other axis.
+    /// </summary>
+    public void GetHierarchicalData(HierarchicalDataParams hierarchicalDataParams, HierarchicalDataHandler dataHandler)
+    {
+      int measure = -1;
+      for (int i = 0; i < measuresContainer.MeasuresCount && measure < 0; i++)
+        if (measuresContainer.MeasureFields[i].Name == hierarchicalDataParams.measureName)
+          measure = i;
+      if (measure < 0 && measuresContainer.MeasuresCount > 0)
+        measure = 0;
+      Matrix.WalkHierarchy(hierarchicalDataParams, measure, (level, text, value) =>
+        dataHandler(this, hierarchicalDataParams, level, text, value));
+    }
+
+    /// <summary>Adds the records behind the cell at the column and row, in record order.</summary>
+    internal void GetCellRecords(int col, int row, List<int> records)
+    {
+      SliceMatrix m = Matrix;
+      if (cube == null || col < 0 || row < 0 || col >= m.X.Leaves.Count || row >= m.Y.Leaves.Count)
+        return;
+      AxisNode colNode = m.X.Leaves[col].Node, rowNode = m.Y.Leaves[row].Node;
+      for (int r = 0; r < cube.RecordCount; r++)
+        if (IsRecordAllowed(r, null) && m.RecordInNode(rowNode, r) && m.RecordInNode(colNode, r))
+          records.Add(r);
+    }
+
+    internal MeasureCellHighlights GetHighlightStatistics(MeasureCell cell)
+    {
+      return Matrix.GetHighlightStatistics(cell);
+    }
+  }
+
+  internal partial class SliceMatrix
+  {
+    private Dictionary<long, MeasureCellHighlights> highlightStatistics;
+
+    /// <summary>True when the record belongs to the member and to each of its parents.</summary>
+    internal bool RecordInNode(AxisNode node, int record)
+    {
+      for (; node != null && node.Parent != null; node = node.Parent)
+        if (RecordValueId(node.Field, record) != node.ValueId)
+          return false;
+      return true;
+    }
+
+    internal void WalkHierarchy(HierarchicalDataParams p, int measure, Action<int, string, double> handler)
+    {
+      AxisLayout layout = p.axis == AxisRegion.Rows ? Y : X;
+      AxisLayout other = layout == Y ? X : Y;
+      AggregateFunction function = measure < 0 ? AggregateFunction.Count : slice.MeasuresContainer.MeasureFields[measure].EffectiveFunction;
+      Func<AxisNode, double> value = node =>
+      {
+        Variant v = layout == Y ? GetValue(node, other.Root, measure, function) : GetValue(other.Root, node, measure, function);
+        return v.IsNumeric ? (double)v : 0;
+      };
+      handler(-1, Res.Get("Strings,sGrandTotal"), value(layout.Root));
+      WalkMembers(layout, layout.Root, measure, value, handler);
+    }
+
+    private void WalkMembers(AxisLayout layout, AxisNode node, int measure, Func<AxisNode, double> value, Action<int, string, double> handler)
+    {
+      foreach (AxisNode child in SortChildren(layout, node, measure))
+      {
+        handler(child.Depth - 1, MemberText(child), value(child));
+        WalkMembers(layout, child, measure, value, handler);
+      }
+    }
+
+    /// <summary>
+    /// The statistics of the cell's row (Base, by BaseIndex) and column (Second, by SecondIndex), over the
+    /// numeric cells of the same measure and kind (cell, total or grand total); built once per matrix.
+    /// </summary>
+    internal MeasureCellHighlights GetHighlightStatistics(MeasureCell cell)
+    {
+      if (highlightStatistics == null)
+        BuildHighlightStatistics();
+      MeasureCellHighlights result;
+      if (!highlightStatistics.TryGetValue(StatisticsKey(cell.MeasureIndex, cell, cell.BaseIndex), out result))
+        result = MakeStatistics(new List<double>(), new List<double>());
+      if (cell.SecondIndex != cell.BaseIndex)
+      {
+        MeasureCellHighlights second;
+        if (!highlightStatistics.TryGetValue(StatisticsKey(cell.MeasureIndex, cell, cell.SecondIndex), out second))
+          second = MakeStatistics(new List<double>(), new List<double>());
+        result.MinSecond = second.MinSecond;
+        result.MaxSecond = second.MaxSecond;
+        result.PercentilesSecond = second.PercentilesSecond;
+      }
+      return result;
+    }
+
+    private static long StatisticsKey(int measure, MeasureCell cell, int line)
+    {
+      int kind = cell.IsGrandTotal ? 2 : cell.IsTotal ? 1 : 0;
+      return ((long)(measure + 1) << 40) | ((long)kind << 32) | (uint)line;
+    }
+
+    private void BuildHighlightStatistics()
+    {
+      Dictionary<long, List<double>> rows = new Dictionary<long, List<double>>();
+      Dictionary<long, List<double>> cols = new Dictionary<long, List<double>>();
+      for (int r = 0; r < Y.Leaves.Count; r++)
+        for (int c = 0; c < X.Leaves.Count; c++)
+        {
+          MeasureCell cell = new MeasureCell() { Col = c, Row = r };
+          FillCell(cell, X.Leaves[c], Y.Leaves[r]);
+          if (!cell.Value.IsNumeric)
+            continue;
+          AddLine(rows, StatisticsKey(cell.MeasureIndex, cell, cell.BaseIndex), (double)cell.Value);
+          AddLine(cols, StatisticsKey(cell.MeasureIndex, cell, cell.SecondIndex), (double)cell.Value);
+        }
+      highlightStatistics = new Dictionary<long, MeasureCellHighlights>();
+      foreach (long key in rows.Keys)
+        highlightStatistics[key] = MakeStatistics(rows[key], cols.ContainsKey(key) ? cols[key] : new List<double>());
+      foreach (long key in cols.Keys)
+        if (!rows.ContainsKey(key))
+          highlightStatistics[key] = MakeStatistics(new List<double>(), cols[key]);
+    }
+
+    private static void AddLine(Dictionary<long, List<double>> lines, long key, double value)
+    {
+      List<double> list;
+      if (!lines.TryGetValue(key, out list))
+        lines[key] = list = new List<double>();
+      list.Add(value);
+    }
+
+    private static MeasureCellHighlights MakeStatistics(List<double> line, List<double> second)
+    {
+      MeasureCellHighlights result = new MeasureCellHighlights();
+      result.PercentilesBase = Percentiles(line, out result.MinBase, out result.MaxBase);
+      result.PercentilesSecond = Percentiles(second, out result.MinSecond, out result.MaxSecond);
+      return result;
+    }
+
+    // Percentile k (0..99) interpolates linearly between the sorted values at rank k / 100 * (n - 1).
+    private static double[] Percentiles(List<double> values, out double min, out double max)
+    {
+      double[] result = new double[100];
+      values.Sort();
+      min = values.Count > 0 ? values[0] : 0;
+      max = values.Count > 0 ? values[values.Count - 1] : 0;
+      for (int k = 0; k < 100 && values.Count > 0; k++)
+      {
+        double rank = k / 100.0 * (values.Count - 1);
+        int lo = (int)Math.Floor(rank);
+        int hi = Math.Min(lo + 1, values.Count - 1);
+        result[k] = values[lo] + (values[hi] - values[lo]) * (rank - lo);
+      }
+      return result;
+    }
+  }
+
+  public partial class MeasureField
+  {
+    private CustomHighlights highlights;
+
+    /// <summary>The conditional highlights of the measure's cells.</summary>
+    public CustomHighlights Highlights
+    {
+      get
+      {
+        if (highlights == null)
+          highlights = new CustomHighlights(this);
+        return highlights;
+      }
+    }
+  }
+}
