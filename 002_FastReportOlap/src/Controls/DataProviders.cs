@@ -210,5 +210,49 @@ namespace FastReport.Olap.Slice
       return -1;
     }
   }
+
+  /// <summary>
+  /// Flat list of the TopNs set on the axis fields of a slice (Node.Data is the TopNProcessor) with
+  /// a check state per node that the caller sets and reads.
+  /// </summary>
+  public class TopNDataProvider : CustomTreeProvider
+  {
+    private Dictionary<Node, CheckState> states = new Dictionary<Node, CheckState>();
+
+    /// <summary>Lists the TopNs of the slice.</summary>
+    public TopNDataProvider(Slice slice)
+    {
+      Slice = slice;
+      if (slice != null)
+        foreach (TopNProcessor p in slice.TopNs.Processors(false))
+          if (p.TopCount > 0)
+            Tree.Add(null, p, 0);
+    }
+
+    /// <summary>The slice.</summary>
+    public Slice Slice { get; private set; }
+
+    /// <inheritdoc/>
+    public override string GetNodeText(object node)
+    {
+      TopNProcessor p = (TopNProcessor)((Node)node).Data;
+      string text = Utils.Res.Get(Constants.topTypeStr[(int)p.TopType]) + " " + p.TopCount.ToString() + ": " + p.AxisField.Caption;
+      return p.Measure == null ? text : text + " (" + p.Measure.Caption + ")";
+    }
+
+    /// <inheritdoc/>
+    public override CheckState GetNodeState(object node)
+    {
+      CheckState result;
+      return states.TryGetValue((Node)node, out result) ? result : CheckState.Unchecked;
+    }
+
+    /// <inheritdoc/>
+    public override void SetNodeState(object node, CheckState state)
+    {
+      states[(Node)node] = state;
+      DoStateChanged(node);
+    }
+  }
 }
 

@@ -65,9 +65,8 @@ namespace FastReport.Olap.Slice
       SliceMatrix m = Matrix;
       if (cube == null || col < 0 || row < 0 || col >= m.X.Leaves.Count || row >= m.Y.Leaves.Count)
         return;
-      AxisNode colNode = m.X.Leaves[col].Node, rowNode = m.Y.Leaves[row].Node;
       for (int r = 0; r < cube.RecordCount; r++)
-        if (IsRecordAllowed(r, null) && m.RecordInNode(rowNode, r) && m.RecordInNode(colNode, r))
+        if (IsRecordAllowed(r, null) && m.IsRecordInCell(r, m.X.Leaves[col].Node, m.Y.Leaves[row].Node))
           records.Add(r);
     }
 
@@ -81,13 +80,14 @@ namespace FastReport.Olap.Slice
   {
     private Dictionary<long, MeasureCellHighlights> highlightStatistics;
 
-    /// <summary>True when the record belongs to the member and to each of its parents.</summary>
-    internal bool RecordInNode(AxisNode node, int record)
+    /// <summary>True when the member path of the record on each axis passes through the cell's member.</summary>
+    internal bool IsRecordInCell(int record, AxisNode colNode, AxisNode rowNode)
     {
-      for (; node != null && node.Parent != null; node = node.Parent)
-        if (RecordValueId(node.Field, record) != node.ValueId)
-          return false;
-      return true;
+      AxisNode[] rowPath = new AxisNode[Y.Dims.Count + 1], colPath = new AxisNode[X.Dims.Count + 1];
+      rowPath[0] = Y.Root;
+      colPath[0] = X.Root;
+      return BuildPath(Y, record, rowPath) && BuildPath(X, record, colPath) &&
+        rowPath[rowNode.Depth] == rowNode && colPath[colNode.Depth] == colNode;
     }
 
     internal void WalkHierarchy(HierarchicalDataParams p, int measure, Action<int, string, double> handler)
@@ -101,15 +101,23 @@ namespace FastReport.Olap.Slice
         return v.IsNumeric ? (double)v : 0;
       };
       handler(-1, Res.Get("Strings,sGrandTotal"), value(layout.Root));
-      WalkMembers(layout, layout.Root, measure, value, handler);
+      WalkMembers(layout, layout.Root, 0, measure, value, handler);
     }
 
-    private void WalkMembers(AxisLayout layout, AxisNode node, int measure, Func<AxisNode, double> value, Action<int, string, double> handler)
+    // Members a TopN takes off the axis are left out; the placeholder of a value in no group passes its level on to its children.
+    private void WalkMembers(AxisLayout layout, AxisNode node, int level, int measure, Func<AxisNode, double> value, Action<int, string, double> handler)
     {
       foreach (AxisNode child in SortChildren(layout, node, measure))
       {
-        handler(child.Depth - 1, MemberText(child), value(child));
-        WalkMembers(layout, child, measure, value, handler);
+        if (child.Hidden)
+          continue;
+        if (child.IsEmptySub)
+        {
+          WalkMembers(layout, child, level, measure, value, handler);
+          continue;
+        }
+        handler(level, MemberText(child), value(child));
+        WalkMembers(layout, child, level + 1, measure, value, handler);
       }
     }
 
