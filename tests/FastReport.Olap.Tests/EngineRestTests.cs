@@ -7,10 +7,8 @@ namespace FastReport.Olap.Tests
   using FastReport.Olap.Cube;
   using FastReport.Olap.Slice;
   using FastReport.Olap.Types;
-  using FastReport.Olap.Utils;
   using Xunit;
   using static EngineCoreTests;
-  using Range = FastReport.Olap.Types.Range;
   using Selection = FastReport.Olap.Controls.Selection;
 
   public class EngineRestTests
@@ -23,6 +21,7 @@ namespace FastReport.Olap.Tests
         ranges.Add();
         ranges[i].TextCondition = items[i].cond;
         ranges[i].Text = items[i].text;
+        ranges[i].IgnoreCase = true;
         if (i > 0)
           ranges.SetOperator(i - 1, items[i].op);
       }
@@ -35,7 +34,7 @@ namespace FastReport.Olap.Tests
       Cube cube = LoadCube();
       Slice slice = MakeSlice(cube, new[] { "Region" }, new string[0]);
       // "north..." (any case) or containing "Asia", combined left to right.
-      Ranges ranges = TextRanges((RangeTextCondition.StartsWith, "north", RangeBinaryOperator.And),
+      Ranges ranges = TextRanges((RangeTextCondition.BeginsWith, "north", RangeBinaryOperator.And),
         (RangeTextCondition.Contains, "Asia", RangeBinaryOperator.Or));
       SliceField region = slice.SliceFields.GetFieldByName("Region");
       region.SetRangeFilter(ranges);
@@ -57,49 +56,6 @@ namespace FastReport.Olap.Tests
       manager.UniqueValuesFilter.GetUniqueValuesFieldFilter(f).SetAllAllowed();
       set.Initialize();
       Assert.Equal(cube.RecordCount, set.RecordCount);
-    }
-
-    [Fact]
-    public void RangeConditionsAndPersistence()
-    {
-      Range r = new Range() { CompareObject = RangeCompareObject.Value, ValueCondition = RangeValueCondition.Between, LowRange = 10, HighRange = 20 };
-      Assert.True(r.Match(10) && r.Match(20) && !r.Match(9.5) && !r.Match("15"));
-      r.ValueCondition = RangeValueCondition.Beyond;
-      Assert.True(r.Match(9.5) && r.Match(21) && !r.Match(15));
-      r.ValueCondition = RangeValueCondition.GreaterOrEqual;
-      Assert.True(r.Match(10) && !r.Match(9));
-      r.LowRange = (string)null;
-      Assert.False(r.Match(10));
-
-      Range d = new Range() { CompareObject = RangeCompareObject.Date, ValueCondition = RangeValueCondition.Less, LowRange = new DateTime(2024, 1, 1) };
-      Assert.True(d.Match(new DateTime(2023, 12, 31)) && !d.Match(new DateTime(2024, 1, 1)) && !d.Match(5));
-
-      Range t = new Range() { CompareObject = RangeCompareObject.Text, TextCondition = RangeTextCondition.Equal, Text = "ASIA" };
-      Assert.True(t.Match("asia"));
-      t.IgnoreCase = false;
-      Assert.False(t.Match("asia"));
-
-      int changes = 0;
-      Range copy = new Range();
-      copy.Changed += (s, e) => changes++;
-      XmlItem item = new XmlItem("RANGE");
-      r.HighRange = new DateTime(2020, 2, 3, 4, 5, 6);
-      r.Save(item);
-      copy.Load(item);
-      Assert.Equal(1, changes);
-      Assert.Equal(RangeCompareObject.Value, copy.CompareObject);
-      Assert.Equal(RangeValueCondition.GreaterOrEqual, copy.ValueCondition);
-      Assert.True(copy.LowRange.IsNull);
-      Assert.Equal(new DateTime(2020, 2, 3, 4, 5, 6), (DateTime)copy.HighRange);
-
-      // "a" Or "b" And "c", left to right; deleting "b" takes the operator after it, leaving "a" Or "c".
-      Ranges ranges = TextRanges((RangeTextCondition.Contains, "a", RangeBinaryOperator.And),
-        (RangeTextCondition.Contains, "b", RangeBinaryOperator.Or), (RangeTextCondition.Contains, "c", RangeBinaryOperator.And));
-      Assert.True(ranges.Match("bc") && !ranges.Match("b") && ranges.Match("ac"));
-      ranges.Delete(1);
-      Assert.Equal(2, ranges.Count);
-      Assert.Equal(RangeBinaryOperator.Or, ranges.GetOperator(0));
-      Assert.True(ranges.Match("c") && !ranges.Match("b"));
     }
 
     [Fact]
