@@ -7,6 +7,7 @@ namespace FastReport.Olap.Tests
   using FastReport.Olap.Cube;
   using FastReport.Olap.Slice;
   using FastReport.Olap.Types;
+  using FastReport.Olap.Utils;
   using Xunit;
   using static EngineCoreTests;
   using Selection = FastReport.Olap.Controls.Selection;
@@ -261,6 +262,53 @@ namespace FastReport.Olap.Tests
       var rest = Enumerable.Range(0, slice.RowCount).Select(r => slice.GetMeasureCell(cell.Col, r)).Where(x => !x.IsTotal && x.Value.IsNumeric).ToList();
       Assert.Equal(rest.Max(x => (double)x.Value), highlights.RequestMinMax(rest[0], true, true), 6);
       Assert.True(highlights.RequestMinMax(rest[0], true, true) < col.Max());
+    }
+
+    /// <summary>A rule that accepts the values above a limit.</summary>
+    public class AboveHighlight : CustomHighlight
+    {
+      public double Limit;
+      public AboveHighlight(CustomHighlights owner) : base(owner) { }
+      public override bool AcceptValue(Variant value) { return value.IsNumeric && (double)value > Limit; }
+      public override void Save(XmlItem item) { base.Save(item); item.SetFloatProp("Limit", Limit); }
+      public override void Load(XmlItem item) { base.Load(item); Limit = item.GetFloatProp("Limit"); }
+    }
+
+    [Fact]
+    public void HighlightsAcceptTheirMeasureAndPersistInTheSchema()
+    {
+      Cube cube = LoadCube();
+      Slice slice = MakeSlice(cube, new[] { "Region" }, new[] { "Category" });
+      CustomHighlights highlights = slice.MeasuresContainer.MeasureFields[0].Highlights;
+      AboveHighlight rule = new AboveHighlight(highlights) { Limit = 100 };
+      int changes = 0;
+      rule.Changed += (s, e) => changes++;
+      rule.BeginUpdate();
+      rule.ApplyTo = HighlightApply.Cells | HighlightApply.Totals;
+      rule.ScanDirection = HighlightScanDirection.Columns;
+      rule.EndUpdate();
+      Assert.Equal(1, changes);
+      highlights.Add(rule);
+      MeasureCell amount = slice.GetMeasureCell(0, 0), count = slice.GetMeasureCell(1, 0);
+      Assert.Equal(new[] { 0, 1 }, new[] { amount.MeasureIndex, count.MeasureIndex });
+      Assert.Equal((double)amount.Value > 100, rule.AcceptCell(amount));
+      Assert.False(rule.AcceptCell(new MeasureCell() { MeasureIndex = 1, Value = 1e9 }));
+      string path = System.IO.Path.GetTempFileName();
+      try
+      {
+        slice.Save(path, SliceSaveExtras.None);
+        Slice copy = new Slice() { Cube = cube };
+        copy.Load(path);
+        AboveHighlight loaded = (AboveHighlight)copy.MeasuresContainer.MeasureFields[0].Highlights[0];
+        Assert.Equal(100, loaded.Limit);
+        Assert.Equal(rule.ApplyTo, loaded.ApplyTo);
+        Assert.Equal(HighlightScanDirection.Columns, loaded.ScanDirection);
+        Assert.Equal(0, copy.MeasuresContainer.MeasureFields[1].Highlights.Count);
+      }
+      finally
+      {
+        System.IO.File.Delete(path);
+      }
     }
   }
 }

@@ -74,6 +74,20 @@ namespace FastReport.Olap.Slice
     {
       return Matrix.GetHighlightStatistics(cell);
     }
+
+    // The highlights of a measure are kept in the slice schema, under its MEASURE item.
+    partial void SaveMeasureExtras(MeasureField measure, XmlItem item)
+    {
+      if (measure.Highlights.Count > 0)
+        measure.Highlights.Save(item.Add("HIGHLIGHTS"));
+    }
+
+    partial void LoadMeasureExtras(MeasureField measure, XmlItem item)
+    {
+      int i = item.Find("HIGHLIGHTS");
+      if (i >= 0)
+        measure.Highlights.Load(item[i]);
+    }
   }
 
   internal partial class SliceMatrix
