@@ -18,7 +18,7 @@ namespace FastReport.Olap.Utils
     private readonly List<ObjectInfo> items = new List<ObjectInfo>();
 
     /// <summary>The Res name of the text shown for this node.</summary>
-    public string Text { get; internal set; }
+    public string Text { get; private set; }
 
     /// <summary>The image index shown for this node, or -1.</summary>
     public int ImageIndex { get; private set; }
@@ -78,7 +78,6 @@ namespace FastReport.Olap.Utils
     static RegisteredObjects()
     {
       ObjectInfo exports = objects.FindOrCreate("ExportGroups");
-      exports.Text = "Export,Export";
       Register(exports, typeof(Excel2007Export), "Export,Xlsx");
       Register(exports, typeof(ODFExport), "Export,Ods");
       Register(exports, typeof(CSVExport), "Export,Csv");
