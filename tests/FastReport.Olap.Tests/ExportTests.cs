@@ -11,6 +11,7 @@ namespace FastReport.Olap.Tests
   using System.Xml.Linq;
   using DocumentFormat.OpenXml.Packaging;
   using Cell = DocumentFormat.OpenXml.Spreadsheet.Cell;
+  using MergeCell = DocumentFormat.OpenXml.Spreadsheet.MergeCell;
   using FastReport.Olap.Cube;
   using FastReport.Olap.Export;
   using FastReport.Olap.Slice;
@@ -37,19 +38,34 @@ namespace FastReport.Olap.Tests
       }
     }
 
-    /// <summary>Reads a file back as texts by [row, col]; places under a span and empty ones are "".</summary>
+    private const string Covered = "(covered)";
+
+    private static int[] Place(string reference)
+    {
+      var m = Regex.Match(reference, "([A-Z]+)([0-9]+)");
+      return new[] { int.Parse(m.Groups[2].Value) - 1, m.Groups[1].Value.Aggregate(0, (a, ch) => a * 26 + ch - 'A' + 1) - 1 };
+    }
+
+    /// <summary>Reads a file back as texts by [row, col]; places under a span are Covered where the format has spans.</summary>
     private static string[,] Read(string ext, byte[] data)
     {
       var cells = new List<Tuple<int, int, string>>();
       Action<int, int, string> put = (r, c, s) => cells.Add(Tuple.Create(r, c, s));
       if (ext == "xlsx")
         using (var doc = SpreadsheetDocument.Open(new MemoryStream(data), false))
-          foreach (Cell c in doc.WorkbookPart.WorksheetParts.First().Worksheet.Descendants<Cell>())
+        {
+          var sheet = doc.WorkbookPart.WorksheetParts.First().Worksheet;
+          foreach (Cell c in sheet.Descendants<Cell>())
+            put(Place(c.CellReference.Value)[0], Place(c.CellReference.Value)[1], c.InlineString != null ? c.InlineString.InnerText : c.CellValue.Text);
+          foreach (MergeCell m in sheet.Descendants<MergeCell>())
           {
-            var m = Regex.Match(c.CellReference.Value, "([A-Z]+)([0-9]+)");
-            int col = m.Groups[1].Value.Aggregate(0, (a, ch) => a * 26 + ch - 'A' + 1) - 1;
-            put(int.Parse(m.Groups[2].Value) - 1, col, c.InlineString != null ? c.InlineString.InnerText : c.CellValue.Text);
+            int[] from = Place(m.Reference.Value.Split(':')[0]), to = Place(m.Reference.Value.Split(':')[1]);
+            for (int r = from[0]; r <= to[0]; r++)
+              for (int c = from[1]; c <= to[1]; c++)
+                if (r != from[0] || c != from[1])
+                  put(r, c, Covered);
           }
+        }
       else if (ext == "ods")
       {
         XNamespace office = "urn:oasis:names:tc:opendocument:xmlns:office:1.0";
@@ -61,7 +77,7 @@ namespace FastReport.Olap.Tests
           {
             var row = rows[r].Elements().ToList();
             for (int c = 0; c < row.Count; c++)
-              put(r, c, (string)row[c].Attribute(office + "value") ?? row[c].Value);
+              put(r, c, row[c].Name.LocalName == "covered-table-cell" ? Covered : (string)row[c].Attribute(office + "value") ?? row[c].Value);
           }
         }
       }
@@ -89,7 +105,8 @@ namespace FastReport.Olap.Tests
             Func<string, int> span = a => { var s = Regex.Match(m.Groups[2].Value, a + "=\"(\\d+)\""); return s.Success ? int.Parse(s.Groups[1].Value) : 1; };
             for (int i = 0; i < span("rowspan"); i++)
               for (int j = 0; j < span("colspan"); j++)
-                taken.Add(Tuple.Create(r + i, c + j));
+                if (taken.Add(Tuple.Create(r + i, c + j)) && i + j > 0)
+                  put(r + i, c + j, Covered);
             put(r, c, System.Net.WebUtility.HtmlDecode(m.Groups[3].Value));
           }
         }
@@ -134,7 +151,7 @@ namespace FastReport.Olap.Tests
       var categories = EngineCoreTests.Headers(slice.XAxisContainer, 0);
       Assert.Equal(categories[0].Text, grid[0, left]);
       Assert.Equal(2, categories[0].TreeRect.SizeCell);
-      Assert.Equal("", grid[0, left + 1] ?? "");
+      Assert.Equal(ext == "csv" || ext == "dbf" ? "" : Covered, grid[0, left + 1] ?? "");
       Assert.Equal(EngineCoreTests.Headers(slice.XAxisContainer, 1)[1].Text, grid[1, left + 1]);
       var regions = EngineCoreTests.Headers(slice.YAxisContainer, 0);
       for (int row = 0; row < slice.RowCount; row++)
