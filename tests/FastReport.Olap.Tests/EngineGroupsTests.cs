@@ -65,6 +65,10 @@ namespace FastReport.Olap.Tests
       between[0].ValueCondition = RangeValueCondition.Between;
       between[0].LowRange = 10.0;
       between[0].HighRange = 20.0;
+      between.Add();
+      // The editor deletes through the operator row above the range it removes.
+      between.Delete(0);
+      Assert.Equal(10.0, (double)between[0].LowRange);
       quantity.SetRangeFilter(between);
       Assert.Equal(quantity.UniqueValueCount - 11, quantity.DeniedUniqueValuesCount);
     }

@@ -273,12 +273,12 @@ namespace FastReport.Olap.Types
       DoChanged();
     }
 
-    /// <summary>Deletes the range at the given position.</summary>
+    /// <summary>Deletes the operator at the given position and the range it joins on: the range
+    /// editor's delete button sits on the operator row above that range.</summary>
     public void Delete(int index)
     {
-      ranges.RemoveAt(index);
-      if (operators.Count > 0)
-        operators.RemoveAt(Math.Max(0, index - 1));
+      ranges.RemoveAt(index + 1);
+      operators.RemoveAt(index);
       DoChanged();
     }
 
