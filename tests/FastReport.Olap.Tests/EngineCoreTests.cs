@@ -152,6 +152,41 @@ namespace FastReport.Olap.Tests
     }
 
     [Fact]
+    public void TreeAxisGivesEachMemberItsRowAndTraversesItsLevels()
+    {
+      Cube cube = LoadCube();
+      Slice slice = MakeSlice(cube, new[] { "Region", "Country" }, new string[0]);
+      AxisContainer y = slice.YAxisContainer;
+      y.AxisType = AxisType.Tree;
+      SliceField region = slice.SliceFields.GetFieldByName("Region");
+      Assert.Equal(1, y.VisibleLevelsCount);
+      Assert.Equal(region.UniqueValueCount + slice.SliceFields.GetFieldByName("Country").UniqueValueCount + 1, slice.RowCount);
+      var headers = new List<SliceDrawHeader>();
+      y.TraverseAxis(0, 0, 0, (s, h) => { headers.Add(h); return false; });
+      Assert.Equal(slice.RowCount, headers.Count);
+      SliceDrawHeader europe = headers.First(h => h.Text == "Europe");
+      Assert.Equal(0, europe.Level);
+      Assert.Equal(1, headers[europe.Cell + 1].TreeRect.Level);
+      Assert.Equal(Sum(cube, Is(cube, "Region", "Europe")), Value(slice, 0, europe.Cell), 6);
+      int rows = slice.RowCount;
+      y.SetExpanded(europe.TreeRect.Level, europe.NodeIndex, europe.MeasureIndex, false);
+      Assert.Equal(rows - 5, slice.RowCount);
+      // With the measures on the tree axis, they take the second shown level.
+      y.InsertMeasuresField(2);
+      Assert.Equal(2, y.VisibleLevelsCount);
+      headers.Clear();
+      y.TraverseAxis(1, 1, 0, (s, h) => { headers.Add(h); return false; });
+      Assert.Equal(slice.RowCount, headers.Count);
+      Assert.All(headers, h => Assert.True(h.Level == 1 && (h.CellProperties & PropertyOfCellAxis.TreeMeasureCell) != 0));
+      // A standard axis gives only the headers that reach into the levels asked for.
+      y.AxisType = AxisType.Standard;
+      headers.Clear();
+      y.TraverseAxis(1, 1, 0, (s, h) => { headers.Add(h); return false; });
+      Assert.DoesNotContain(headers, h => h.TreeRect.Level + h.TreeRect.SizeLevel <= 1);
+      Assert.Contains(headers, h => h.Text == "Europe" && h.Level == 1);
+    }
+
+    [Fact]
     public void MembersSortByValueAndByTotal()
     {
       Cube cube = LoadCube();

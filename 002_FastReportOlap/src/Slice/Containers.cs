@@ -197,8 +197,8 @@ namespace FastReport.Olap.Slice
     /// <summary>Header level of the measures, or -1.</summary>
     public override int MeasuresLevel { get { return Layout.MeasuresLevel; } }
 
-    /// <summary>Number of header levels shown: all levels, or one for a tree axis.</summary>
-    public int VisibleLevelsCount { get { return axisType == AxisType.Tree ? Math.Min(1, LevelsCount) : LevelsCount; } }
+    /// <summary>Number of header levels shown: all levels; for a tree axis the members column, and the measures column when the axis holds the measures.</summary>
+    public int VisibleLevelsCount { get { return Layout.Tree ? (MeasuresLevel >= 0 ? 2 : 1) : LevelsCount; } }
 
     /// <summary>Number of cells along the axis (columns or rows of the matrix).</summary>
     public int VisibleNodeCount { get { return Layout.Leaves.Count; } }
@@ -215,6 +215,8 @@ namespace FastReport.Olap.Slice
     /// <summary>Returns the description of a shown header level.</summary>
     public AxisLevelInfo GetVisibleLevelInfo(int fieldIndex)
     {
+      if (Layout.Tree)
+        return fieldIndex == 0 ? Layout.Dims[0] : Layout.Levels[MeasuresLevel];
       return Layout.Levels[fieldIndex];
     }
 
@@ -418,21 +420,21 @@ namespace FastReport.Olap.Slice
     }
 
     /// <summary>
-    /// Calls the handler for each header cell that lies in the levels firstLevel..lastLevel and ends at or after the cell firstCell,
-    /// ordered by cell and level, until the handler returns true.
+    /// Calls the handler for each header cell that lies in the shown levels firstLevel..lastLevel and ends at or after the cell firstCell,
+    /// ordered by cell and level, until the handler returns true. On a tree axis the members lie in shown level 0 (TreeRect.Level keeps
+    /// their level) and the measures in shown level 1.
     /// </summary>
     public void TraverseAxis(int firstLevel, int lastLevel, int firstCell, SliceAxisDrawCellHandler handler)
     {
-      bool tree = axisType == AxisType.Tree;
+      bool tree = Layout.Tree;
       foreach (SliceDrawHeader h in Layout.Headers)
       {
         SliceTreeRect r = h.TreeRect;
-        if (r.Cell + r.SizeCell - 1 < firstCell)
-          continue;
-        if (!tree && (r.Level + r.SizeLevel - 1 < firstLevel || r.Level > lastLevel))
+        int level = !tree ? r.Level : (h.CellProperties & PropertyOfCellAxis.TreeMeasureCell) != 0 ? 1 : 0;
+        if (r.Cell + r.SizeCell - 1 < firstCell || level + (tree ? 1 : r.SizeLevel) - 1 < firstLevel || level > lastLevel)
           continue;
         h.Cell = Math.Max(r.Cell, firstCell);
-        h.Level = tree ? 0 : Math.Max(r.Level, firstLevel);
+        h.Level = Math.Max(level, firstLevel);
         if (handler(this, h))
           break;
       }

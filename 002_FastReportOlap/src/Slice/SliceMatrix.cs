@@ -229,6 +229,12 @@ namespace FastReport.Olap.Slice
     internal readonly List<AxisLeaf> Leaves = new List<AxisLeaf>();
     internal readonly List<SliceDrawHeader> Headers = new List<SliceDrawHeader>();
 
+    /// <summary>True for a tree axis with member levels: one header column of indented members, plus a column of measures when the axis holds them.</summary>
+    internal bool Tree { get { return Axis.AxisType == AxisType.Tree && Dims.Count > 0; } }
+
+    /// <summary>The level the cells of a tree member start at: the measures level, or past the last level.</summary>
+    internal int TreeCellsLevel { get { return MeasuresLevel >= 0 ? MeasuresLevel : Levels.Count; } }
+
     internal AxisLayout(AxisContainer axis)
     {
       Axis = axis;
@@ -592,6 +598,8 @@ namespace FastReport.Olap.Slice
       if (level >= layout.Levels.Count)
         return AddLeaf(layout, new AxisLeaf() { Node = node, Measure = measure }) ? 1 : 0;
       AxisLevelInfo info = layout.Levels[level];
+      if (info.IsMeasure && layout.Tree)
+        return EmitLevel(layout, level + 1, node, measure);
       if (info.IsMeasure)
       {
         int total = 0;
@@ -610,7 +618,8 @@ namespace FastReport.Olap.Slice
       bool isRoot = node.Parent == null;
       if (isRoot && node.Children.Count > 0 && !layout.Axis.IsExpanded(node, measure))
         return EmitTotals(layout, level, node, measure, true);
-      TotalPosition pos = isRoot ? layout.Axis.GrandTotalPosition : TotalPositionOf(layout, node.Field);
+      // A tree member shows its values in its own row, which stands for its total.
+      TotalPosition pos = isRoot ? layout.Axis.GrandTotalPosition : layout.Tree ? TotalPosition.Hide : TotalPositionOf(layout, node.Field);
       // A value in no group has only its placeholder below it: a total would repeat it.
       if (!isRoot && !node.IsGroup && node.Children.Count == 1 && node.Children[0].IsEmptySub)
         pos = TotalPosition.Hide;
@@ -618,7 +627,7 @@ namespace FastReport.Olap.Slice
       if (pos == TotalPosition.Before)
         count += EmitTotals(layout, level, node, measure, false);
       foreach (AxisNode child in SortChildren(layout, node, measure))
-        count += EmitMember(layout, level, child, measure);
+        count += layout.Tree ? EmitTreeMember(layout, level, child) : EmitMember(layout, level, child, measure);
       if (pos == TotalPosition.After)
         count += EmitTotals(layout, level, node, measure, false);
       return count;
@@ -680,6 +689,26 @@ namespace FastReport.Olap.Slice
       return n;
     }
 
+    /// <summary>Emits a member of a tree axis: its own cells (its values), then the members under it when it is expanded.</summary>
+    private int EmitTreeMember(AxisLayout layout, int level, AxisNode node)
+    {
+      // The subgroup placeholder of a value in no group: the members under it follow the value directly.
+      if (node.IsEmptySub)
+        return layout.HasFieldLevelAfter(level) ? EmitLevel(layout, level + 1, node, -1) : 0;
+      if (IsHidden(layout, level, node, -1, false, 0))
+        return 0;
+      bool inNoGroup = node.Children.Count == 1 && node.Children[0].IsEmptySub;
+      bool deeper = layout.HasFieldLevelAfter(inNoGroup ? level + 1 : level);
+      bool expanded = node.IsGroup ? layout.Axis.IsGroupExpanded(node, -1) : deeper && layout.Axis.IsExpanded(node, -1);
+      PropertyOfCellAxis props = node.IsGroup ? (expanded ? PropertyOfCellAxis.GExpanded : PropertyOfCellAxis.GCollapsed)
+        : !deeper ? PropertyOfCellAxis.None : expanded ? PropertyOfCellAxis.Expanded : PropertyOfCellAxis.Collapsed;
+      int start = layout.Leaves.Count;
+      int n = EmitTail(layout, layout.TreeCellsLevel, node, -1, false, false, 0, AggregateFunction.None);
+      if (n > 0)
+        AddHeader(layout, level, 1, start, n, MemberText(node), props, node, level, -1, 0, node.ValueId, node.Field.Alignment);
+      return n + (expanded ? EmitLevel(layout, level + 1, node, -1) : 0);
+    }
+
     /// <summary>Emits the cells of a member that spans the levels down to spanEnd, with measure headers when spanEnd is the measures level.</summary>
     private int EmitTail(AxisLayout layout, int spanEnd, AxisNode node, int measure, bool isTotal, bool isGrandTotal, int totalIndex, AggregateFunction function)
     {
@@ -691,7 +720,8 @@ namespace FastReport.Olap.Slice
         int start = layout.Leaves.Count;
         if (AddLeaf(layout, new AxisLeaf() { Node = node, Measure = m.Index, IsTotal = isTotal, IsGrandTotal = isGrandTotal, TotalIndex = totalIndex, Function = function }))
         {
-          AddHeader(layout, spanEnd, layout.Levels.Count - spanEnd, start, 1, m.Caption, PropertyOfCellAxis.MeasureCell, node, spanEnd, m.Index, totalIndex, -1, m.Alignment);
+          AddHeader(layout, spanEnd, layout.Tree ? 1 : layout.Levels.Count - spanEnd, start, 1, m.Caption, layout.Tree ? PropertyOfCellAxis.TreeMeasureCell : PropertyOfCellAxis.MeasureCell,
+            node, spanEnd, m.Index, totalIndex, -1, m.Alignment);
           total++;
         }
       }
@@ -703,7 +733,7 @@ namespace FastReport.Olap.Slice
       bool isGrand = node.Parent == null;
       List<AggregateFunction> functions = new List<AggregateFunction>() { AggregateFunction.None };
       functions.AddRange(isGrand ? layout.Axis.AdditionalGrandTotalFunctions : node.Field.AdditionalTotalFunctions);
-      int spanEnd = measure < 0 && layout.MeasuresLevel > level ? layout.MeasuresLevel : layout.Levels.Count;
+      int spanEnd = layout.Tree ? layout.TreeCellsLevel : measure < 0 && layout.MeasuresLevel > level ? layout.MeasuresLevel : layout.Levels.Count;
       int count = 0;
       for (int k = 0; k < functions.Count; k++)
       {
@@ -728,7 +758,7 @@ namespace FastReport.Olap.Slice
           text = MemberText(node) + " " + funcText;
           props = PropertyOfCellAxis.StartTotal;
         }
-        AddHeader(layout, level, spanEnd - level, start, n, text, props, node, -1, measure, k, node.ValueId, isGrand ? Alignment.Left : node.Field.Alignment);
+        AddHeader(layout, level, layout.Tree ? 1 : spanEnd - level, start, n, text, props, node, -1, measure, k, node.ValueId, isGrand ? Alignment.Left : node.Field.Alignment);
         count += n;
       }
       return count;
