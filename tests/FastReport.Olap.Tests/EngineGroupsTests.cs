@@ -141,6 +141,11 @@ namespace FastReport.Olap.Tests
       amount.DisplayValueAs = DisplayValueAs.RowRank;
       for (int c = 0; c < cols - 1; c++)
         Assert.Equal(1 + row0.Take(cols - 1).Count(v => v > row0[c]), Value(slice, c, 0));
+      // Several flags: one cell each, beside one another.
+      amount.DisplayValueAs = DisplayValueAs.OriginalValue | DisplayValueAs.RowPercentTotal;
+      Assert.Equal(2 * cols, slice.ColCount);
+      Assert.Equal(row0[0], Value(slice, 0, 0), 6);
+      Assert.Equal(row0[0] / row0[cols - 1] * 100, Value(slice, 1, 0), 6);
     }
   }
 }

@@ -159,10 +159,12 @@ namespace FastReport.Olap.Slice
     internal bool IsGrandTotal;
     internal int TotalIndex;
     internal AggregateFunction Function;
+    /// <summary>The way the measure of the cell is shown (one cell per flag of the measure's DisplayValueAs).</summary>
+    internal DisplayValueAs Display;
 
     internal string Key
     {
-      get { return Node.Key + "|" + Measure.ToString() + (IsTotal ? "|T" + TotalIndex.ToString() : ""); }
+      get { return Node.Key + "|" + Measure.ToString() + (IsTotal ? "|T" + TotalIndex.ToString() : "") + (Display != 0 ? "|D" + ((int)Display).ToString() : ""); }
     }
   }
 
@@ -282,6 +284,7 @@ namespace FastReport.Olap.Slice
     internal int DefaultMeasure = -1;
     private readonly Dictionary<long, Accumulator[]> cells = new Dictionary<long, Accumulator[]>();
     private Func<AxisLeaf, bool> keep;
+    private DisplayValueAs display;
 
     internal SliceMatrix(Slice slice)
     {
@@ -463,7 +466,8 @@ namespace FastReport.Olap.Slice
         return;
       MeasureField mf = slice.MeasuresContainer.MeasureFields[measure];
       cell.Alignment = mf.Alignment;
-      DisplayValueAs display = DisplayOf(mf);
+      AxisLeaf measureLeaf = row.Measure >= 0 ? row : col;
+      DisplayValueAs display = measureLeaf.Display != 0 ? measureLeaf.Display : Displays(mf)[0];
       if (display != DisplayValueAs.OriginalValue)
         value = Display(display, col.Node, row.Node, measure, function, value);
       cell.Value = value;
@@ -473,13 +477,22 @@ namespace FastReport.Olap.Slice
         cell.Text = mf.FormatValue(value, display == DisplayValueAs.OriginalValue ? function : AggregateFunction.Count);
     }
 
-    /// <summary>The way a measure is shown: the first flag set after OriginalValue, else the value itself.</summary>
-    private static DisplayValueAs DisplayOf(MeasureField mf)
+    /// <summary>The ways a measure is shown, one cell each: every flag set, or the value itself when none is.</summary>
+    private static List<DisplayValueAs> Displays(MeasureField mf)
     {
+      List<DisplayValueAs> result = new List<DisplayValueAs>();
       foreach (DisplayValueAs d in Enum.GetValues(typeof(DisplayValueAs)))
-        if (d != DisplayValueAs.OriginalValue && (mf.DisplayValueAs & d) != 0)
-          return d;
-      return DisplayValueAs.OriginalValue;
+        if ((mf.DisplayValueAs & d) != 0)
+          result.Add(d);
+      if (result.Count == 0)
+        result.Add(DisplayValueAs.OriginalValue);
+      return result;
+    }
+
+    /// <summary>Header text of a measure shown one way: its caption, followed by the way when it is shown in several.</summary>
+    private static string DisplayCaption(MeasureField mf, DisplayValueAs d, int count)
+    {
+      return count == 1 ? mf.Caption : mf.Caption + " (" + Res.Get("Strings,s" + d.ToString()) + ")";
     }
 
     /// <summary>
@@ -562,6 +575,8 @@ namespace FastReport.Olap.Slice
 
     private bool AddLeaf(AxisLayout layout, AxisLeaf leaf)
     {
+      if (leaf.Measure >= 0)
+        leaf.Display = display;
       if (keep != null && !keep(leaf))
         return false;
       layout.Leaves.Add(leaf);
@@ -607,11 +622,16 @@ namespace FastReport.Olap.Slice
         {
           if (IsHidden(layout, level, node, m.Index, false, 0))
             continue;
-          int start = layout.Leaves.Count;
-          int n = EmitLevel(layout, level + 1, node, m.Index);
-          if (n > 0)
-            AddHeader(layout, level, 1, start, n, m.Caption, PropertyOfCellAxis.MeasureCell, node, level, m.Index, 0, -1, m.Alignment);
-          total += n;
+          List<DisplayValueAs> displays = Displays(m);
+          foreach (DisplayValueAs d in displays)
+          {
+            display = d;
+            int start = layout.Leaves.Count;
+            int n = EmitLevel(layout, level + 1, node, m.Index);
+            if (n > 0)
+              AddHeader(layout, level, 1, start, n, DisplayCaption(m, d, displays.Count), PropertyOfCellAxis.MeasureCell, node, level, m.Index, 0, -1, m.Alignment);
+            total += n;
+          }
         }
         return total;
       }
@@ -717,12 +737,17 @@ namespace FastReport.Olap.Slice
       int total = 0;
       foreach (MeasureField m in VisibleMeasures)
       {
-        int start = layout.Leaves.Count;
-        if (AddLeaf(layout, new AxisLeaf() { Node = node, Measure = m.Index, IsTotal = isTotal, IsGrandTotal = isGrandTotal, TotalIndex = totalIndex, Function = function }))
+        List<DisplayValueAs> displays = Displays(m);
+        foreach (DisplayValueAs d in displays)
         {
-          AddHeader(layout, spanEnd, layout.Tree ? 1 : layout.Levels.Count - spanEnd, start, 1, m.Caption, layout.Tree ? PropertyOfCellAxis.TreeMeasureCell : PropertyOfCellAxis.MeasureCell,
-            node, spanEnd, m.Index, totalIndex, -1, m.Alignment);
-          total++;
+          display = d;
+          int start = layout.Leaves.Count;
+          if (AddLeaf(layout, new AxisLeaf() { Node = node, Measure = m.Index, IsTotal = isTotal, IsGrandTotal = isGrandTotal, TotalIndex = totalIndex, Function = function }))
+          {
+            AddHeader(layout, spanEnd, layout.Tree ? 1 : layout.Levels.Count - spanEnd, start, 1, DisplayCaption(m, d, displays.Count),
+              layout.Tree ? PropertyOfCellAxis.TreeMeasureCell : PropertyOfCellAxis.MeasureCell, node, spanEnd, m.Index, totalIndex, -1, m.Alignment);
+            total++;
+          }
         }
       }
       return total;
