@@ -569,8 +569,14 @@ namespace FastReport.Olap.Slice
         AddLeaf(layout, new AxisLeaf() { Node = layout.Root });
       else
         EmitLevel(layout, 0, layout.Root, -1);
-      layout.Headers.Sort((a, b) => a.TreeRect.Cell != b.TreeRect.Cell ? a.TreeRect.Cell.CompareTo(b.TreeRect.Cell) : a.TreeRect.Level.CompareTo(b.TreeRect.Level));
+      layout.Headers.Sort((a, b) => a.TreeRect.Cell != b.TreeRect.Cell ? a.TreeRect.Cell.CompareTo(b.TreeRect.Cell) : SortLevel(layout, a).CompareTo(SortLevel(layout, b)));
       this.keep = null;
+    }
+
+    /// <summary>The level a header is ordered by within its cell: its level, or on a tree axis its shown level (members before measures).</summary>
+    private static int SortLevel(AxisLayout layout, SliceDrawHeader h)
+    {
+      return !layout.Tree ? h.TreeRect.Level : (h.CellProperties & PropertyOfCellAxis.TreeMeasureCell) != 0 ? 1 : 0;
     }
 
     private bool AddLeaf(AxisLayout layout, AxisLeaf leaf)
