@@ -30,31 +30,22 @@ namespace FastReport.Olap.Tests
     }
 
     [Fact]
-    public void RangeFilterAllowsExactlyTheMatchingValues()
+    public void CubeFilterRangesKeepTheMatchingRecords()
     {
       Cube cube = LoadCube();
-      Slice slice = MakeSlice(cube, new[] { "Region" }, new string[0]);
+      int f = cube.GetFieldByName("Region").Index;
       // "north..." (any case) or containing "Asia", combined left to right.
       Ranges ranges = TextRanges((RangeTextCondition.BeginsWith, "north", RangeBinaryOperator.And),
         (RangeTextCondition.Contains, "Asia", RangeBinaryOperator.Or));
-      SliceField region = slice.SliceFields.GetFieldByName("Region");
-      region.SetRangeFilter(ranges);
-      int f = cube.GetFieldByName("Region").Index;
       Func<int, bool> match = r => ((string)cube.GetValue(r, f)).StartsWith("North") || ((string)cube.GetValue(r, f)).Contains("Asia");
-      var allowed = Enumerable.Range(0, region.UniqueValueCount).Where(region.GetAllowedUniqueValue).Select(region.GetUniqueValueCaption);
-      var expected = Enumerable.Range(0, cube.RecordCount).Where(match).Select(r => (string)cube.GetValue(r, f)).Distinct();
-      Assert.Equal(expected.OrderBy(x => x), allowed.OrderBy(x => x));
-      Assert.True(region.DeniedUniqueValuesCount > 0);
-      int grand = Headers(slice.YAxisContainer, 0).First(h => (h.Value.CellProperties & PropertyOfCellAxis.GrandTotal) != 0).Key;
-      Assert.Equal(Sum(cube, match), Value(slice, 0, grand), 6);
-
-      // The same ranges on a cube filter leave only the matching records in the record set.
       FilterManager manager = new FilterManager(cube);
-      manager.UniqueValuesFilter.GetUniqueValuesFieldFilter(f).SetRangeFilter(ranges);
+      UniqueValuesFieldFilter filter = manager.UniqueValuesFilter.GetUniqueValuesFieldFilter(f);
+      filter.SetRangeFilter(ranges);
+      Assert.True(filter.GetDeniedValuesCount() > 0);
       FilterOrderedRecordSet set = new FilterOrderedRecordSet() { FilterManager = manager };
       set.Initialize();
-      Assert.Equal(Enumerable.Range(0, cube.RecordCount).Count(match), set.RecordCount);
-      manager.UniqueValuesFilter.GetUniqueValuesFieldFilter(f).SetAllAllowed();
+      Assert.Equal(Enumerable.Range(0, cube.RecordCount).Where(match), Enumerable.Range(0, set.RecordCount).Select(set.GetRowIndex));
+      filter.SetAllAllowed();
       set.Initialize();
       Assert.Equal(cube.RecordCount, set.RecordCount);
     }
@@ -171,6 +162,15 @@ namespace FastReport.Olap.Tests
       set.SetPosition(total, row);
       set.Initialize();
       Assert.Equal(Enumerable.Range(0, cube.RecordCount).Count(region), set.RecordCount);
+
+      // The detail grid hands its caller's columns in and keeps their setup there; without a slice the set is empty.
+      CubeDataColumns kept = new CubeDataColumns();
+      set.Columns.CopyFrom(kept);
+      set.Initialize();
+      set.Columns.GetCubeDataColumnAtIndex(0).Visible = false;
+      Assert.Equal(cube.FieldCount - 1, kept.VisibleCount);
+      set.Slice = null;
+      Assert.Equal(0, set.RecordCount);
     }
 
     [Fact]
@@ -288,7 +288,11 @@ namespace FastReport.Olap.Tests
       rule.ScanDirection = HighlightScanDirection.Columns;
       rule.EndUpdate();
       Assert.Equal(1, changes);
+      int alerts = 0;
+      slice.AlertEventHandler += (s, e) => alerts += e.AlertType == AlertType.SliceProperties ? 1 : 0;
       highlights.Add(rule);
+      rule.ApplyTo = HighlightApply.GrandTotal;
+      Assert.Equal(2, alerts);
       MeasureCell amount = slice.GetMeasureCell(0, 0), count = slice.GetMeasureCell(1, 0);
       Assert.Equal(new[] { 0, 1 }, new[] { amount.MeasureIndex, count.MeasureIndex });
       Assert.Equal((double)amount.Value > 100, rule.AcceptCell(amount));

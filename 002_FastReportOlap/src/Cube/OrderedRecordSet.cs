@@ -62,12 +62,13 @@ namespace FastReport.Olap.Cube
       return columns.Find(c => c.Field == field);
     }
 
-    /// <summary>Copies the columns of another set.</summary>
+    /// <summary>
+    /// Takes the columns of another set as they are: a change of the columns in either set shows in
+    /// both (the detail grid keeps its column setup in the caller's set this way).
+    /// </summary>
     public void CopyFrom(CubeDataColumns value)
     {
-      columns.Clear();
-      foreach (CubeDataColumn c in value.columns)
-        columns.Add(new CubeDataColumn(c.Field) { Width = c.Width, Visible = c.Visible, SortIndex = c.SortIndex, SortDirection = c.SortDirection });
+      columns = value.columns;
     }
 
     // Rebuilds the columns from the fields of the cube unless they already show them.
@@ -105,8 +106,8 @@ namespace FastReport.Olap.Cube
     /// <summary>The columns.</summary>
     public CubeDataColumns Columns { get { return columns; } }
 
-    /// <summary>The number of records in the view.</summary>
-    public int RecordCount { get { return rows.Count; } }
+    /// <summary>The number of records in the view; 0 without a cube.</summary>
+    public int RecordCount { get { return GetCube() == null ? 0 : rows.Count; } }
 
     /// <summary>The cube whose records are shown, or null.</summary>
     protected abstract Cube GetCube();

@@ -5,17 +5,18 @@ namespace FastReport.Olap.Slice
   using FastReport.Olap.Utils;
 
   /// <summary>
-  /// The kinds of cells a highlight applies to.
+  /// The kinds of cells a highlight applies to. The rule editor lists them at the value shifted
+  /// right by one, so the values are 1, 2 and 4.
   /// </summary>
   [Flags]
   public enum HighlightApply
   {
     /// <summary>Ordinary cells.</summary>
-    Cells = 2,
+    Cells = 1,
     /// <summary>Total cells.</summary>
-    Totals = 4,
+    Totals = 2,
     /// <summary>Grand total cells.</summary>
-    GrandTotal = 8
+    GrandTotal = 4
   }
 
   /// <summary>
@@ -155,7 +156,7 @@ namespace FastReport.Olap.Slice
   {
     private List<CustomHighlight> items = new List<CustomHighlight>();
 
-    /// <summary>Raised when a highlight was added, removed or changed.</summary>
+    /// <summary>Raised when a highlight was added, removed or changed (the slice then raises SliceProperties).</summary>
     public event EventHandler Changed;
 
     /// <summary>Creates the list of the measure.</summary>
@@ -191,6 +192,8 @@ namespace FastReport.Olap.Slice
     {
       if (Changed != null)
         Changed(this, EventArgs.Empty);
+      if (MeasureField != null && MeasureField.slice != null)
+        MeasureField.slice.PropertiesChanged();
     }
 
     /// <summary>
