@@ -226,6 +226,30 @@ namespace FastReport.Olap.Tests
     }
 
     [Fact]
+    public void FieldAndTopNListsHandOnTheirItems()
+    {
+      Cube cube = LoadCube();
+      Slice slice = MakeSlice(cube, new[] { "Country" }, new string[0]);
+      // The web drag takes the item of a fields-popup node by the node's index.
+      SliceFieldsDataProvider fields = new SliceFieldsDataProvider(slice);
+      Assert.Same(slice.SliceFields[2], fields.GetDragItem(fields.GetNodeByIndex(2)));
+      // The column chooser reads back the field and state of each node.
+      CubeFieldsDataProvider columns = new CubeFieldsDataProvider(cube);
+      columns.SetSingleCheck(columns.GetNodeByIndex(1));
+      var checkedFields = new List<object>();
+      columns.Traverse(columns.GetFirstNode(), n => { if (columns.GetNodeState(n) == CheckState.Checked) checkedFields.Add(((Node)n).Data); return false; });
+      Assert.Equal(new object[] { cube.GetField(1) }, checkedFields);
+      // The TopN popup lists each TopN with its processor.
+      slice.TopNs.SetTopN(slice.YAxisContainer.AxisFields.GetAxisFieldByIndex(0), slice.MeasuresContainer.GetMeasureField(0), TopType.Top, 3, true);
+      TopNDataProvider topN = new TopNDataProvider(slice);
+      object node = topN.GetFirstNode();
+      Assert.Null(topN.GetNextSibling(node));
+      Assert.Contains(slice.YAxisContainer.AxisFields.GetAxisFieldByIndex(0).Caption, topN.GetNodeText(node));
+      ((TopNProcessor)((Node)node).Data).Active = false;
+      Assert.Equal(0, slice.TopNs.ActiveCount);
+    }
+
+    [Fact]
     public void HighlightStatisticsByRowAndColumn()
     {
       Slice slice = MakeSlice(LoadCube(), new[] { "Region" }, new[] { "Category" });
