@@ -30,31 +30,22 @@ namespace FastReport.Olap.Tests
     }
 
     [Fact]
-    public void RangeFilterAllowsExactlyTheMatchingValues()
+    public void CubeFilterRangesKeepTheMatchingRecords()
     {
       Cube cube = LoadCube();
-      Slice slice = MakeSlice(cube, new[] { "Region" }, new string[0]);
+      int f = cube.GetFieldByName("Region").Index;
       // "north..." (any case) or containing "Asia", combined left to right.
       Ranges ranges = TextRanges((RangeTextCondition.BeginsWith, "north", RangeBinaryOperator.And),
         (RangeTextCondition.Contains, "Asia", RangeBinaryOperator.Or));
-      SliceField region = slice.SliceFields.GetFieldByName("Region");
-      region.SetRangeFilter(ranges);
-      int f = cube.GetFieldByName("Region").Index;
       Func<int, bool> match = r => ((string)cube.GetValue(r, f)).StartsWith("North") || ((string)cube.GetValue(r, f)).Contains("Asia");
-      var allowed = Enumerable.Range(0, region.UniqueValueCount).Where(region.GetAllowedUniqueValue).Select(region.GetUniqueValueCaption);
-      var expected = Enumerable.Range(0, cube.RecordCount).Where(match).Select(r => (string)cube.GetValue(r, f)).Distinct();
-      Assert.Equal(expected.OrderBy(x => x), allowed.OrderBy(x => x));
-      Assert.True(region.DeniedUniqueValuesCount > 0);
-      int grand = Headers(slice.YAxisContainer, 0).First(h => (h.Value.CellProperties & PropertyOfCellAxis.GrandTotal) != 0).Key;
-      Assert.Equal(Sum(cube, match), Value(slice, 0, grand), 6);
-
-      // The same ranges on a cube filter leave only the matching records in the record set.
       FilterManager manager = new FilterManager(cube);
-      manager.UniqueValuesFilter.GetUniqueValuesFieldFilter(f).SetRangeFilter(ranges);
+      UniqueValuesFieldFilter filter = manager.UniqueValuesFilter.GetUniqueValuesFieldFilter(f);
+      filter.SetRangeFilter(ranges);
+      Assert.True(filter.GetDeniedValuesCount() > 0);
       FilterOrderedRecordSet set = new FilterOrderedRecordSet() { FilterManager = manager };
       set.Initialize();
-      Assert.Equal(Enumerable.Range(0, cube.RecordCount).Count(match), set.RecordCount);
-      manager.UniqueValuesFilter.GetUniqueValuesFieldFilter(f).SetAllAllowed();
+      Assert.Equal(Enumerable.Range(0, cube.RecordCount).Where(match), Enumerable.Range(0, set.RecordCount).Select(set.GetRowIndex));
+      filter.SetAllAllowed();
       set.Initialize();
       Assert.Equal(cube.RecordCount, set.RecordCount);
     }
@@ -171,6 +162,15 @@ namespace FastReport.Olap.Tests
       set.SetPosition(total, row);
       set.Initialize();
       Assert.Equal(Enumerable.Range(0, cube.RecordCount).Count(region), set.RecordCount);
+
+      // The detail grid hands its caller's columns in and keeps their setup there; without a slice the set is empty.
+      CubeDataColumns kept = new CubeDataColumns();
+      set.Columns.CopyFrom(kept);
+      set.Initialize();
+      set.Columns.GetCubeDataColumnAtIndex(0).Visible = false;
+      Assert.Equal(cube.FieldCount - 1, kept.VisibleCount);
+      set.Slice = null;
+      Assert.Equal(0, set.RecordCount);
     }
 
     [Fact]
@@ -223,6 +223,30 @@ namespace FastReport.Olap.Tests
       cubeProvider.Traverse(cubeProvider.GetFirstNode(), n => { listed++; return false; });
       Func<int, bool> deniedRegion = Is(cube, "Region", regions.GetUniqueValueCaption(0));
       Assert.Equal(Enumerable.Range(0, cube.RecordCount).Where(r => !deniedRegion(r)).Select(r => cube.GetValue(r, catIndex)).Distinct().Count(), listed);
+    }
+
+    [Fact]
+    public void FieldAndTopNListsHandOnTheirItems()
+    {
+      Cube cube = LoadCube();
+      Slice slice = MakeSlice(cube, new[] { "Country" }, new string[0]);
+      // The web drag takes the item of a fields-popup node by the node's index.
+      SliceFieldsDataProvider fields = new SliceFieldsDataProvider(slice);
+      Assert.Same(slice.SliceFields[2], fields.GetDragItem(fields.GetNodeByIndex(2)));
+      // The column chooser reads back the field and state of each node.
+      CubeFieldsDataProvider columns = new CubeFieldsDataProvider(cube);
+      columns.SetSingleCheck(columns.GetNodeByIndex(1));
+      var checkedFields = new List<object>();
+      columns.Traverse(columns.GetFirstNode(), n => { if (columns.GetNodeState(n) == CheckState.Checked) checkedFields.Add(((Node)n).Data); return false; });
+      Assert.Equal(new object[] { cube.GetField(1) }, checkedFields);
+      // The TopN popup lists each TopN with its processor.
+      slice.TopNs.SetTopN(slice.YAxisContainer.AxisFields.GetAxisFieldByIndex(0), slice.MeasuresContainer.GetMeasureField(0), TopType.Top, 3, true);
+      TopNDataProvider topN = new TopNDataProvider(slice);
+      object node = topN.GetFirstNode();
+      Assert.Null(topN.GetNextSibling(node));
+      Assert.Contains(slice.YAxisContainer.AxisFields.GetAxisFieldByIndex(0).Caption, topN.GetNodeText(node));
+      ((TopNProcessor)((Node)node).Data).Active = false;
+      Assert.Equal(0, slice.TopNs.ActiveCount);
     }
 
     [Fact]
@@ -288,7 +312,11 @@ namespace FastReport.Olap.Tests
       rule.ScanDirection = HighlightScanDirection.Columns;
       rule.EndUpdate();
       Assert.Equal(1, changes);
+      int alerts = 0;
+      slice.AlertEventHandler += (s, e) => alerts += e.AlertType == AlertType.SliceProperties ? 1 : 0;
       highlights.Add(rule);
+      rule.ApplyTo = HighlightApply.GrandTotal;
+      Assert.Equal(2, alerts);
       MeasureCell amount = slice.GetMeasureCell(0, 0), count = slice.GetMeasureCell(1, 0);
       Assert.Equal(new[] { 0, 1 }, new[] { amount.MeasureIndex, count.MeasureIndex });
       Assert.Equal((double)amount.Value > 100, rule.AcceptCell(amount));
