@@ -115,9 +115,8 @@ namespace FastReport.Olap.Forms
 
             foreach (HighlightApply ha in Enum.GetValues(typeof(HighlightApply)))
             {
-                // Each apply item sits at the value shifted right by one, so the enum values are
-                // taken to be 2, 4 and 8, giving list items 0, 1 and 2. A value of 1 or 16 would
-                // land on the wrong text or fall outside the three entries.
+                // Each apply item sits at the value shifted right by one: the enum values 1, 2
+                // and 4 give list items 0, 1 and 2.
                 applyToBox.Items.Add(Res.Get(applyToStr[Convert.ToInt32(ha) >> 1]));
             }
 
@@ -191,7 +190,7 @@ namespace FastReport.Olap.Forms
             }
             foreach (HighlightApply ha in Enum.GetValues(typeof(HighlightApply)))
             {
-                // This uses the same shift as Localize, so the flag at value 4 checks item 1. A
+                // This uses the same shift as Localize, so the flag at value 4 checks item 2. A
                 // flag counts as checked when its bit appears anywhere in ApplyTo.
                 applyToBox.SetItemChecked(Convert.ToInt32(ha) >> 1, (rule.ApplyTo & ha) != 0);
             }
