@@ -33,6 +33,9 @@ namespace FastReport.Olap.Tests
       double americasSum = Sum(cube, r => Is(cube, "Region", "North America")(r) || Is(cube, "Region", "South America")(r));
       Assert.Equal(americasSum, Value(slice, 0, 2), 6);
       Assert.Equal("Rest", level0[3].Text);
+      int last;
+      int level = slice.YAxisContainer.GetLevelOfRegionField(0);
+      Assert.Equal(1, slice.YAxisContainer.GetVisibleIndicesAtDimValueID(level, region.GetUniqueValueId("South America"), out last));
       int rows = slice.RowCount;
       slice.YAxisContainer.SetExpandedGroup(0, g.NodeIndex, g.MeasureIndex, false);
       Assert.Equal(rows - 2, slice.RowCount);

@@ -263,6 +263,9 @@ namespace FastReport.Olap.Slice
       int first = -1;
       lastIndex = -1;
       AxisLayout layout = Layout;
+      // The values of a grouped field stand on its subgroup level; its own level holds the groups.
+      if (level + 1 < layout.Levels.Count && layout.Levels[level + 1].LevelType == AxisLevelType.SubGroup)
+        level++;
       for (int i = 0; i < layout.Leaves.Count; i++)
       {
         AxisNode node = layout.NodeAtLevel(layout.Leaves[i].Node, level);
