@@ -233,6 +233,10 @@ namespace FastReport.Olap.Tests
       // The web drag takes the item of a fields-popup node by the node's index.
       SliceFieldsDataProvider fields = new SliceFieldsDataProvider(slice);
       Assert.Same(slice.SliceFields[2], fields.GetDragItem(fields.GetNodeByIndex(2)));
+      // The last item counts records once dropped on the data area.
+      VirtualField count = (VirtualField)fields.GetDragItem(fields.GetNodeByIndex(slice.SliceFields.Count));
+      slice.MeasuresContainer.AddMeasure(new MeasureField(slice, count.AggregateFunction, null, null, null, "", count.Caption, false));
+      Assert.Equal((double)cube.RecordCount, (double)slice.GetMeasureCell(2, slice.RowCount - 1).Value);
       // The column chooser reads back the field and state of each node.
       CubeFieldsDataProvider columns = new CubeFieldsDataProvider(cube);
       columns.SetSingleCheck(columns.GetNodeByIndex(1));

@@ -4,6 +4,7 @@ namespace FastReport.Olap.Slice
   using System.Collections.Generic;
   using FastReport.Olap.Cube;
   using FastReport.Olap.Types;
+  using FastReport.Olap.Utils;
 
   /// <summary>
   /// Flat list of the fields of a cube (Node.Data is the CubeField) with a check state per node that
@@ -141,8 +142,12 @@ namespace FastReport.Olap.Slice
     {
       NodeTree tree = new NodeTree();
       if (slice != null)
+      {
         foreach (SliceField f in slice.SliceFields)
           tree.Add(null, f, 0);
+        // The count of records, which becomes a measure without a base field.
+        tree.Add(null, new VirtualField(slice, AggregateFunction.Count, "Count", Res.Get("Strings,sAggCount")), 0);
+      }
       Tree = tree;
       base.UpdateTree();
     }
