@@ -6,6 +6,7 @@ namespace FastReport.BG.Tests
   using System.Collections;
   using System.Drawing;
   using System.Linq;
+  using System.Reflection;
   using System.Windows.Forms;
   using FastReport.BG.Bubble;
   using FastReport.BG.Common;
@@ -96,10 +97,16 @@ namespace FastReport.BG.Tests
       var sales = H.Sales();
       var chart = H.Chart<TreeMap>(sales);
       var crumbs = new BreadCrumbs.BreadCrumbs { Width = 300, DrillDownView = chart };
-      // The caption of West, above its children.
-      Point west = Top(chart, "West").Bounds.Location + new Size(6, 6);
-      H.Call(chart, "OnMouseDoubleClick", H.Mouse(west, MouseButtons.Left, 2));
-      Assert.Equal("West", chart.DrillDownRecord.Text);
+      var icicle = H.Chart<Icicle>(sales);
+      foreach (var c in new HierarchicalChartBase[] { icicle, chart })
+      {
+        // Near the corner of West: its band on the icicle, its caption above its children on the tree map.
+        H.Call(c, "OnMouseDoubleClick", H.Mouse(Top(c, "West").Bounds.Location + new Size(6, 6), MouseButtons.Left, 2));
+        Assert.Equal("West", c.DrillDownRecord.Text);
+      }
+      // The drill-down node heads the icicle, and a double click on it goes back up.
+      H.Call(icicle, "OnMouseDoubleClick", H.Mouse(icicle.DrillDownNode.Bounds.Location + new Size(6, 6), MouseButtons.Left, 2));
+      Assert.Same(icicle.RootNode, icicle.DrillDownNode);
 
       var list = (IList)H.Field(crumbs, "breadCrumbs");
       Assert.Equal(2, list.Count);
@@ -128,16 +135,26 @@ namespace FastReport.BG.Tests
       Assert.Equal(new[] { "B", "A" }, chart.SelectedRecords.Select(r => r.Text));
       Assert.Equal(new[] { "West", "A" }, chart.SelectedRecordTextPath);
 
+      // Hovering pops up the chart's own tip (ShowAlways, as no window is active under the test).
+      var tip = (Common.ToolTip)typeof(ChartBase).GetField("tip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart);
+      tip.ShowAlways = true;
       chart.ToolTipOptions.Template = "{0} = {1}";
-      var tip = new Common.ToolTip(chart);
-      var args = new ToolTipShowEventArgs(tip, eastB.Record);
-      chart.ShowToolTip(args);
-      Assert.Equal("B = 30", args.Text);
-      int plainWidth = args.Size.Width;
-
-      chart.ToolTipShow += (s, e) => { e.HTMLTags = true; e.Text = "<b>" + e.Record.Text + "</b><br><font color=\"red\">" + e.Text + "</font>"; };
-      args = new ToolTipShowEventArgs(tip, eastB.Record);
-      chart.ShowToolTip(args);
+      ToolTipShowEventArgs args = null;
+      int plainWidth = 0;
+      chart.ToolTipShow += (s, e) =>
+      {
+        args = e;
+        plainWidth = e.Size.Width;
+        e.HTMLTags = true;
+        e.Text = "<b>" + e.Record.Text + "</b><br><font color=\"red\">" + e.Text + "</font>";
+      };
+      H.Call(chart, "OnMouseEnter", EventArgs.Empty);
+      for (int i = 0; i < 150 && args == null; i++)
+      {
+        Application.DoEvents();
+        System.Threading.Thread.Sleep(20);
+      }
+      Assert.Equal("<b>B</b><br><font color=\"red\">B = 30</font>", args.Text);
       Assert.True(args.Size.Width < plainWidth + 20 && args.Size.Height > 2 * chart.Font.Height, args.Size.ToString());
       using (var bmp = new Bitmap(args.Size.Width, args.Size.Height))
       {

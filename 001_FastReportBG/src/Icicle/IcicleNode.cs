@@ -101,13 +101,19 @@ namespace FastReport.BG.Icicle
 		/// Lays out the node in the band and its children in the next level's band.
 		/// </summary>
 		/// <remarks>
-		/// The node at level 0 (the root or the drill-down node) is given the band just outside the
-		/// bounds, so that the levels below it fill the whole chart.
+		/// At level 0 the root is given the band just outside the bounds, so that the levels below
+		/// it fill the whole chart; a drill-down node takes the first band, where a double click
+		/// takes the chart back up.
 		/// </remarks>
 		public void Build(IcicleGeometry geometry, RectangleF rect)
 		{
+			if (geometry.Level == 0 && Parent != null)
+			{
+				geometry = new IcicleGeometry(geometry.Bounds, geometry.Direction, geometry.Depth + 1, 0);
+				rect = geometry.Rect(geometry.SideStart, geometry.SideSize);
+			}
 			this.geometry = geometry;
-			if (geometry.Level == 0)
+			if (geometry.Level == 0 && Parent == null)
 			{
 				float size = geometry.LevelSize;
 				switch (geometry.Direction)
@@ -129,7 +135,7 @@ namespace FastReport.BG.Icicle
 			if (!Visible)
 				return;
 
-			if (geometry.Level > 0 && !rect.IsEmpty)
+			if (Parent != null && !rect.IsEmpty)
 				icicle.DoDrawRecord(new IcicleRecordDrawEventArgs(g, rect, DrawStyle, Record, geometry));
 
 			if (children != null)
@@ -141,7 +147,7 @@ namespace FastReport.BG.Icicle
 		{
 			if (!Visible)
 				return null;
-			if (geometry.Level > 0 && rect.Contains(pt))
+			if (Parent != null && rect.Contains(pt))
 				return this;
 			if (children != null)
 				foreach (IcicleNode child in children)
