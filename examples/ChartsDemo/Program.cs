@@ -1,16 +1,16 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Windows.Forms;
+using FastReport.BG.Data;
+using FastReport.BG.Gantt;
+using FastReport.BG.Icicle;
+using FastReport.BG.Styling;
+
 namespace ChartsDemo
 {
-  using System;
-  using System.Data;
-  using System.Drawing;
-  using System.Drawing.Imaging;
-  using System.IO;
-  using System.Windows.Forms;
-  using FastReport.BG.Data;
-  using FastReport.BG.Gantt;
-  using FastReport.BG.Icicle;
-  using FastReport.BG.Styling;
-
   /// <summary>
   /// One window with the Sunburst, TreeMap, Icicle and Bubble charts, breadcrumbs linked to the
   /// sunburst and a Gantt chart, all on sample data. With "--png dir" it saves each chart as a PNG

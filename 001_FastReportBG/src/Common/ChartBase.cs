@@ -1,10 +1,10 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace FastReport.BG.Common
 {
-  using System;
-  using System.ComponentModel;
-  using System.Drawing;
-  using System.Windows.Forms;
-
   /// <summary>
   /// Base control of every chart: painting through <see cref="Draw"/>, hit testing, the hovered
   /// node, tooltips, the context menu and node colours.

@@ -1,9 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+
 namespace FastReport.BG.Data
 {
-  using System;
-  using System.Collections.Generic;
-  using System.ComponentModel;
-
   /// <summary>
   /// Base class of the data sources of hierarchical charts: a root record whose children are the
   /// records shown.

@@ -1,3 +1,5 @@
+using System;
+
 namespace FastReport.BG.Data
 {
     /// <summary>
@@ -14,11 +16,6 @@ namespace FastReport.BG.Data
     {
         IRecord Record { get; }
     }
-}
-
-namespace FastReport.BG.Data
-{
-    using System;
 
     /// <summary>
     /// Base class of chart records: stores the text, value and tag and raises Change when one of

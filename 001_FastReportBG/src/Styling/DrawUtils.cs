@@ -1,7 +1,7 @@
+using System.Drawing;
+
 namespace FastReport.BG.Styling
 {
-  using System.Drawing;
-
   /// <summary>
   /// Shared drawing objects: the default chart font, the screen resolution and a graphics object
   /// for measuring text.

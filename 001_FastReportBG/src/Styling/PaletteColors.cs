@@ -1,7 +1,7 @@
+using System.Drawing;
+
 namespace FastReport.BG.Styling
 {
-  using System.Drawing;
-
   /// <summary>
   /// The colour tables of the predefined palettes.
   /// </summary>

@@ -1,8 +1,8 @@
+using System.Drawing;
+using FastReport.BG.Styling;
+
 namespace FastReport.BG.Utils
 {
-  using System.Drawing;
-  using FastReport.BG.Styling;
-
   /// <summary>
   /// Colour helpers for nested chart elements.
   /// </summary>

@@ -1,8 +1,8 @@
+using System;
+using System.ComponentModel;
+
 namespace FastReport.BG.Utils
 {
-  using System;
-  using System.ComponentModel;
-
   /// <summary>
   /// Converts values to and from invariant strings through their type converters.
   /// </summary>

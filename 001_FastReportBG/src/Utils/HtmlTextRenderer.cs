@@ -1,10 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Text.RegularExpressions;
+
 namespace FastReport.BG.Utils
 {
-  using System;
-  using System.Collections.Generic;
-  using System.Drawing;
-  using System.Text.RegularExpressions;
-
   /// <summary>
   /// Lays out and draws text with simple HTML tags: b, i, u, s, br and font color.
   /// </summary>

@@ -1,8 +1,8 @@
+using System.Collections.Generic;
+using System.Drawing;
+
 namespace FastReport.BG.Utils
 {
-  using System.Collections.Generic;
-  using System.Drawing;
-
   /// <summary>
   /// Images shown inline by the HTML text renderer, kept by their source name.
   /// </summary>

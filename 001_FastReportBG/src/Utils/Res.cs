@@ -1,8 +1,8 @@
+using System.Collections.Generic;
+using System.IO;
+
 namespace FastReport.BG.Utils
 {
-  using System.Collections.Generic;
-  using System.IO;
-
   /// <summary>
   /// Gives the localized strings of the library, read from the embedded English resource file.
   /// </summary>

@@ -1,9 +1,9 @@
+using System;
+using System.IO;
+using System.Xml;
+
 namespace FastReport.BG.Utils
 {
-  using System;
-  using System.IO;
-  using System.Xml;
-
   /// <summary>
   /// A tree of <see cref="XmlItem"/> objects saved to and loaded from XML.
   /// </summary>

@@ -1,8 +1,8 @@
+using System.Collections.Generic;
+using System.Globalization;
+
 namespace FastReport.BG.Utils
 {
-  using System.Collections.Generic;
-  using System.Globalization;
-
   /// <summary>
   /// A named element of a <see cref="XmlDocument"/>: ordered properties and child items.
   /// </summary>

@@ -1,11 +1,11 @@
+using System;
+using System.Collections.Generic;
+using FastReport.Olap.Cube;
+using FastReport.Olap.Types;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Slice
 {
-  using System;
-  using System.Collections.Generic;
-  using FastReport.Olap.Cube;
-  using FastReport.Olap.Types;
-  using FastReport.Olap.Utils;
-
   /// <summary>
   /// Flat list of the fields of a cube (Node.Data is the CubeField) with a check state per node that
   /// the caller sets and reads; the node kind can be changed through <see cref="NodeKindNeeded"/>.
@@ -13,14 +13,14 @@ namespace FastReport.Olap.Slice
   public class CubeFieldsDataProvider : CustomTreeProvider
   {
     /// <summary>The cube whose fields are listed.</summary>
-    public Cube cube;
+    public Cube.Cube cube;
     private Dictionary<Node, CheckState> states = new Dictionary<Node, CheckState>();
 
     /// <summary>Asks for the kind of a node (Check by default).</summary>
     public event NodeKindEventHandler NodeKindNeeded;
 
     /// <summary>Lists the fields of the cube.</summary>
-    public CubeFieldsDataProvider(Cube cube)
+    public CubeFieldsDataProvider(Cube.Cube cube)
     {
       this.cube = cube;
       if (cube != null)

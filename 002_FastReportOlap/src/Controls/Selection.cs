@@ -1,8 +1,8 @@
+using System;
+using System.Drawing;
+
 namespace FastReport.Olap.Controls
 {
-  using System;
-  using System.Drawing;
-
   /// <summary>
   /// A rectangle of selected grid cells: Start is the focused (anchor) cell, Stop the far corner.
   /// Rect spans both; its Width and Height count the extra cells, so Right and Bottom are the last

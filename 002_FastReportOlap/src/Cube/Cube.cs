@@ -1,12 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using FastReport.Olap.Types;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Cube
 {
-  using System;
-  using System.Collections.Generic;
-  using System.ComponentModel;
-  using System.Globalization;
-  using FastReport.Olap.Types;
-  using FastReport.Olap.Utils;
-
   /// <summary>
   /// The data of the slices: fields and records, loaded from and saved to an .mdc file.
   /// </summary>

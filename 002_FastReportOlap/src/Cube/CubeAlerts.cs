@@ -1,9 +1,9 @@
+using System;
+using System.ComponentModel;
+using FastReport.Olap.Types;
+
 namespace FastReport.Olap.Cube
 {
-  using System;
-  using System.ComponentModel;
-  using FastReport.Olap.Types;
-
   /// <summary>
   /// Arguments of a cube alert.
   /// </summary>

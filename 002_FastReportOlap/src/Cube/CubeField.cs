@@ -1,7 +1,7 @@
+using FastReport.Olap.Types;
+
 namespace FastReport.Olap.Cube
 {
-  using FastReport.Olap.Types;
-
   /// <summary>
   /// A field (column) of a cube.
   /// </summary>

@@ -1,11 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using FastReport.Olap.Slice;
+using FastReport.Olap.Types;
+
 namespace FastReport.Olap.Cube
 {
-  using System;
-  using System.Collections.Generic;
-  using System.ComponentModel;
-  using FastReport.Olap.Slice;
-  using FastReport.Olap.Types;
-
   /// <summary>
   /// Arguments of the alert of a <see cref="FilterManager"/>.
   /// </summary>

@@ -1,10 +1,10 @@
+using System;
+using System.Collections.Generic;
+using FastReport.Olap.Types;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Cube
 {
-  using System;
-  using System.Collections.Generic;
-  using FastReport.Olap.Types;
-  using FastReport.Olap.Utils;
-
   /// <summary>
   /// A column of a record view: one cube field with its width, visibility and sort key.
   /// </summary>

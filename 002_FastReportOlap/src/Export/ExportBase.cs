@@ -1,12 +1,12 @@
+using System.ComponentModel;
+using System.IO;
+using FastReport.Olap.Cube;
+using FastReport.Olap.Slice;
+using FastReport.Olap.Types;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Export
 {
-  using System.ComponentModel;
-  using System.IO;
-  using FastReport.Olap.Cube;
-  using FastReport.Olap.Slice;
-  using FastReport.Olap.Types;
-  using FastReport.Olap.Utils;
-
   /// <summary>
   /// Base of all exports. Set <see cref="Slice"/> to write a slice as the grid shows it (the column
   /// and row headers with their spans, the totals and each cell's text), or <see cref="Cube"/> to

@@ -1,7 +1,7 @@
+using System.Collections.Generic;
+
 namespace FastReport.Olap.Export
 {
-  using System.Collections.Generic;
-
   /// <summary>
   /// One cell of an exported table: its place, its span, the text shown and, where the value is a
   /// number, that number (formats with typed cells write it as a number).

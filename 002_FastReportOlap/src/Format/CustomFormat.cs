@@ -1,8 +1,8 @@
+using System;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Format
 {
-  using System;
-  using FastReport.Olap.Utils;
-
   /// <summary>
   /// Formats a value with a .NET format string (for example "#0.##"); an empty format gives the
   /// value's own text.

@@ -1,9 +1,9 @@
+using System;
+using System.Collections.Generic;
+using FastReport.Olap.Types;
+
 namespace FastReport.Olap.Slice
 {
-  using System;
-  using System.Collections.Generic;
-  using FastReport.Olap.Types;
-
   /// <summary>
   /// A container of axis fields: the filters and the two axes.
   /// </summary>

@@ -1,9 +1,9 @@
+using System;
+using System.Collections.Generic;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Slice
 {
-  using System;
-  using System.Collections.Generic;
-  using FastReport.Olap.Utils;
-
   /// <summary>
   /// The kinds of cells a highlight applies to. The rule editor lists them at the value shifted
   /// right by one, so the values are 1, 2 and 4.

@@ -1,11 +1,11 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using FastReport.Olap.Types;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Slice
 {
-  using System.Collections;
-  using System.Collections.Generic;
-  using System.Collections.ObjectModel;
-  using FastReport.Olap.Types;
-  using FastReport.Olap.Utils;
-
   /// <summary>
   /// Base of the fields shown in the containers of a slice (axis fields and measures).
   /// </summary>

@@ -1,9 +1,9 @@
+using System;
+using System.Collections.Generic;
+using FastReport.Olap.Types;
+
 namespace FastReport.Olap.Slice
 {
-  using System;
-  using System.Collections.Generic;
-  using FastReport.Olap.Types;
-
   /// <summary>
   /// A named group of unique values of a slice field. The "other" group holds every value that is in no other group.
   /// </summary>

@@ -1,11 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using FastReport.Olap.Types;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Slice
 {
-  using System;
-  using System.Collections.Generic;
-  using System.Drawing;
-  using FastReport.Olap.Types;
-  using FastReport.Olap.Utils;
-
   /// <summary>
   /// What <see cref="Slice.GetHierarchicalData"/> walks: the axis and the name of the measure.
   /// </summary>

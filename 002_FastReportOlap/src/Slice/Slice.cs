@@ -1,12 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using FastReport.Olap.Cube;
+using FastReport.Olap.Types;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Slice
 {
-  using System;
-  using System.Collections.Generic;
-  using System.ComponentModel;
-  using FastReport.Olap.Cube;
-  using FastReport.Olap.Types;
-  using FastReport.Olap.Utils;
-
   /// <summary>
   /// A view of a cube: fields on the columns (X), rows (Y) and filters, measures, and the matrix of aggregated cells.
   /// </summary>
@@ -40,7 +40,7 @@ namespace FastReport.Olap.Slice
       }
     }
 
-    private Cube cube;
+    private Cube.Cube cube;
     private readonly SliceFieldsCollection sliceFields = new SliceFieldsCollection();
     private readonly AxisContainer xAxisContainer;
     private readonly AxisContainer yAxisContainer;
@@ -80,7 +80,7 @@ namespace FastReport.Olap.Slice
 
     /// <summary>The cube of the slice.</summary>
     [DefaultValue(null)]
-    public Cube Cube
+    public Cube.Cube Cube
     {
       get { return cube; }
       set

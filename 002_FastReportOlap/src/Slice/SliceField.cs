@@ -1,11 +1,11 @@
+using System;
+using System.Collections.Generic;
+using FastReport.Olap.Cube;
+using FastReport.Olap.Types;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Slice
 {
-  using System;
-  using System.Collections.Generic;
-  using FastReport.Olap.Cube;
-  using FastReport.Olap.Types;
-  using FastReport.Olap.Utils;
-
   /// <summary>
   /// A dimension of a slice over one cube field: its sorted unique values and their member filter.
   /// </summary>

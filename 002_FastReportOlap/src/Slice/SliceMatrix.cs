@@ -1,10 +1,10 @@
+using System;
+using System.Collections.Generic;
+using FastReport.Olap.Types;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Slice
 {
-  using System;
-  using System.Collections.Generic;
-  using FastReport.Olap.Types;
-  using FastReport.Olap.Utils;
-
   /// <summary>
   /// Called for each header cell of an axis; returns true to stop the traversal.
   /// </summary>

@@ -1,11 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using FastReport.Olap.Types;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Slice
 {
-  using System;
-  using System.Collections.Generic;
-  using System.Globalization;
-  using FastReport.Olap.Types;
-  using FastReport.Olap.Utils;
-
   public partial class Slice
   {
     /// <summary>

@@ -1,10 +1,10 @@
+using System;
+using System.Collections.Generic;
+using FastReport.Olap.Types;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Slice
 {
-  using System;
-  using System.Collections.Generic;
-  using FastReport.Olap.Types;
-  using FastReport.Olap.Utils;
-
   /// <summary>
   /// The TopN of an axis field: only the top (or bottom) N members by a measure stay on the axis; with CreateOthers the rest is
   /// gathered in an "others" member.

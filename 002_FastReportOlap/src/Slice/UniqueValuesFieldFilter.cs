@@ -1,11 +1,11 @@
+using System;
+using System.Collections.Generic;
+using FastReport.Olap.Cube;
+using FastReport.Olap.Types;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Slice
 {
-  using System;
-  using System.Collections.Generic;
-  using FastReport.Olap.Cube;
-  using FastReport.Olap.Types;
-  using FastReport.Olap.Utils;
-
   /// <summary>
   /// The filter of one cube field in a <see cref="FilterManager"/>: an allowed flag for each distinct
   /// value of the field, the values sorted.
@@ -21,7 +21,7 @@ namespace FastReport.Olap.Slice
     {
       this.manager = manager;
       CubeField = cubeField;
-      Cube cube = cubeField.Cube;
+      Cube.Cube cube = cubeField.Cube;
       Dictionary<Variant, int> index = new Dictionary<Variant, int>();
       int[] raw = new int[cube.RecordCount];
       for (int r = 0; r < raw.Length; r++)

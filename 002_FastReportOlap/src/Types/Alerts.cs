@@ -1,8 +1,8 @@
+using System;
+using System.ComponentModel;
+
 namespace FastReport.Olap.Types
 {
-  using System;
-  using System.ComponentModel;
-
   /// <summary>
   /// Arguments of a slice alert.
   /// </summary>

@@ -1,7 +1,7 @@
+using System;
+
 namespace FastReport.Olap.Types
 {
-  using System;
-
   /// <summary>
   /// Aggregate function of a measure or of an additional total. Value 0 is never offered in the menus.
   /// </summary>

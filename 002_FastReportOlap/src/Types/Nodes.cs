@@ -1,8 +1,8 @@
+using System;
+using System.Collections.Generic;
+
 namespace FastReport.Olap.Types
 {
-  using System;
-  using System.Collections.Generic;
-
   /// <summary>
   /// Arguments of an event about one node.
   /// </summary>

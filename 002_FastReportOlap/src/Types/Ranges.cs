@@ -1,10 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using FastReport.Olap.Utils;
+
 namespace FastReport.Olap.Types
 {
-  using System;
-  using System.Collections.Generic;
-  using System.Globalization;
-  using FastReport.Olap.Utils;
-
   /// <summary>What a range compares.</summary>
   public enum RangeCompareObject
   {

@@ -1,8 +1,8 @@
+using System.Globalization;
+using System.Text;
+
 namespace FastReport.Olap.Utils
 {
-  using System.Globalization;
-  using System.Text;
-
   /// <summary>
   /// Conversions of values to text.
   /// </summary>

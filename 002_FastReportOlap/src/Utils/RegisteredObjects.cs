@@ -1,13 +1,13 @@
+using System;
+using System.Collections.Generic;
+using FastReport.Olap.Export.Csv;
+using FastReport.Olap.Export.Dbf;
+using FastReport.Olap.Export.Html;
+using FastReport.Olap.Export.Odf;
+using FastReport.Olap.Export.OoXML;
+
 namespace FastReport.Olap.Utils
 {
-  using System;
-  using System.Collections.Generic;
-  using FastReport.Olap.Export.Csv;
-  using FastReport.Olap.Export.Dbf;
-  using FastReport.Olap.Export.Html;
-  using FastReport.Olap.Export.Odf;
-  using FastReport.Olap.Export.OoXML;
-
   /// <summary>
   /// A node of the registered objects tree: a named group with child nodes, or a leaf that holds the
   /// type of a registered object. Text is a Res name ("Section,key").

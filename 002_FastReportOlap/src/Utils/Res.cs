@@ -1,10 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+
 namespace FastReport.Olap.Utils
 {
-  using System;
-  using System.Collections.Generic;
-  using System.IO;
-  using System.Reflection;
-
   /// <summary>
   /// The localized strings of the library, read from the English resource file (one "Section,key=text" line each).
   /// </summary>

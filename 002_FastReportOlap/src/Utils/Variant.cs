@@ -1,8 +1,8 @@
+using System;
+using System.Globalization;
+
 namespace FastReport.Olap.Utils
 {
-  using System;
-  using System.Globalization;
-
   /// <summary>
   /// A value of a cell or of a range bound: a string, a number, a date or nothing.
   /// </summary>

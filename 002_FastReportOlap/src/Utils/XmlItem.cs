@@ -1,12 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Xml;
+
 namespace FastReport.Olap.Utils
 {
-  using System;
-  using System.Collections.Generic;
-  using System.Globalization;
-  using System.IO;
-  using System.Text;
-  using System.Xml;
-
   /// <summary>
   /// An XML element: a name, ordered properties (attributes) and child items. Settings, cubes and slice schemas are stored with it.
   /// </summary>

@@ -1,8 +1,8 @@
+using System.IO;
+using System.Text;
+
 namespace FastReport.Olap.Export.Csv
 {
-  using System.IO;
-  using System.Text;
-
   /// <summary>
   /// Exports a slice or a cube to comma separated values (RFC 4180, UTF-8): one line per table row,
   /// the text of a spanned cell in its first place, the covered places empty.

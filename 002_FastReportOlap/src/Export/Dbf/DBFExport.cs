@@ -1,11 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
 namespace FastReport.Olap.Export.Dbf
 {
-  using System;
-  using System.Collections.Generic;
-  using System.Globalization;
-  using System.IO;
-  using System.Text;
-
   /// <summary>
   /// Exports a slice or a cube to a dBASE III table (.dbf). A cube's fields become the table's
   /// fields and its records the records; a slice's columns become fields F1, F2, ... and each grid

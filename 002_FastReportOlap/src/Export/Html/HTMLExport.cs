@@ -1,9 +1,9 @@
+using System.IO;
+using System.Net;
+using System.Text;
+
 namespace FastReport.Olap.Export.Html
 {
-  using System.IO;
-  using System.Net;
-  using System.Text;
-
   /// <summary>
   /// Exports a slice or a cube to an HTML page holding one table: headers as th cells with their
   /// row and column spans, totals in bold.

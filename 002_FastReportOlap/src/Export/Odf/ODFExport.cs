@@ -1,11 +1,11 @@
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+using System.Xml;
+
 namespace FastReport.Olap.Export.Odf
 {
-  using System.Globalization;
-  using System.IO;
-  using System.IO.Compression;
-  using System.Text;
-  using System.Xml;
-
   /// <summary>
   /// Exports a slice or a cube to an OpenDocument spreadsheet (.ods): a zip holding the mimetype,
   /// the manifest and content.xml with one table. Spans become merged cells, numbers float cells.

@@ -1,10 +1,10 @@
+using System.IO;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Spreadsheet;
+
 namespace FastReport.Olap.Export.OoXML
 {
-  using System.IO;
-  using DocumentFormat.OpenXml;
-  using DocumentFormat.OpenXml.Packaging;
-  using DocumentFormat.OpenXml.Spreadsheet;
-
   /// <summary>
   /// Exports a slice or a cube to an Office Open XML workbook (.xlsx) with one sheet, written by the
   /// Open XML SDK. Spans become merged cells, numbers number cells; headers and totals are bold.
