@@ -156,9 +156,6 @@ namespace FastReport.Olap.Slice
   {
     private List<CustomHighlight> items = new List<CustomHighlight>();
 
-    /// <summary>Raised when a highlight was added, removed or changed (the slice then raises SliceProperties).</summary>
-    public event EventHandler Changed;
-
     /// <summary>Creates the list of the measure.</summary>
     public CustomHighlights(MeasureField measureField)
     {
@@ -181,17 +178,9 @@ namespace FastReport.Olap.Slice
       DoChange();
     }
 
-    /// <summary>Removes the highlight at the index.</summary>
-    public void Delete(int index)
-    {
-      items.RemoveAt(index);
-      DoChange();
-    }
-
+    // A highlight was added or changed: the slice raises SliceProperties.
     internal void DoChange()
     {
-      if (Changed != null)
-        Changed(this, EventArgs.Empty);
       if (MeasureField != null && MeasureField.slice != null)
         MeasureField.slice.PropertiesChanged();
     }
@@ -239,7 +228,7 @@ namespace FastReport.Olap.Slice
 
     private MeasureCellHighlights GetStatistics(MeasureCell cell)
     {
-      return MeasureField.slice.GetHighlightStatistics(cell);
+      return MeasureField.slice.Matrix.GetHighlightStatistics(cell);
     }
 
     /// <summary>The number of the cell (0 when it has no number).</summary>

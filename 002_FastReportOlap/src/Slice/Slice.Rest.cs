@@ -70,11 +70,6 @@ namespace FastReport.Olap.Slice
           records.Add(r);
     }
 
-    internal MeasureCellHighlights GetHighlightStatistics(MeasureCell cell)
-    {
-      return Matrix.GetHighlightStatistics(cell);
-    }
-
     // The highlights of a measure are kept in the slice schema, under its MEASURE item.
     partial void SaveMeasureExtras(MeasureField measure, XmlItem item)
     {
@@ -143,31 +138,33 @@ namespace FastReport.Olap.Slice
     {
       if (highlightStatistics == null)
         BuildHighlightStatistics();
-      MeasureCellHighlights result;
-      if (!highlightStatistics.TryGetValue(StatisticsKey(cell.MeasureIndex, cell, cell.BaseIndex), out result))
-        result = MakeStatistics(new List<double>(), new List<double>());
-      if (cell.SecondIndex != cell.BaseIndex)
-      {
-        MeasureCellHighlights second;
-        if (!highlightStatistics.TryGetValue(StatisticsKey(cell.MeasureIndex, cell, cell.SecondIndex), out second))
-          second = MakeStatistics(new List<double>(), new List<double>());
-        result.MinSecond = second.MinSecond;
-        result.MaxSecond = second.MaxSecond;
-        result.PercentilesSecond = second.PercentilesSecond;
-      }
+      MeasureCellHighlights result = LineStatistics(StatisticsKey(cell, 0, cell.BaseIndex));
+      MeasureCellHighlights second = LineStatistics(StatisticsKey(cell, 1, cell.SecondIndex));
+      result.MinSecond = second.MinBase;
+      result.MaxSecond = second.MaxBase;
+      result.PercentilesSecond = second.PercentilesBase;
       return result;
     }
 
-    private static long StatisticsKey(int measure, MeasureCell cell, int line)
+    // The statistics of one line in the Base part; a line without numbers gives zeros.
+    private MeasureCellHighlights LineStatistics(long key)
+    {
+      MeasureCellHighlights result;
+      if (!highlightStatistics.TryGetValue(key, out result))
+        result.PercentilesBase = Percentiles(new List<double>(), out result.MinBase, out result.MaxBase);
+      return result;
+    }
+
+    // A line is a row (axis 0) or a column (axis 1) of the cells of one measure and kind.
+    private static long StatisticsKey(MeasureCell cell, int axis, int line)
     {
       int kind = cell.IsGrandTotal ? 2 : cell.IsTotal ? 1 : 0;
-      return ((long)(measure + 1) << 40) | ((long)kind << 32) | (uint)line;
+      return ((long)(cell.MeasureIndex + 1) << 40) | ((long)(kind * 2 + axis) << 32) | (uint)line;
     }
 
     private void BuildHighlightStatistics()
     {
-      Dictionary<long, List<double>> rows = new Dictionary<long, List<double>>();
-      Dictionary<long, List<double>> cols = new Dictionary<long, List<double>>();
+      Dictionary<long, List<double>> lines = new Dictionary<long, List<double>>();
       for (int r = 0; r < Y.Leaves.Count; r++)
         for (int c = 0; c < X.Leaves.Count; c++)
         {
@@ -175,15 +172,16 @@ namespace FastReport.Olap.Slice
           FillCell(cell, X.Leaves[c], Y.Leaves[r]);
           if (!cell.Value.IsNumeric)
             continue;
-          AddLine(rows, StatisticsKey(cell.MeasureIndex, cell, cell.BaseIndex), (double)cell.Value);
-          AddLine(cols, StatisticsKey(cell.MeasureIndex, cell, cell.SecondIndex), (double)cell.Value);
+          AddLine(lines, StatisticsKey(cell, 0, cell.BaseIndex), (double)cell.Value);
+          AddLine(lines, StatisticsKey(cell, 1, cell.SecondIndex), (double)cell.Value);
         }
       highlightStatistics = new Dictionary<long, MeasureCellHighlights>();
-      foreach (long key in rows.Keys)
-        highlightStatistics[key] = MakeStatistics(rows[key], cols.ContainsKey(key) ? cols[key] : new List<double>());
-      foreach (long key in cols.Keys)
-        if (!rows.ContainsKey(key))
-          highlightStatistics[key] = MakeStatistics(new List<double>(), cols[key]);
+      foreach (KeyValuePair<long, List<double>> line in lines)
+      {
+        MeasureCellHighlights s = new MeasureCellHighlights();
+        s.PercentilesBase = Percentiles(line.Value, out s.MinBase, out s.MaxBase);
+        highlightStatistics[line.Key] = s;
+      }
     }
 
     private static void AddLine(Dictionary<long, List<double>> lines, long key, double value)
@@ -192,14 +190,6 @@ namespace FastReport.Olap.Slice
       if (!lines.TryGetValue(key, out list))
         lines[key] = list = new List<double>();
       list.Add(value);
-    }
-
-    private static MeasureCellHighlights MakeStatistics(List<double> line, List<double> second)
-    {
-      MeasureCellHighlights result = new MeasureCellHighlights();
-      result.PercentilesBase = Percentiles(line, out result.MinBase, out result.MaxBase);
-      result.PercentilesSecond = Percentiles(second, out result.MinSecond, out result.MaxSecond);
-      return result;
     }
 
     // Percentile k (0..99) interpolates linearly between the sorted values at rank k / 100 * (n - 1).
