@@ -13,7 +13,7 @@ namespace FastReport.Olap.Slice
   public class UniqueValuesFieldFilter
   {
     private FilterManager manager;
-    private List<Variant> values = new List<Variant>();
+    private List<Variant> values;
     private int[] recordValues;
     private bool[] allowed;
 
@@ -21,37 +21,19 @@ namespace FastReport.Olap.Slice
     {
       this.manager = manager;
       CubeField = cubeField;
+      // The values are sorted, as a slice field sorts its values, and each record keeps the position of its value.
       Cube.Cube cube = cubeField.Cube;
-      Dictionary<Variant, int> index = new Dictionary<Variant, int>();
-      int[] raw = new int[cube.RecordCount];
-      for (int r = 0; r < raw.Length; r++)
-      {
-        Variant v = cube.GetValue(r, cubeField.Index);
-        int i;
-        if (!index.TryGetValue(v, out i))
-        {
-          i = values.Count;
-          values.Add(v);
-          index.Add(v, i);
-        }
-        raw[r] = i;
-      }
-      // The values are sorted and each record is mapped to the sorted position of its value.
-      int[] order = new int[values.Count];
-      for (int i = 0; i < order.Length; i++)
-        order[i] = i;
-      Array.Sort(order, (a, b) => values[a].CompareTo(values[b]));
-      int[] position = new int[order.Length];
-      List<Variant> sorted = new List<Variant>();
-      for (int i = 0; i < order.Length; i++)
-      {
-        position[order[i]] = i;
-        sorted.Add(values[order[i]]);
-      }
-      values = sorted;
-      recordValues = new int[raw.Length];
-      for (int r = 0; r < raw.Length; r++)
-        recordValues[r] = position[raw[r]];
+      HashSet<Variant> set = new HashSet<Variant>();
+      for (int r = 0; r < cube.RecordCount; r++)
+        set.Add(cube.GetValue(r, cubeField.Index));
+      values = new List<Variant>(set);
+      values.Sort((a, b) => a.CompareTo(b));
+      Dictionary<Variant, int> ids = new Dictionary<Variant, int>();
+      for (int i = 0; i < values.Count; i++)
+        ids[values[i]] = i;
+      recordValues = new int[cube.RecordCount];
+      for (int r = 0; r < recordValues.Length; r++)
+        recordValues[r] = ids[cube.GetValue(r, cubeField.Index)];
       allowed = new bool[values.Count];
       for (int i = 0; i < allowed.Length; i++)
         allowed[i] = true;
