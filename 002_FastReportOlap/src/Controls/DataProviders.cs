@@ -7,14 +7,35 @@ using FastReport.Olap.Utils;
 namespace FastReport.Olap.Slice
 {
   /// <summary>
+  /// A tree provider that keeps a check state per node, which the caller sets and reads.
+  /// </summary>
+  public class CheckStateTreeProvider : CustomTreeProvider
+  {
+    private Dictionary<Node, CheckState> states = new Dictionary<Node, CheckState>();
+
+    /// <inheritdoc/>
+    public override CheckState GetNodeState(object node)
+    {
+      CheckState result;
+      return states.TryGetValue((Node)node, out result) ? result : CheckState.Unchecked;
+    }
+
+    /// <inheritdoc/>
+    public override void SetNodeState(object node, CheckState state)
+    {
+      states[(Node)node] = state;
+      DoStateChanged(node);
+    }
+  }
+
+  /// <summary>
   /// Flat list of the fields of a cube (Node.Data is the CubeField) with a check state per node that
   /// the caller sets and reads; the node kind can be changed through <see cref="NodeKindNeeded"/>.
   /// </summary>
-  public class CubeFieldsDataProvider : CustomTreeProvider
+  public class CubeFieldsDataProvider : CheckStateTreeProvider
   {
     /// <summary>The cube whose fields are listed.</summary>
     public Cube.Cube cube;
-    private Dictionary<Node, CheckState> states = new Dictionary<Node, CheckState>();
 
     /// <summary>Asks for the kind of a node (Check by default).</summary>
     public event NodeKindEventHandler NodeKindNeeded;
@@ -41,20 +62,6 @@ namespace FastReport.Olap.Slice
       if (NodeKindNeeded != null)
         NodeKindNeeded(this, e);
       return e.NodeKind;
-    }
-
-    /// <inheritdoc/>
-    public override CheckState GetNodeState(object node)
-    {
-      CheckState result;
-      return states.TryGetValue((Node)node, out result) ? result : CheckState.Unchecked;
-    }
-
-    /// <inheritdoc/>
-    public override void SetNodeState(object node, CheckState state)
-    {
-      states[(Node)node] = state;
-      DoStateChanged(node);
     }
 
     /// <inheritdoc/>
@@ -220,22 +227,16 @@ namespace FastReport.Olap.Slice
   /// Flat list of the TopNs set on the axis fields of a slice (Node.Data is the TopNProcessor) with
   /// a check state per node that the caller sets and reads.
   /// </summary>
-  public class TopNDataProvider : CustomTreeProvider
+  public class TopNDataProvider : CheckStateTreeProvider
   {
-    private Dictionary<Node, CheckState> states = new Dictionary<Node, CheckState>();
-
     /// <summary>Lists the TopNs of the slice.</summary>
     public TopNDataProvider(Slice slice)
     {
-      Slice = slice;
       if (slice != null)
         foreach (TopNProcessor p in slice.TopNs.Processors(false))
           if (p.TopCount > 0)
             Tree.Add(null, p, 0);
     }
-
-    /// <summary>The slice.</summary>
-    public Slice Slice { get; private set; }
 
     /// <inheritdoc/>
     public override string GetNodeText(object node)
@@ -243,20 +244,6 @@ namespace FastReport.Olap.Slice
       TopNProcessor p = (TopNProcessor)((Node)node).Data;
       string text = Utils.Res.Get(Constants.topTypeStr[(int)p.TopType]) + " " + p.TopCount.ToString() + ": " + p.AxisField.Caption;
       return p.Measure == null ? text : text + " (" + p.Measure.Caption + ")";
-    }
-
-    /// <inheritdoc/>
-    public override CheckState GetNodeState(object node)
-    {
-      CheckState result;
-      return states.TryGetValue((Node)node, out result) ? result : CheckState.Unchecked;
-    }
-
-    /// <inheritdoc/>
-    public override void SetNodeState(object node, CheckState state)
-    {
-      states[(Node)node] = state;
-      DoStateChanged(node);
     }
   }
 }
