@@ -1,4 +1,3 @@
-using System;
 using FastReport.Olap.Utils;
 
 namespace FastReport.Olap.Format
@@ -9,19 +8,13 @@ namespace FastReport.Olap.Format
   /// </summary>
   public class CustomFormat
   {
-    /// <summary>The format string applied to numbers and dates.</summary>
+    /// <summary>The format string applied to numbers.</summary>
     public string Format { get; set; } = "";
 
-    /// <summary>Returns the value as text in this format; texts and empty values stay as they are.</summary>
+    /// <summary>Returns the value as text in this format; other values give their own text.</summary>
     public string FormatValue(Variant v)
     {
-      if (string.IsNullOrEmpty(Format))
-        return v.ToString();
-      if (v.IsNumeric)
-        return ((double)v).ToString(Format);
-      if (v.IsDateTime)
-        return ((DateTime)v).ToString(Format);
-      return v.ToString();
+      return v.IsNumeric && !string.IsNullOrEmpty(Format) ? ((double)v).ToString(Format) : v.ToString();
     }
   }
 }

@@ -51,11 +51,14 @@ namespace FastReport.Olap.Export.Dbf
         }
         if (numeric)
         {
-          len = 1;
+          int numLen = 1;
           for (int r = first; r < table.RowCount; r++)
             if (grid[r, c] != null && grid[r, c].Number != null)
-              len = Math.Max(len, FormatNumber(grid[r, c].Number.Value, decimals[c]).Length);
-          numeric = len <= MaxNumLength;
+              numLen = Math.Max(numLen, FormatNumber(grid[r, c].Number.Value, decimals[c]).Length);
+          // A number too wide for the field makes the column a character one, as wide as its texts.
+          numeric = numLen <= MaxNumLength;
+          if (numeric)
+            len = numLen;
         }
         types[c] = numeric ? 'N' : 'C';
         lengths[c] = len;
