@@ -129,9 +129,9 @@ namespace FastReport.Olap.Cube
     public void Update()
     {
       Cube cube = GetCube();
-      List<CubeDataColumn> keys = columns.GetSortColumns();
       if (cube == null)
         return;
+      List<CubeDataColumn> keys = columns.GetSortColumns();
       rows.Sort((a, b) =>
       {
         foreach (CubeDataColumn c in keys)

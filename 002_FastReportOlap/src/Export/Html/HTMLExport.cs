@@ -32,8 +32,8 @@ namespace FastReport.Olap.Export.Html
             continue;
           }
           string tag = cell.IsHeader ? "th" : "td";
-          string cls = (cell.IsTotal ? "total " : "") + (cell.Number != null && !cell.IsHeader ? "num" : "");
-          writer.Write("<" + tag + (cls.Trim() != "" ? " class=\"" + cls.Trim() + "\"" : "") +
+          string cls = ((cell.IsTotal ? "total " : "") + (cell.Number != null && !cell.IsHeader ? "num" : "")).Trim();
+          writer.Write("<" + tag + (cls != "" ? " class=\"" + cls + "\"" : "") +
             (cell.ColSpan > 1 ? " colspan=\"" + cell.ColSpan + "\"" : "") +
             (cell.RowSpan > 1 ? " rowspan=\"" + cell.RowSpan + "\"" : "") + ">" +
             WebUtility.HtmlEncode(cell.Text) + "</" + tag + ">");
