@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using FastReport.BG.Styling;
 using FastReport.BG.Utils;
@@ -72,9 +73,7 @@ namespace FastReport.BG.Forms
         {
             // The Custom type shows the palette's own user colours.
             PaletteType type = (PaletteType)Math.Max(0, cbPalette.SelectedIndex);
-            Color[] colors = type == PaletteType.Custom && palette != null ? new Color[palette.UserColors.Count] : PaletteColors.GetPaletteColors(type);
-            if (type == PaletteType.Custom && palette != null)
-                palette.UserColors.CopyTo(colors, 0);
+            Color[] colors = type == PaletteType.Custom && palette != null ? palette.UserColors.ToArray() : PaletteColors.GetPaletteColors(type);
             DrawPalette(e.Graphics, paletteBox.ClientRectangle, colors);
         }
 
