@@ -1,21 +1,20 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using FastReport.BG.Common;
+using FastReport.BG.Data;
+using FastReport.BG.Icicle;
+using FastReport.BG.Sunburst;
+using FastReport.BG.TreeMap;
+using Xunit;
+
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace FastReport.BG.Tests
 {
-  using System;
-  using System.Collections;
-  using System.Drawing;
-  using System.Linq;
-  using System.Reflection;
-  using System.Windows.Forms;
-  using FastReport.BG.Bubble;
-  using FastReport.BG.Common;
-  using FastReport.BG.Data;
-  using FastReport.BG.Icicle;
-  using FastReport.BG.Sunburst;
-  using FastReport.BG.TreeMap;
-  using Xunit;
-
   public class ChartTests
   {
     private static HierarchicalNode Top(HierarchicalChartBase c, string text)
@@ -32,13 +31,13 @@ namespace FastReport.BG.Tests
     public void ChartsSizeNodesByValueAndColourThemByPalette()
     {
       var sales = H.Sales(); // East 80 (A 50, B 30), West 20
-      var sunburst = H.Chart<Sunburst>(sales);
+      var sunburst = H.Chart<Sunburst.Sunburst>(sales);
       var sEast = (SunburstNode)Top(sunburst, "East");
       Assert.Equal(4, sEast.Geometry.SweepAngle / ((SunburstNode)Top(sunburst, "West")).Geometry.SweepAngle, 2);
 
       foreach (TreeMapLayoutMode mode in Enum.GetValues(typeof(TreeMapLayoutMode)))
       {
-        var treeMap = H.Chart<TreeMap>(sales);
+        var treeMap = H.Chart<TreeMap.TreeMap>(sales);
         treeMap.LayoutMode = mode;
         Rectangle e = Top(treeMap, "East").Bounds, w = Top(treeMap, "West").Bounds;
         Assert.InRange(Ratio(e.Width * e.Height, w.Width * w.Height), 3.6, 4.4);
@@ -46,7 +45,7 @@ namespace FastReport.BG.Tests
 
       foreach (IcicleDirection d in Enum.GetValues(typeof(IcicleDirection)))
       {
-        var icicle = H.Chart<Icicle>(sales);
+        var icicle = H.Chart<Icicle.Icicle>(sales);
         icicle.Direction = d;
         Rectangle e = Top(icicle, "East").Bounds, w = Top(icicle, "West").Bounds;
         bool across = d == IcicleDirection.Down || d == IcicleDirection.Up;
@@ -55,13 +54,13 @@ namespace FastReport.BG.Tests
       }
 
       // Square view: areas follow values, so the radii differ by sqrt(80 / 20) = 2.
-      var bubble = H.Chart<Bubble>(sales);
+      var bubble = H.Chart<Bubble.Bubble>(sales);
       Rectangle be = Top(bubble, "East").Bounds, bw = Top(bubble, "West").Bounds;
       Assert.InRange(Ratio(be.Width, bw.Width), 1.9, 2.1);
       Point ce = H.Center(be), cw = H.Center(bw);
       Assert.True(Math.Sqrt(Math.Pow(ce.X - cw.X, 2) + Math.Pow(ce.Y - cw.Y, 2)) >= (be.Width + bw.Width) / 2 - 2);
 
-      foreach (var chart in new HierarchicalChartBase[] { sunburst, bubble, H.Chart<TreeMap>(sales), H.Chart<Icicle>(sales) })
+      foreach (var chart in new HierarchicalChartBase[] { sunburst, bubble, H.Chart<TreeMap.TreeMap>(sales), H.Chart<Icicle.Icicle>(sales) })
       {
         chart.Palette.PaletteType = Styling.PaletteType.Fire;
         Assert.Equal(chart.Palette[1], Top(chart, "West").Style.FillColor);
@@ -82,7 +81,7 @@ namespace FastReport.BG.Tests
 
       var source = new HierarchicalRecordsSource();
       source.Records.Add(new HierarchicalRecord("A", 1));
-      var chart = H.Chart<TreeMap>(source);
+      var chart = H.Chart<TreeMap.TreeMap>(source);
       int changes = 0;
       source.Change += (s, e) => changes++;
       source.Records.Add(new HierarchicalRecord("B", 3));
@@ -95,9 +94,9 @@ namespace FastReport.BG.Tests
     public void DrillDownByDoubleClickMaxDepthAndBreadCrumbs()
     {
       var sales = H.Sales();
-      var chart = H.Chart<TreeMap>(sales);
+      var chart = H.Chart<TreeMap.TreeMap>(sales);
       var crumbs = new BreadCrumbs.BreadCrumbs { Width = 300, DrillDownView = chart };
-      var icicle = H.Chart<Icicle>(sales);
+      var icicle = H.Chart<Icicle.Icicle>(sales);
       foreach (var c in new HierarchicalChartBase[] { icicle, chart })
       {
         // Near the corner of West: its band on the icicle, its caption above its children on the tree map.
@@ -124,7 +123,7 @@ namespace FastReport.BG.Tests
     [Fact]
     public void HoverSelectionAndToolTips()
     {
-      var chart = H.Chart<TreeMap>(H.Sales());
+      var chart = H.Chart<TreeMap.TreeMap>(H.Sales());
       chart.SelectionType = SelectionType.Multiple;
       chart.HoverType = HoverType.RootBrunch;
       HierarchicalNode eastB = Top(chart, "East").Children.FindByText("B");
@@ -167,7 +166,7 @@ namespace FastReport.BG.Tests
     [Fact]
     public void NullDataSourceLeavesChartsEmpty()
     {
-      foreach (var chart in new HierarchicalChartBase[] { new TreeMap(), new Bubble(), new Icicle(), new Sunburst() })
+      foreach (var chart in new HierarchicalChartBase[] { new TreeMap.TreeMap(), new Bubble.Bubble(), new Icicle.Icicle(), new Sunburst.Sunburst() })
       {
         chart.Size = new Size(200, 150);
         chart.DataSource = H.Sales();

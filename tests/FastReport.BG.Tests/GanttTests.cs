@@ -1,14 +1,14 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using FastReport.BG.Forms;
+using FastReport.BG.Gantt;
+using Xunit;
+
 namespace FastReport.BG.Tests
 {
-  using System;
-  using System.Drawing;
-  using System.IO;
-  using System.Linq;
-  using System.Windows.Forms;
-  using FastReport.BG.Forms;
-  using FastReport.BG.Gantt;
-  using Xunit;
-
   public class GanttTests
   {
     private static GanttChart Chart()

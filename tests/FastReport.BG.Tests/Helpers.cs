@@ -1,13 +1,13 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using FastReport.BG.Data;
+
 namespace FastReport.BG.Tests
 {
-  using System;
-  using System.Data;
-  using System.Drawing;
-  using System.Linq;
-  using System.Reflection;
-  using System.Windows.Forms;
-  using FastReport.BG.Data;
-
   /// <summary>
   /// Sample data and access to the protected input handlers the charts react to.
   /// </summary>

@@ -1,17 +1,17 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using FastReport.BG.Data;
+using FastReport.BG.Forms;
+using FastReport.BG.Styling;
+using FastReport.BG.Utils;
+using Xunit;
+
 namespace FastReport.BG.Tests
 {
-  using System;
-  using System.Drawing;
-  using System.Drawing.Drawing2D;
-  using System.IO;
-  using System.Linq;
-  using System.Windows.Forms;
-  using FastReport.BG.Data;
-  using FastReport.BG.Forms;
-  using FastReport.BG.Styling;
-  using FastReport.BG.Utils;
-  using Xunit;
-
   public class StyleTests
   {
     [Fact]

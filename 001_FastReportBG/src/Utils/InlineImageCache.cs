@@ -3,10 +3,10 @@ using System.Drawing;
 
 namespace FastReport.BG.Utils
 {
-  /// <summary>
-  /// Images shown inline by the HTML text renderer, kept by their source name.
-  /// </summary>
-  public class InlineImageCache : Dictionary<string, Image>
-  {
-  }
+    /// <summary>
+    /// Images shown inline by the HTML text renderer, kept by their source name.
+    /// </summary>
+    public class InlineImageCache : Dictionary<string, Image>
+    {
+    }
 }
