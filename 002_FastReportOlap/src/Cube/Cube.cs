@@ -15,7 +15,7 @@ namespace FastReport.Olap.Cube
   /// per field, and a RECORDS element with one R element per record whose attribute F{i} holds the value of field i
   /// (numbers and dates in the invariant culture; a missing attribute is an empty value).
   /// </remarks>
-  public partial class Cube : Component
+  public class Cube : Component
   {
     internal List<CubeField> fields = new List<CubeField>();
     internal List<object[]> records = new List<object[]>();
@@ -62,11 +62,6 @@ namespace FastReport.Olap.Cube
       return Variant.FromObject(records[recordIndex][fieldIndex]);
     }
 
-    internal object GetRawValue(int recordIndex, int fieldIndex)
-    {
-      return records[recordIndex][fieldIndex];
-    }
-
     /// <summary>
     /// Stops a load or an append that is running on another thread; the cube keeps the data it had before.
     /// </summary>
@@ -90,7 +85,7 @@ namespace FastReport.Olap.Cube
         Enum.TryParse(f.GetProp("DataType"), out type);
         newFields.Add(new CubeField(this, f.GetProp("Name"), f.GetProp("Caption"), type, i));
       }
-      List<object[]> newRecords = ReadRecords(root, newFields);
+      List<object[]> newRecords = ReadRecords(root, newFields, newFields.Count);
       if (newRecords == null)
         return;
       fields = newFields;
@@ -117,19 +112,16 @@ namespace FastReport.Olap.Cube
       List<CubeField> map = new List<CubeField>();
       for (int i = 0; i < fieldsItem.Count; i++)
         map.Add(GetFieldByName(fieldsItem[i].GetProp("Name")));
-      List<object[]> newRecords = ReadRecords(root, map);
+      List<object[]> newRecords = ReadRecords(root, map, fields.Count);
       if (newRecords == null)
         return;
       records.AddRange(newRecords);
       DoAlert(CubeChangeType.Append);
     }
 
-    private List<object[]> ReadRecords(XmlItem root, List<CubeField> fileFields)
+    /// <summary>Reads the records of a file into rows of the given width; file field i goes to fileFields[i] (null skips it).</summary>
+    private List<object[]> ReadRecords(XmlItem root, List<CubeField> fileFields, int width)
     {
-      int width = 0;
-      foreach (CubeField f in fileFields)
-        if (f != null)
-          width = Math.Max(width, f.Index + 1);
       XmlItem recordsItem = root.FindItem("RECORDS");
       List<object[]> result = new List<object[]>(recordsItem.Count);
       for (int r = 0; r < recordsItem.Count; r++)
@@ -137,7 +129,7 @@ namespace FastReport.Olap.Cube
         if (aborted)
           return null;
         XmlItem item = recordsItem[r];
-        object[] record = new object[Math.Max(width, fields.Count)];
+        object[] record = new object[width];
         for (int i = 0; i < fileFields.Count; i++)
         {
           CubeField f = fileFields[i];

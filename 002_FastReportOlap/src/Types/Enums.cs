@@ -64,9 +64,7 @@ namespace FastReport.Olap.Types
     /// <summary>The cube was loaded.</summary>
     Load,
     /// <summary>Records were appended.</summary>
-    Append,
-    /// <summary>The cube was cleared.</summary>
-    Clear
+    Append
   }
 
   /// <summary>

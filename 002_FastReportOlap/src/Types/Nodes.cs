@@ -256,36 +256,15 @@ namespace FastReport.Olap.Types
     /// <summary>Returns the node shown at the given row, or null.</summary>
     public virtual object GetVisibleByIndex(int Index)
     {
-      object result = null;
       int i = 0;
-      TraverseVisible(GetFirstNode(), n =>
-      {
-        if (i++ == Index)
-        {
-          result = n;
-          return true;
-        }
-        return false;
-      });
-      return result;
+      return FirstMatch(true, n => i++ == Index);
     }
 
     /// <summary>Returns the row of the node, or -1 when it is not shown.</summary>
     public virtual int GetVisibleIndex(object Node)
     {
-      int result = -1;
-      int i = 0;
-      TraverseVisible(GetFirstNode(), n =>
-      {
-        if (n == Node)
-        {
-          result = i;
-          return true;
-        }
-        i++;
-        return false;
-      });
-      return result;
+      int i = -1;
+      return FirstMatch(true, n => { i++; return n == Node; }) == null ? -1 : i;
     }
 
     /// <summary>Returns the number of shown nodes.</summary>
@@ -299,17 +278,21 @@ namespace FastReport.Olap.Types
     /// <summary>Returns the node at the given pre-order position over all nodes, expanded or not.</summary>
     public object GetNodeByIndex(int index)
     {
-      object result = null;
       int i = 0;
-      Traverse(GetFirstNode(), n =>
+      return FirstMatch(false, n => i++ == index);
+    }
+
+    /// <summary>Returns the first node, in pre-order (shown nodes only when asked), that matches, or null.</summary>
+    private object FirstMatch(bool visibleOnly, Predicate<object> match)
+    {
+      object result = null;
+      DoTraverse(GetFirstNode(), n =>
       {
-        if (i++ == index)
-        {
-          result = n;
-          return true;
-        }
-        return false;
-      });
+        if (!match(n))
+          return false;
+        result = n;
+        return true;
+      }, visibleOnly);
       return result;
     }
 
@@ -338,12 +321,18 @@ namespace FastReport.Olap.Types
       return false;
     }
 
-    /// <summary>Sets the state of every check node.</summary>
-    public void SetAllNodeState(CheckState state)
+    /// <summary>Every node in pre-order, gathered before the caller changes them.</summary>
+    private List<object> AllNodes()
     {
       List<object> nodes = new List<object>();
       Traverse(GetFirstNode(), n => { nodes.Add(n); return false; });
-      foreach (object n in nodes)
+      return nodes;
+    }
+
+    /// <summary>Sets the state of every check node.</summary>
+    public void SetAllNodeState(CheckState state)
+    {
+      foreach (object n in AllNodes())
         if ((GetNodeKind(n) & NodeKind.Check) != 0)
           SetNodeState(n, state);
     }
@@ -351,9 +340,7 @@ namespace FastReport.Olap.Types
     /// <summary>Inverts the state of every check node that has no children.</summary>
     public void InverseNodeState()
     {
-      List<object> nodes = new List<object>();
-      Traverse(GetFirstNode(), n => { nodes.Add(n); return false; });
-      foreach (object n in nodes)
+      foreach (object n in AllNodes())
         if ((GetNodeKind(n) & NodeKind.Check) != 0 && GetFirstChild(n) == null)
           SetNodeState(n, GetNodeState(n) == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked);
     }
@@ -361,17 +348,7 @@ namespace FastReport.Olap.Types
     /// <summary>Returns the first node whose text starts with the given text (case ignored), or null.</summary>
     public object SearchNode(string text)
     {
-      object result = null;
-      Traverse(GetFirstNode(), n =>
-      {
-        if (GetNodeText(n).StartsWith(text, StringComparison.CurrentCultureIgnoreCase))
-        {
-          result = n;
-          return true;
-        }
-        return false;
-      });
-      return result;
+      return FirstMatch(false, n => GetNodeText(n).StartsWith(text, StringComparison.CurrentCultureIgnoreCase));
     }
   }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Text;
 using System.Xml;
 
@@ -17,10 +16,6 @@ namespace FastReport.Olap.Utils
 
     /// <summary>Name of the element.</summary>
     public string Name { get; set; }
-    /// <summary>Text content of the element.</summary>
-    public string Value { get; set; }
-    /// <summary>The parent item, or null.</summary>
-    public XmlItem Parent { get; private set; }
     /// <summary>Number of child items.</summary>
     public int Count { get { return items.Count; } }
     /// <summary>The child item at the given position.</summary>
@@ -33,32 +28,20 @@ namespace FastReport.Olap.Utils
     public XmlItem(string name)
     {
       Name = name;
-      Value = "";
     }
 
     /// <summary>Adds a child item without a name and returns it.</summary>
     public XmlItem Add()
     {
-      XmlItem item = new XmlItem();
-      item.Parent = this;
-      items.Add(item);
-      return item;
+      return Add("");
     }
 
     /// <summary>Adds a child item with the given name and returns it.</summary>
     public XmlItem Add(string name)
     {
-      XmlItem item = Add();
-      item.Name = name;
+      XmlItem item = new XmlItem(name);
+      items.Add(item);
       return item;
-    }
-
-    /// <summary>Removes every child item and property.</summary>
-    public void Clear()
-    {
-      items.Clear();
-      props.Clear();
-      Value = "";
     }
 
     /// <summary>Returns the index of the first child with the given name, or -1.</summary>
@@ -109,14 +92,6 @@ namespace FastReport.Olap.Utils
         props[i] = p;
     }
 
-    /// <summary>Removes the property.</summary>
-    public void RemoveProp(string name)
-    {
-      int i = IndexOfProp(name);
-      if (i != -1)
-        props.RemoveAt(i);
-    }
-
     /// <summary>Returns the property as an integer (0 when missing or invalid).</summary>
     public int GetIntProp(string name)
     {
@@ -158,23 +133,17 @@ namespace FastReport.Olap.Utils
       SetProp(name, value ? "true" : "false");
     }
 
-    /// <summary>Loads the item (name, properties, children) from an XML stream.</summary>
-    public void Load(Stream stream)
+    /// <summary>Loads the item (name, properties, children) from an XML file.</summary>
+    public void Load(string fileName)
     {
-      Clear();
+      items.Clear();
+      props.Clear();
       XmlReaderSettings settings = new XmlReaderSettings() { IgnoreComments = true, IgnoreWhitespace = true };
-      using (XmlReader reader = XmlReader.Create(stream, settings))
+      using (XmlReader reader = XmlReader.Create(fileName, settings))
       {
         reader.MoveToContent();
         Read(reader, this);
       }
-    }
-
-    /// <summary>Loads the item from an XML file.</summary>
-    public void Load(string fileName)
-    {
-      using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
-        Load(stream);
     }
 
     private static void Read(XmlReader reader, XmlItem item)
@@ -196,20 +165,16 @@ namespace FastReport.Olap.Utils
         if (reader.NodeType == XmlNodeType.Element)
           Read(reader, item.Add());
         else
-        {
-          if (reader.NodeType == XmlNodeType.Text || reader.NodeType == XmlNodeType.CDATA)
-            item.Value += reader.Value;
           reader.Read();
-        }
       }
       reader.Read();
     }
 
-    /// <summary>Saves the item as an XML document to a stream.</summary>
-    public void Save(Stream stream)
+    /// <summary>Saves the item as an XML file.</summary>
+    public void Save(string fileName)
     {
       XmlWriterSettings settings = new XmlWriterSettings() { Indent = true, IndentChars = " ", Encoding = new UTF8Encoding(false) };
-      using (XmlWriter writer = XmlWriter.Create(stream, settings))
+      using (XmlWriter writer = XmlWriter.Create(fileName, settings))
       {
         writer.WriteStartDocument();
         Write(writer, this);
@@ -217,20 +182,11 @@ namespace FastReport.Olap.Utils
       }
     }
 
-    /// <summary>Saves the item as an XML file.</summary>
-    public void Save(string fileName)
-    {
-      using (FileStream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write))
-        Save(stream);
-    }
-
     private static void Write(XmlWriter writer, XmlItem item)
     {
       writer.WriteStartElement(string.IsNullOrEmpty(item.Name) ? "ITEM" : item.Name);
       foreach (KeyValuePair<string, string> p in item.props)
         writer.WriteAttributeString(p.Key, p.Value);
-      if (!string.IsNullOrEmpty(item.Value))
-        writer.WriteString(item.Value);
       foreach (XmlItem child in item.items)
         Write(writer, child);
       writer.WriteEndElement();
