@@ -7,7 +7,7 @@ namespace FastReport.Olap.Slice
   /// <summary>
   /// A container of axis fields: the filters and the two axes.
   /// </summary>
-  public abstract partial class ItemsContainer : FieldsContainer
+  public abstract class ItemsContainer : FieldsContainer
   {
     internal ItemsContainer(Slice slice, SliceContainerType sliceContainerType) : base(slice, sliceContainerType)
     {
@@ -97,7 +97,7 @@ namespace FastReport.Olap.Slice
   /// <summary>
   /// An axis of a slice: the columns (X) or the rows (Y).
   /// </summary>
-  public partial class AxisContainer : ItemsContainer
+  public class AxisContainer : ItemsContainer
   {
     private AxisType axisType = AxisType.Standard;
     private AxisSortType axisSortType = AxisSortType.ByAxisValue;
@@ -383,35 +383,26 @@ namespace FastReport.Olap.Slice
       AxisType t = axisType; axisType = other.axisType; other.axisType = t;
       AxisSortType s = axisSortType; axisSortType = other.axisSortType; other.axisSortType = s;
       TotalPosition p = grandTotalPosition; grandTotalPosition = other.grandTotalPosition; other.grandTotalPosition = p;
-      List<AggregateFunction> f = new List<AggregateFunction>(additionalGrandTotalFunctions);
-      additionalGrandTotalFunctions.Clear();
-      foreach (AggregateFunction a in other.additionalGrandTotalFunctions)
-        additionalGrandTotalFunctions.Add(a);
-      other.additionalGrandTotalFunctions.Clear();
-      foreach (AggregateFunction a in f)
-        other.additionalGrandTotalFunctions.Add(a);
+      SwapContent(additionalGrandTotalFunctions, other.additionalGrandTotalFunctions);
       SwapContent(expandStates, other.expandStates);
       SwapContent(levelExpanded, other.levelExpanded);
       bool r = rootExpanded; rootExpanded = other.rootExpanded; other.rootExpanded = r;
-      HashSet<string> h = new HashSet<string>(hidden);
-      hidden.Clear();
-      hidden.UnionWith(other.hidden);
-      other.hidden.Clear();
-      other.hidden.UnionWith(h);
+      SwapContent(hidden, other.hidden);
       Slice.Selection sel = sortSelection;
       sortSelection = other.sortSelection;
       other.sortSelection = sel;
     }
 
-    private static void SwapContent<TKey, TValue>(Dictionary<TKey, TValue> a, Dictionary<TKey, TValue> b)
+    /// <summary>Exchanges the items of two collections, each keeping its own instance.</summary>
+    internal static void SwapContent<T>(ICollection<T> a, ICollection<T> b)
     {
-      Dictionary<TKey, TValue> t = new Dictionary<TKey, TValue>(a);
+      List<T> t = new List<T>(a);
       a.Clear();
-      foreach (KeyValuePair<TKey, TValue> p in b)
-        a[p.Key] = p.Value;
+      foreach (T item in b)
+        a.Add(item);
       b.Clear();
-      foreach (KeyValuePair<TKey, TValue> p in t)
-        b[p.Key] = p.Value;
+      foreach (T item in t)
+        b.Add(item);
     }
 
     internal void ClearStates()
@@ -429,11 +420,12 @@ namespace FastReport.Olap.Slice
     /// </summary>
     public void TraverseAxis(int firstLevel, int lastLevel, int firstCell, SliceAxisDrawCellHandler handler)
     {
-      bool tree = Layout.Tree;
-      foreach (SliceDrawHeader h in Layout.Headers)
+      AxisLayout layout = Layout;
+      bool tree = layout.Tree;
+      foreach (SliceDrawHeader h in layout.Headers)
       {
         SliceTreeRect r = h.TreeRect;
-        int level = !tree ? r.Level : (h.CellProperties & PropertyOfCellAxis.TreeMeasureCell) != 0 ? 1 : 0;
+        int level = layout.ShownLevel(h);
         if (r.Cell + r.SizeCell - 1 < firstCell || level + (tree ? 1 : r.SizeLevel) - 1 < firstLevel || level > lastLevel)
           continue;
         h.Cell = Math.Max(r.Cell, firstCell);
@@ -476,7 +468,7 @@ namespace FastReport.Olap.Slice
   /// <summary>
   /// The measures of a slice and the measures field that places them on an axis.
   /// </summary>
-  public partial class MeasuresContainer : FieldsContainer
+  public class MeasuresContainer : FieldsContainer
   {
     private readonly MeasuresField measuresField;
 
@@ -509,7 +501,7 @@ namespace FastReport.Olap.Slice
         measure.slice = slice;
         measure.MeasuresContainer = this;
         if (string.IsNullOrEmpty(measure.Name))
-          measure.Name = UniqueName(measure);
+          measure.Name = UniqueName();
         fields.list.Add(measure);
         if (ItemsContainer == null)
           slice.XAxisContainer.AddMeasuresField();
@@ -521,13 +513,12 @@ namespace FastReport.Olap.Slice
       }
     }
 
-    private string UniqueName(MeasureField measure)
+    private string UniqueName()
     {
-      string baseName = "Measure";
       string name;
       int i = 1;
       do
-        name = baseName + (i++).ToString();
+        name = "Measure" + (i++).ToString();
       while (FindByName(name) != null);
       return name;
     }

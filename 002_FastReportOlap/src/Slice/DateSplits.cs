@@ -100,10 +100,7 @@ namespace FastReport.Olap.Slice
 
     private DateSplitField FindDateTimeSplit(DateTimePart part)
     {
-      foreach (SliceField f in slice.derivedFields)
-        if (((DateSplitField)f).SourceField == this && ((DateSplitField)f).Part == part)
-          return (DateSplitField)f;
-      return null;
+      return slice.derivedFields.Find(f => f.SourceField == this && f.Part == part);
     }
 
     /// <summary>
@@ -154,7 +151,7 @@ namespace FastReport.Olap.Slice
 
   public partial class Slice
   {
-    internal readonly List<SliceField> derivedFields = new List<SliceField>();
+    internal readonly List<DateSplitField> derivedFields = new List<DateSplitField>();
 
     /// <summary>
     /// Puts the date splits whose source field is still in the cube back after the cube fields; the others stay in the removed list.

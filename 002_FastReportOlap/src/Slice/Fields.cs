@@ -143,12 +143,6 @@ namespace FastReport.Olap.Slice
       return (MeasureField)list[index];
     }
 
-    /// <summary>Returns the measure at the given position.</summary>
-    public new MeasureField GetFieldByIndex(int index)
-    {
-      return (MeasureField)list[index];
-    }
-
     /// <summary>The measure at the given position.</summary>
     public MeasureField this[int index] { get { return (MeasureField)list[index]; } }
   }

@@ -38,18 +38,12 @@ namespace FastReport.Olap.Slice
         return result;
       }
     }
-
-    /// <summary>Number of values in the group.</summary>
-    public int Count { get { return Values.Count; } }
-
-    /// <summary>Position of the group among the groups of its field.</summary>
-    public int Order { get { return manager.groups.IndexOf(this); } }
   }
 
   /// <summary>
   /// The groups of the unique values of a slice field.
   /// </summary>
-  public partial class GroupsManager
+  public class GroupsManager
   {
     internal readonly SliceField field;
     internal readonly List<Group> groups = new List<Group>();
@@ -349,14 +343,9 @@ namespace FastReport.Olap.Slice
       Group g = GroupsManager.GetGroupByOrder(index);
       if (g == null)
         return;
-      bool value = state == CheckState.Checked;
       bool changed = false;
       foreach (int v in g.Values)
-        if (allowed[v] != value)
-        {
-          allowed[v] = value;
-          changed = true;
-        }
+        changed |= SetAllowed(v, state == CheckState.Checked);
       if (changed)
         FilterChanged();
     }
@@ -373,7 +362,6 @@ namespace FastReport.Olap.Slice
         allowed[i] = values.Contains(i);
       FilterChanged();
     }
-
 
     /// <summary>
     /// Builds the tree of a grouped field: group nodes (0x0200, Data = group order) with their values (0x0300, Data = order in the group),

@@ -443,22 +443,13 @@ namespace FastReport.Olap.Slice
       BeginUpdate();
       try
       {
-        List<ContainerField> xFields = new List<ContainerField>(xAxisContainer.Fields.list);
-        List<ContainerField> yFields = new List<ContainerField>(yAxisContainer.Fields.list);
-        xAxisContainer.Fields.list.Clear();
-        yAxisContainer.Fields.list.Clear();
-        foreach (AxisField f in yFields)
-        {
-          xAxisContainer.Fields.list.Add(f);
+        AxisContainer.SwapContent(xAxisContainer.Fields.list, yAxisContainer.Fields.list);
+        foreach (AxisField f in xAxisContainer.Fields.list)
           f.ItemsContainer = xAxisContainer;
-        }
-        foreach (AxisField f in xFields)
-        {
-          yAxisContainer.Fields.list.Add(f);
+        foreach (AxisField f in yAxisContainer.Fields.list)
           f.ItemsContainer = yAxisContainer;
-        }
         xAxisContainer.SwapSettings(yAxisContainer);
-        Swap(colWidths, rowHeights);
+        AxisContainer.SwapContent(colWidths, rowHeights);
         selection = new Selection()
         {
           Col = selection.Row, Row = selection.Col, Measure = selection.Measure,
@@ -471,17 +462,6 @@ namespace FastReport.Olap.Slice
       {
         EndUpdate();
       }
-    }
-
-    private static void Swap(Dictionary<string, int> a, Dictionary<string, int> b)
-    {
-      Dictionary<string, int> t = new Dictionary<string, int>(a);
-      a.Clear();
-      foreach (KeyValuePair<string, int> p in b)
-        a[p.Key] = p.Value;
-      b.Clear();
-      foreach (KeyValuePair<string, int> p in t)
-        b[p.Key] = p.Value;
     }
 
     /// <summary>Detaches the slice from its cube.</summary>

@@ -183,13 +183,18 @@ namespace FastReport.Olap.Slice
       if (value)
         uvFilterType = UniqueValuesFilterType.MultiSelect;
       for (int i = 0; i < allowed.Length; i++)
-        if (allowed[i] != value)
-        {
-          allowed[i] = value;
-          changed = true;
-        }
+        changed |= SetAllowed(i, value);
       if (changed)
         FilterChanged();
+    }
+
+    /// <summary>Sets the state of one value without reporting it; true when it changed.</summary>
+    private bool SetAllowed(int id, bool value)
+    {
+      if (allowed[id] == value)
+        return false;
+      allowed[id] = value;
+      return true;
     }
 
     /// <summary>Allows exactly the values that match the ranges.</summary>
@@ -215,7 +220,7 @@ namespace FastReport.Olap.Slice
     }
 
     /// <summary>Returns true when records with the value id pass the filter of this field.</summary>
-    internal virtual bool IsValueAllowed(int id)
+    internal bool IsValueAllowed(int id)
     {
       if (uvFilterType == UniqueValuesFilterType.Single)
         return id == uniqueValueSingleIndex;

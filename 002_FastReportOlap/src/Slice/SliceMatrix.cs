@@ -262,6 +262,12 @@ namespace FastReport.Olap.Slice
       return null;
     }
 
+    /// <summary>The level a header stands in: its own level, or on a tree axis its shown level (0 members, 1 measures).</summary>
+    internal int ShownLevel(SliceDrawHeader h)
+    {
+      return !Tree ? h.TreeRect.Level : (h.CellProperties & PropertyOfCellAxis.TreeMeasureCell) != 0 ? 1 : 0;
+    }
+
     /// <summary>True when a field level follows the level.</summary>
     internal bool HasFieldLevelAfter(int level)
     {
@@ -413,7 +419,7 @@ namespace FastReport.Olap.Slice
         foreach (AxisNode row in rowPath)
           foreach (AxisNode col in colPath)
           {
-            long key = ((long)row.Id << 32) | (uint)col.Id;
+            long key = CellKey(row, col);
             Accumulator[] accs;
             if (!cells.TryGetValue(key, out accs))
             {
@@ -428,11 +434,16 @@ namespace FastReport.Olap.Slice
       }
     }
 
+    private static long CellKey(AxisNode row, AxisNode col)
+    {
+      return ((long)row.Id << 32) | (uint)col.Id;
+    }
+
     /// <summary>Returns the aggregate of a measure over the records of a row member and a column member.</summary>
     internal Variant GetValue(AxisNode row, AxisNode col, int measure, AggregateFunction function)
     {
       Accumulator[] accs;
-      if (row == null || col == null || measure < 0 || !cells.TryGetValue(((long)row.Id << 32) | (uint)col.Id, out accs) || measure >= accs.Length)
+      if (row == null || col == null || measure < 0 || !cells.TryGetValue(CellKey(row, col), out accs) || measure >= accs.Length)
         return new Variant();
       return accs[measure].Result(function, slice.MeasuresContainer.MeasureFields[measure].BaseSliceField != null);
     }
@@ -569,14 +580,8 @@ namespace FastReport.Olap.Slice
         AddLeaf(layout, new AxisLeaf() { Node = layout.Root });
       else
         EmitLevel(layout, 0, layout.Root, -1);
-      layout.Headers.Sort((a, b) => a.TreeRect.Cell != b.TreeRect.Cell ? a.TreeRect.Cell.CompareTo(b.TreeRect.Cell) : SortLevel(layout, a).CompareTo(SortLevel(layout, b)));
+      layout.Headers.Sort((a, b) => a.TreeRect.Cell != b.TreeRect.Cell ? a.TreeRect.Cell.CompareTo(b.TreeRect.Cell) : layout.ShownLevel(a).CompareTo(layout.ShownLevel(b)));
       this.keep = null;
-    }
-
-    /// <summary>The level a header is ordered by within its cell: its level, or on a tree axis its shown level (members before measures).</summary>
-    private static int SortLevel(AxisLayout layout, SliceDrawHeader h)
-    {
-      return !layout.Tree ? h.TreeRect.Level : (h.CellProperties & PropertyOfCellAxis.TreeMeasureCell) != 0 ? 1 : 0;
     }
 
     private bool AddLeaf(AxisLayout layout, AxisLeaf leaf)
@@ -807,24 +812,20 @@ namespace FastReport.Olap.Slice
       Dictionary<AxisNode, double> keys = null;
       if (sortType != AxisSortType.ByAxisValue && field.SortDirection != SortDirection.None)
         keys = SortKeys(layout, list, measure, sortType);
-      if (keys == null)
-        list.Sort((a, b) => a.IsOthers != b.IsOthers ? (a.IsOthers ? 1 : -1) : dir * CompareMembers(field, a, b));
-      else
-        list.Sort((a, b) =>
-        {
-          if (a.IsOthers != b.IsOthers)
-            return a.IsOthers ? 1 : -1;
-          int c = keys[a].CompareTo(keys[b]);
-          return dir * (c != 0 ? c : CompareMembers(field, a, b));
-        });
+      // The "others" member stays last in either direction.
+      list.Sort((a, b) =>
+      {
+        if (a.IsOthers != b.IsOthers)
+          return a.IsOthers ? 1 : -1;
+        int c = keys == null ? 0 : keys[a].CompareTo(keys[b]);
+        return dir * (c != 0 ? c : CompareMembers(a, b));
+      });
       return list;
     }
 
-    /// <summary>Compares two members of a field by value (the value ids follow the order of the values).</summary>
-    private int CompareMembers(AxisField field, AxisNode a, AxisNode b)
+    /// <summary>Compares two members of a field by value, groups first (the value ids follow the order of the values).</summary>
+    private static int CompareMembers(AxisNode a, AxisNode b)
     {
-      if (a.IsOthers != b.IsOthers)
-        return a.IsOthers ? 1 : -1;
       if (a.IsGroup != b.IsGroup)
         return a.IsGroup ? -1 : 1;
       return a.ValueId.CompareTo(b.ValueId);

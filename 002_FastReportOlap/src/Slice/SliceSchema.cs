@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using FastReport.Olap.Types;
 using FastReport.Olap.Utils;
 
@@ -98,7 +97,7 @@ namespace FastReport.Olap.Slice
       root.Save(fileName);
     }
 
-    /// <summary>Text of a value in a schema ("\0" marks no value).</summary>
+    /// <summary>Text of a value in a schema ("\u0001" marks no value).</summary>
     private static string ValueText(Variant v)
     {
       return v.IsNull ? "\u0001" : Converter.ToInvariantString(v);
@@ -191,26 +190,24 @@ namespace FastReport.Olap.Slice
       {
         Clear();
         LoadExtraFields(root.FindItem("SPLITS"));
-        if (root.Find("GROUPS") != -1)
+        // A schema saved without groups or filter states has an empty section.
+        XmlItem groups = root.FindItem("GROUPS");
+        for (int i = 0; i < groups.Count; i++)
         {
-          XmlItem groups = root.FindItem("GROUPS");
-          for (int i = 0; i < groups.Count; i++)
+          SliceField f = FindSliceField(groups[i].GetProp("Name"));
+          if (f == null)
+            continue;
+          f.GroupsManager.Clear();
+          for (int g = 0; g < groups[i].Count; g++)
           {
-            SliceField f = FindSliceField(groups[i].GetProp("Name"));
-            if (f == null)
-              continue;
-            f.GroupsManager.Clear();
-            for (int g = 0; g < groups[i].Count; g++)
+            XmlItem gi = groups[i][g];
+            if (gi.GetBoolProp("Other"))
+              f.GroupsManager.CreateOtherGroup(gi.GetProp("Name"));
+            else
             {
-              XmlItem gi = groups[i][g];
-              if (gi.GetBoolProp("Other"))
-                f.GroupsManager.CreateOtherGroup(gi.GetProp("Name"));
-              else
-              {
-                Group group = f.GroupsManager.CreateGroup(gi.GetProp("Name"));
-                for (int v = 0; v < gi.Count; v++)
-                  f.GroupsManager.AddUniqueValueIdToGroup(FindValueId(f, gi[v].GetProp("Value")), group);
-              }
+              Group group = f.GroupsManager.CreateGroup(gi.GetProp("Name"));
+              for (int v = 0; v < gi.Count; v++)
+                f.GroupsManager.AddUniqueValueIdToGroup(FindValueId(f, gi[v].GetProp("Value")), group);
             }
           }
         }
@@ -258,23 +255,20 @@ namespace FastReport.Olap.Slice
           ColLeafKey = NullIfEmpty(sel.GetProp("ColLeaf")),
           RowLeafKey = NullIfEmpty(sel.GetProp("RowLeaf"))
         };
-        if (root.Find("FILTERSTATES") != -1)
+        XmlItem filters = root.FindItem("FILTERSTATES");
+        for (int i = 0; i < filters.Count; i++)
         {
-          XmlItem filters = root.FindItem("FILTERSTATES");
-          for (int i = 0; i < filters.Count; i++)
-          {
-            SliceField f = FindSliceField(filters[i].GetProp("Name"));
-            if (f == null)
-              continue;
-            for (int v = 0; v < filters[i].Count; v++)
-              f.SetAllowedUniqueValue(FindValueId(f, filters[i][v].GetProp("Value")), false);
-            int single = FindValueId(f, filters[i].GetProp("Single"));
-            if (single >= 0)
-              f.UniqueValueSingleIndex = single;
-            UniqueValuesFilterType type;
-            if (Enum.TryParse(filters[i].GetProp("Type"), out type))
-              f.UVFilterType = type;
-          }
+          SliceField f = FindSliceField(filters[i].GetProp("Name"));
+          if (f == null)
+            continue;
+          for (int v = 0; v < filters[i].Count; v++)
+            f.SetAllowedUniqueValue(FindValueId(f, filters[i][v].GetProp("Value")), false);
+          int single = FindValueId(f, filters[i].GetProp("Single"));
+          if (single >= 0)
+            f.UniqueValueSingleIndex = single;
+          UniqueValuesFilterType type;
+          if (Enum.TryParse(filters[i].GetProp("Type"), out type))
+            f.UVFilterType = type;
         }
         LoadTopNs(root.FindItem("TOPNS"));
         Changed(SliceAlerts.Load | SliceAlerts.RebuildMeasuresContaner);
@@ -293,12 +287,7 @@ namespace FastReport.Olap.Slice
     /// <summary>Returns the slice field (cube or derived) with the given name, or null.</summary>
     internal SliceField FindSliceField(string name)
     {
-      if (string.IsNullOrEmpty(name))
-        return null;
-      foreach (SliceField f in AllFields())
-        if (f.Name == name)
-          return f;
-      return null;
+      return string.IsNullOrEmpty(name) ? null : sliceFields.GetFieldByName(name);
     }
 
     private void LoadAxis(XmlItem item, AxisContainer axis)
