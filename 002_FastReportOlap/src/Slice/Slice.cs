@@ -1,9 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using FastReport.Olap.Cube;
 using FastReport.Olap.Types;
-using FastReport.Olap.Utils;
 
 namespace FastReport.Olap.Slice
 {
@@ -361,10 +359,16 @@ namespace FastReport.Olap.Slice
       }
     }
 
+    /// <summary>The containers that hold axis fields: the two axes and the filters.</summary>
+    private ItemsContainer[] FieldContainers
+    {
+      get { return new ItemsContainer[] { xAxisContainer, yAxisContainer, filtersContainer }; }
+    }
+
     /// <summary>Takes a slice field that left the cube off every container and measure.</summary>
     internal void RemoveSliceField(SliceField field)
     {
-      foreach (ItemsContainer c in new ItemsContainer[] { xAxisContainer, yAxisContainer, filtersContainer })
+      foreach (ItemsContainer c in FieldContainers)
         for (int i = c.AxisFields.Count - 1; i >= 0; i--)
           if (c.AxisFields.GetAxisFieldByIndex(i).SliceField == field)
             c.RemoveAxisField(c.AxisFields.GetAxisFieldByIndex(i));
@@ -382,7 +386,7 @@ namespace FastReport.Olap.Slice
     /// <summary>Returns the axis field that shows a slice field, or null.</summary>
     internal AxisField FindAxisField(SliceField sliceField)
     {
-      foreach (ItemsContainer c in new ItemsContainer[] { xAxisContainer, yAxisContainer, filtersContainer })
+      foreach (ItemsContainer c in FieldContainers)
         for (int i = 0; i < c.AxisFields.Count; i++)
           if (c.AxisFields.GetAxisFieldByIndex(i).SliceField == sliceField)
             return c.AxisFields.GetAxisFieldByIndex(i);
@@ -415,7 +419,7 @@ namespace FastReport.Olap.Slice
       BeginUpdate();
       try
       {
-        foreach (ItemsContainer c in new ItemsContainer[] { xAxisContainer, yAxisContainer, filtersContainer })
+        foreach (ItemsContainer c in FieldContainers)
           while (c.AxisFields.Count > 0)
             c.RemoveAxisField(c.AxisFields.GetAxisFieldByIndex(0));
         while (measuresContainer.MeasuresCount > 0)
