@@ -1,9 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using FastReport.Olap.Cube;
 using FastReport.Olap.Types;
-using FastReport.Olap.Utils;
 
 namespace FastReport.Olap.Slice
 {
@@ -361,10 +359,16 @@ namespace FastReport.Olap.Slice
       }
     }
 
+    /// <summary>The containers that hold axis fields: the two axes and the filters.</summary>
+    private ItemsContainer[] FieldContainers
+    {
+      get { return new ItemsContainer[] { xAxisContainer, yAxisContainer, filtersContainer }; }
+    }
+
     /// <summary>Takes a slice field that left the cube off every container and measure.</summary>
     internal void RemoveSliceField(SliceField field)
     {
-      foreach (ItemsContainer c in new ItemsContainer[] { xAxisContainer, yAxisContainer, filtersContainer })
+      foreach (ItemsContainer c in FieldContainers)
         for (int i = c.AxisFields.Count - 1; i >= 0; i--)
           if (c.AxisFields.GetAxisFieldByIndex(i).SliceField == field)
             c.RemoveAxisField(c.AxisFields.GetAxisFieldByIndex(i));
@@ -382,7 +386,7 @@ namespace FastReport.Olap.Slice
     /// <summary>Returns the axis field that shows a slice field, or null.</summary>
     internal AxisField FindAxisField(SliceField sliceField)
     {
-      foreach (ItemsContainer c in new ItemsContainer[] { xAxisContainer, yAxisContainer, filtersContainer })
+      foreach (ItemsContainer c in FieldContainers)
         for (int i = 0; i < c.AxisFields.Count; i++)
           if (c.AxisFields.GetAxisFieldByIndex(i).SliceField == sliceField)
             return c.AxisFields.GetAxisFieldByIndex(i);
@@ -415,7 +419,7 @@ namespace FastReport.Olap.Slice
       BeginUpdate();
       try
       {
-        foreach (ItemsContainer c in new ItemsContainer[] { xAxisContainer, yAxisContainer, filtersContainer })
+        foreach (ItemsContainer c in FieldContainers)
           while (c.AxisFields.Count > 0)
             c.RemoveAxisField(c.AxisFields.GetAxisFieldByIndex(0));
         while (measuresContainer.MeasuresCount > 0)
@@ -443,22 +447,13 @@ namespace FastReport.Olap.Slice
       BeginUpdate();
       try
       {
-        List<ContainerField> xFields = new List<ContainerField>(xAxisContainer.Fields.list);
-        List<ContainerField> yFields = new List<ContainerField>(yAxisContainer.Fields.list);
-        xAxisContainer.Fields.list.Clear();
-        yAxisContainer.Fields.list.Clear();
-        foreach (AxisField f in yFields)
-        {
-          xAxisContainer.Fields.list.Add(f);
+        AxisContainer.SwapContent(xAxisContainer.Fields.list, yAxisContainer.Fields.list);
+        foreach (AxisField f in xAxisContainer.Fields.list)
           f.ItemsContainer = xAxisContainer;
-        }
-        foreach (AxisField f in xFields)
-        {
-          yAxisContainer.Fields.list.Add(f);
+        foreach (AxisField f in yAxisContainer.Fields.list)
           f.ItemsContainer = yAxisContainer;
-        }
         xAxisContainer.SwapSettings(yAxisContainer);
-        Swap(colWidths, rowHeights);
+        AxisContainer.SwapContent(colWidths, rowHeights);
         selection = new Selection()
         {
           Col = selection.Row, Row = selection.Col, Measure = selection.Measure,
@@ -471,17 +466,6 @@ namespace FastReport.Olap.Slice
       {
         EndUpdate();
       }
-    }
-
-    private static void Swap(Dictionary<string, int> a, Dictionary<string, int> b)
-    {
-      Dictionary<string, int> t = new Dictionary<string, int>(a);
-      a.Clear();
-      foreach (KeyValuePair<string, int> p in b)
-        a[p.Key] = p.Value;
-      b.Clear();
-      foreach (KeyValuePair<string, int> p in t)
-        b[p.Key] = p.Value;
     }
 
     /// <summary>Detaches the slice from its cube.</summary>
