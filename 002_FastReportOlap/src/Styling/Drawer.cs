@@ -621,7 +621,7 @@ namespace FastReport.Olap.Styling
         /// <param name="sortDirection">The sort direction.</param>
         protected virtual void DrawSort(Graphics g, Point pt, FastReport.Olap.Types.SortDirection sortDirection) {
             using (System.Drawing.Drawing2D.GraphicsPath p = DrawUtils.GetTrianglePath(pt, sortSize,
-                    sortDirection == Types.SortDirection.Ascending ? DrawUtils.TriangleDirection.Up : DrawUtils.TriangleDirection.Down)) {
+                    sortDirection == Types.SortDirection.Ascending ? DrawUtils.TriangleDirection.Top : DrawUtils.TriangleDirection.Bottom)) {
                 System.Drawing.Drawing2D.SmoothingMode oldMode = g.SmoothingMode;
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.Default;
                 using (SolidBrush brush = new SolidBrush(SortIndicatorColor)) {

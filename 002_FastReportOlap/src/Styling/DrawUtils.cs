@@ -2,7 +2,7 @@ using System;
 using System.Drawing.Drawing2D;
 using System.Drawing;
 
-namespace FastReport.Olap.Controls
+namespace FastReport.Olap.Styling
 {
   public class DrawUtils
   {

@@ -3,7 +3,7 @@ using System.Drawing;
 using FastReport.Olap.Types;
 using FastReport.Olap.Utils;
 
-namespace FastReport.Olap.Controls
+namespace FastReport.Olap.Styling
 {
   /// <summary>
   /// Represents a custom style.

@@ -1,4 +1,4 @@
-namespace FastReport.Olap.Utils
+namespace FastReport.Olap.Styling
 {
   /// <summary>
   /// Specifies the display style for OLAP pivot grid dialog forms.

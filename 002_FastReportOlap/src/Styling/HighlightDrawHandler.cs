@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace FastReport.Olap.Controls
+namespace FastReport.Olap.Styling
 {
   /// <summary>
   /// The handler of drawing cells with conditional highlights

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace FastReport.Olap.Controls
+namespace FastReport.Olap.Styling
 {
   /// <summary>
   /// The scroller state.

@@ -1,4 +1,4 @@
-namespace FastReport.Olap.Controls
+namespace FastReport.Olap.Styling
 {
   /// <summary>
   /// The state of a cell.
