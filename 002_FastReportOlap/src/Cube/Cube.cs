@@ -73,9 +73,10 @@ namespace FastReport.Olap.Cube
     /// <summary>Loads the fields and records of an .mdc file, replacing the current ones.</summary>
     public void Load(string fileName)
     {
+      // Reset before the file is read, so an abort during the reading counts.
+      aborted = false;
       XmlItem root = new XmlItem();
       root.Load(fileName);
-      aborted = false;
       List<CubeField> newFields = new List<CubeField>();
       XmlItem fieldsItem = root.FindItem("FIELDS");
       for (int i = 0; i < fieldsItem.Count; i++)
@@ -104,9 +105,10 @@ namespace FastReport.Olap.Cube
         Load(fileName);
         return;
       }
+      // Reset before the file is read, so an abort during the reading counts.
+      aborted = false;
       XmlItem root = new XmlItem();
       root.Load(fileName);
-      aborted = false;
       XmlItem fieldsItem = root.FindItem("FIELDS");
       // The file's field i is read into the cube field of the same name; fields the cube lacks are skipped.
       List<CubeField> map = new List<CubeField>();

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
+using System.Threading;
 using FastReport.Olap.Cube;
 using FastReport.Olap.Utils;
 
@@ -62,6 +63,38 @@ namespace FastReport.Olap.Forms
             // Messages are pumped only on calls 0, 500, 1000 and so on, so a Cancel click is still
             // seen during long loops without pumping on every call.
             if (ticks++ % 500 == 0) Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Runs the action (a load or an append of the cube) on the calling thread while the form
+        /// shows the message from a thread of its own, so Cancel can abort the cube meanwhile.
+        /// Returns false when cancelled.
+        /// </summary>
+        public static bool Run(Cube.Cube cube, string message, Action action)
+        {
+            ProgressForm form = null;
+            ManualResetEvent shown = new ManualResetEvent(false);
+            Thread thread = new Thread(() =>
+            {
+                form = new ProgressForm(cube);
+                form.ShowProgressMessage(message);
+                form.Shown += (sender, e) => shown.Set();
+                Application.Run(form);
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            shown.WaitOne();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                form.BeginInvoke(new MethodInvoker(form.Close));
+                thread.Join();
+            }
+            return !form.Aborted;
         }
 
         public ProgressForm(Cube.Cube cube)

@@ -1,6 +1,3 @@
-using FastReport.Forms;
-using FastReport.Olap.Pivot;
-using FastReport.Olap.Provider;
 using FastReport.Olap.Slice;
 using FastReport.Olap.Types;
 using FastReport.Olap.Utils;

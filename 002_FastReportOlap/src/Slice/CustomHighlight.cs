@@ -80,7 +80,7 @@ namespace FastReport.Olap.Slice
     /// <summary>
     /// True when the cell belongs to the owner's measure and its value is accepted by <see cref="AcceptValue"/>.
     /// </summary>
-    public bool AcceptCell(MeasureCell cell)
+    public virtual bool AcceptCell(MeasureCell cell)
     {
       if (cell == null)
         return false;

@@ -289,6 +289,7 @@ namespace FastReport.Olap.Slice
     private SliceField baseSliceField;
     private DisplayValueAs displayValueAs = DisplayValueAs.OriginalValue;
     private bool visible = true;
+    private string displayFormat = "";
 
     /// <summary>The container of the measure.</summary>
     public MeasuresContainer MeasuresContainer { get; internal set; }
@@ -335,6 +336,20 @@ namespace FastReport.Olap.Slice
         if (displayValueAs != value)
         {
           displayValueAs = value;
+          DoChanged(SliceAlerts.None, true);
+        }
+      }
+    }
+
+    /// <summary>The .NET format string of the measure's numbers; empty for the default format.</summary>
+    public string DisplayFormat
+    {
+      get { return displayFormat; }
+      set
+      {
+        if (displayFormat != (value ?? ""))
+        {
+          displayFormat = value ?? "";
           DoChanged(SliceAlerts.None, true);
         }
       }
@@ -389,6 +404,8 @@ namespace FastReport.Olap.Slice
     {
       if (value.IsNull)
         return "";
+      if (value.IsNumeric && displayFormat != "")
+        return new FastReport.Olap.Format.CustomFormat() { Format = displayFormat }.FormatValue(value);
       if (value.IsNumeric)
       {
         double d = (double)value;

@@ -75,10 +75,12 @@ namespace FastReport.Olap.Slice
     {
       if (measure.Highlights.Count > 0)
         measure.Highlights.Save(item.Add("HIGHLIGHTS"));
+      item.SetProp("DisplayFormat", measure.DisplayFormat);
     }
 
     partial void LoadMeasureExtras(MeasureField measure, XmlItem item)
     {
+      measure.DisplayFormat = item.GetProp("DisplayFormat");
       int i = item.Find("HIGHLIGHTS");
       if (i >= 0)
         measure.Highlights.Load(item[i]);

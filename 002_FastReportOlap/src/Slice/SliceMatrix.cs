@@ -159,6 +159,8 @@ namespace FastReport.Olap.Slice
     internal bool IsGrandTotal;
     internal int TotalIndex;
     internal AggregateFunction Function;
+    /// <summary>True for the calculated grand total: an additional grand total without a function.</summary>
+    internal bool IsCalculated { get { return IsGrandTotal && TotalIndex > 0 && Function == AggregateFunction.None; } }
     /// <summary>The way the measure of the cell is shown (one cell per flag of the measure's DisplayValueAs).</summary>
     internal DisplayValueAs Display;
 
@@ -457,6 +459,12 @@ namespace FastReport.Olap.Slice
         return new Variant();
       MeasureField mf = slice.MeasuresContainer.MeasureFields[measure];
       function = row.TotalIndex > 0 ? row.Function : col.TotalIndex > 0 ? col.Function : mf.EffectiveFunction;
+      if (row.IsCalculated || col.IsCalculated)
+      {
+        Variant value = new Variant();
+        CalculateGrandTotal(row.IsCalculated ? Y.Axis : X.Axis, row.Node, col.Node, measure, ref value);
+        return value;
+      }
       if (function == AggregateFunction.None)
         function = AggregateFunction.Count;
       return GetValue(row.Node, col.Node, measure, function);
@@ -769,6 +777,8 @@ namespace FastReport.Olap.Slice
       bool isGrand = node.Parent == null;
       List<AggregateFunction> functions = new List<AggregateFunction>() { AggregateFunction.None };
       functions.AddRange(isGrand ? layout.Axis.AdditionalGrandTotalFunctions : node.Field.AdditionalTotalFunctions);
+      if (isGrand && !string.IsNullOrEmpty(layout.Axis.CalculateAdditionalGrandTotalEvent))
+        functions.Add(AggregateFunction.None);
       int spanEnd = layout.Tree ? layout.TreeCellsLevel : measure < 0 && layout.MeasuresLevel > level ? layout.MeasuresLevel : layout.Levels.Count;
       int count = 0;
       for (int k = 0; k < functions.Count; k++)
@@ -779,7 +789,8 @@ namespace FastReport.Olap.Slice
         int n = EmitTail(layout, spanEnd, node, measure, true, isGrand, k, functions[k]);
         if (n == 0)
           continue;
-        string funcText = k == 0 ? Res.Get("Strings,sTotal") : Res.Get(Constants.aggregateStr[(int)functions[k]]);
+        string funcText = k == 0 ? Res.Get("Strings,sTotal") : functions[k] == AggregateFunction.None ?
+          layout.Axis.CalculateAdditionalGrandTotalEvent : Res.Get(Constants.aggregateStr[(int)functions[k]]);
         string text;
         PropertyOfCellAxis props;
         if (isGrand)

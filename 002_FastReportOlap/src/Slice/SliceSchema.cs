@@ -18,6 +18,7 @@ namespace FastReport.Olap.Slice
       root.SetBoolProp("HideRowZeros", hideRowZeros);
       root.SetBoolProp("HideColZeros", hideColZeros);
       root.SetBoolProp("AutoUniqueValuesFilter", AutoUniqueValuesFilter);
+      root.SetProp("Script", script);
       SaveExtraFields(root.Add("SPLITS"));
       XmlItem measures = root.Add("MEASURES");
       for (int i = 0; i < measuresContainer.MeasuresCount; i++)
@@ -241,6 +242,7 @@ namespace FastReport.Olap.Slice
         hideRowZeros = root.GetBoolProp("HideRowZeros");
         hideColZeros = root.GetBoolProp("HideColZeros");
         AutoUniqueValuesFilter = !root.PropExists("AutoUniqueValuesFilter") || root.GetBoolProp("AutoUniqueValuesFilter");
+        Script = root.GetProp("Script");
         XmlItem sizes = root.FindItem("SIZES");
         for (int i = 0; i < sizes.Count; i++)
           (sizes[i].Name == "COL" ? colWidths : rowHeights)[sizes[i].GetProp("Key")] = sizes[i].GetIntProp("Size");

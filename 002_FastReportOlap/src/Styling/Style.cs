@@ -99,8 +99,11 @@ namespace FastReport.Olap.Styling
       GradientType = (GradientType)item.GetIntProp("GradientDirection");
       
       // The font is set directly in the field and raises no Changed event, unlike the colors
-      // above.
-      LoadFont(item.FindItem("FONT"));
+      // above. A style saved without a font has none.
+      if (item.Find("FONT") >= 0)
+        LoadFont(item.FindItem("FONT"));
+      else
+        font = null;
     }
 
     /// <summary>
@@ -116,8 +119,9 @@ namespace FastReport.Olap.Styling
       item.SetIntProp("GradientDirection", Convert.ToInt32(GradientType));
 
       // The font is written as a new child item, so saving twice into the same item adds a second
-      // FONT child.
-      SaveFont(item.Add());
+      // FONT child. A style without a font writes none.
+      if (font != null)
+        SaveFont(item.Add());
     }
 
     /// <summary>

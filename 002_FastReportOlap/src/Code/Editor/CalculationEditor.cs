@@ -35,6 +35,7 @@ namespace FastReport.Olap.Code.Editor
     
     private void UpdateControl()
     {
+      UpdateCombo();
       rbExpression.Enabled = allowTypeChange;
       rbScriptMethod.Enabled = allowTypeChange;
       rbExpression.Checked = calculationType == CalculationType.Expression;
@@ -46,6 +47,8 @@ namespace FastReport.Olap.Code.Editor
 
     private void UpdateCombo()
     {
+      // The text is kept: a script method stays chosen when the list is filled again.
+      string value = editor.Text;
       editor.Items.Clear();
       // Slice must be set whenever EventHandler is not null.
       if (eventHandler != null)
@@ -53,6 +56,7 @@ namespace FastReport.Olap.Code.Editor
         var events = slice.CodeHelper.GetEvents(eventHandler);
         editor.Items.AddRange(events.ToArray());
       }
+      editor.Text = value;
     }
 
     /// <summary>
@@ -173,9 +177,9 @@ namespace FastReport.Olap.Code.Editor
           if (slice.CodeDesigner.Execute())
           {
             // Reached only when the code editor reports success, so a cancelled edit leaves Value
-            // unchanged.
-            Value = eventName;
+            // unchanged. The list is filled first: a script method is picked from it.
             UpdateControl();
+            Value = eventName;
           }
           break;
         }

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using FastReport.Olap.Highlight;
 using FastReport.Olap.Styling;
+using FastReport.Olap.Types;
 using FastReport.Olap.Utils;
 
 namespace FastReport.Olap.Forms.Highlight
@@ -79,7 +80,7 @@ namespace FastReport.Olap.Forms.Highlight
             Rectangle rect = exampleBox.ClientRectangle;
             // The background is painted only when there is a gradient or a fill color, so an empty
             // style leaves the box unfilled.
-            if (Highlight.Style.GradientType != GradientType.none || !Highlight.Style.FillColor.IsEmpty)
+            if (Highlight.Style.GradientType != GradientType.None || !Highlight.Style.FillColor.IsEmpty)
                 Drawer.DrawStyleBackground(e.Graphics, rect, Highlight.Style);
             // DrawRectangle covers Width+1 by Height+1 pixels, so the border rectangle is shrunk
             // by one to keep its right and bottom edges inside the box.

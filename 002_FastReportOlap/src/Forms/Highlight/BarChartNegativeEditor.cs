@@ -3,7 +3,6 @@ using FastReport.Olap.Utils;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
 
 namespace FastReport.Olap.Forms.Highlight
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Reflection;
-using FastReport.Utils;
 using FastReport.Olap.Slice;
 using FastReport.Olap.Highlight;
 

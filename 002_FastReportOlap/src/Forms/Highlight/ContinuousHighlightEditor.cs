@@ -166,9 +166,9 @@ namespace FastReport.Olap.Forms.Highlight
           lblMaxValue.Text = Res.Get("Strings,sMaxValue") + ":";
           cbMinValueType.SelectedIndex = Convert.ToInt32(Highlight.MinValueType);
           // The mid combo holds only Number, Percent and Percentile, so the enum value is shifted
-          // down by 2; the min and max combos need no shift because their first item stands for
+          // down by 1; the min and max combos need no shift because their first item stands for
           // ColumnLimit at index 0.
-          cbMidValueType.SelectedIndex = Convert.ToInt32(Highlight.MidValueType) - 2;
+          cbMidValueType.SelectedIndex = Convert.ToInt32(Highlight.MidValueType) - 1;
           cbMaxValueType.SelectedIndex = Convert.ToInt32(Highlight.MaxValueType);
           cbMinValueColor.SelectedValue = Highlight.MinValueColor;
           cbMidValueColor.SelectedValue = Highlight.MidValueColor;
@@ -235,9 +235,9 @@ namespace FastReport.Olap.Forms.Highlight
 
     private void cbMidValueType_SelectedIndexChanged(object sender, EventArgs e)
     {
-      // Inverse of the shift used when loading: combo index 0 maps back to enum value 2 (Number),
+      // Inverse of the shift used when loading: combo index 0 maps back to enum value 1 (Number),
       // so the mid point can never be ColumnLimit.
-      ContinuousHighlightValueType type = (ContinuousHighlightValueType)(cbMidValueType.SelectedIndex + 2);
+      ContinuousHighlightValueType type = (ContinuousHighlightValueType)(cbMidValueType.SelectedIndex + 1);
       Highlight.MidValueType = type;
       edMidValue.Text = Highlight.MidValue.ToString();
     }

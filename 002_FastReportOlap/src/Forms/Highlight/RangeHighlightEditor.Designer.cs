@@ -5,7 +5,7 @@ namespace FastReport.Olap.Forms.Highlight {
     partial class RangeHighlightEditor {
         private global::System.ComponentModel.IContainer components;
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
-        private FastReport.Olap.Forms.Highlight.RangeControl rangeControl;
+        private FastReport.Olap.Forms.RangeControl rangeControl;
         private System.Windows.Forms.Label lblExample;
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel2;
         private System.Windows.Forms.PictureBox exampleBox;

@@ -29,9 +29,8 @@ namespace FastReport.Olap.Forms.Highlight {
 
         private void exampleBox_Paint(object sender, System.Windows.Forms.PaintEventArgs e) {
             Rectangle rect = exampleBox.ClientRectangle;
-            // The background is skipped only when the gradient is horizontal and the fill color is
-            // empty.
-            if (this.Highlight.Style.GradientType != System.Drawing.Drawing2D.LinearGradientMode.Horizontal || !this.Highlight.Style.FillColor.IsEmpty) {
+            // The background is skipped only when there is no gradient and the fill color is empty.
+            if (this.Highlight.Style.GradientType != Types.GradientType.None || !this.Highlight.Style.FillColor.IsEmpty) {
                 Styling.Drawer.DrawStyleBackground(e.Graphics, rect, this.Highlight.Style);
             }
             // One pixel less on each side so a border along the right and bottom edges stays

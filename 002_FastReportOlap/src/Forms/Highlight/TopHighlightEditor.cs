@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using FastReport.Olap.Presentation;
-using FastReport.Olap.Source;
 using FastReport.Olap.Highlight;
 using FastReport.Olap.Styling;
 using FastReport.Olap.Utils;

@@ -7,68 +7,10 @@ using FastReport.Olap.Export;
 using FastReport.Olap.Slice;
 using FastReport.Olap.Utils;
 using FastReport.Olap.Types;
+using FastReport.Olap.Styling;
 
-namespace FastReport.Olap.Controls
+namespace FastReport.Olap.Highlight
 {
-/// <summary>
-/// Type of continuous highlight rule.
-/// </summary>
-public enum ContinuousHighlightKind 
-{
-/// <summary>
-/// Color scheme from Min value = Min Color to Max value = Max Color.
-/// </summary>
-  TwoColorScale,
-/// <summary>
-/// Color scheme with Min value = Min Color, Mid Value between Min and Max value
-/// and Max Value = Max Color.
-/// </summary>  
-  ThreeColorScale,
-/// <summary>
-/// Bar chart.
-/// </summary>  
-  BarChart,
-/// <summary>
-/// Custom set of icons.
-/// </summary>  
-  IconSet
-}
-
-/// <summary>
-/// Value type for continuous rule.
-/// </summary>
-public enum ContinuousHighlightValueType 
-{
-/// <summary>
-/// Value type is absolute number.
-/// </summary>
-  Number,
-/// <summary>
-/// Value type is the minimum or maximum value in a row.
-/// </summary>  
-  BoundByRow,
-/// <summary>
-/// Value type is the minimum or maximum value in a column.
-/// </summary>  
-  BoundByCol,
-/// <summary>
-/// Value type is the percent from maximum value in a row: x, where x belongs to  [0; 100].
-/// </summary>  
-  PercentByRow,
-/// <summary>
-/// Value type is the percent from maximum value in a column: x, where x belongs to  [0; 100].
-/// </summary>  
-  PercentByCol,
-/// <summary>
-/// Value type is the percentile of values in a row: x, where x belongs to  [0; 100].
-/// </summary>  
-  PercentileByRow,
-/// <summary>
-/// Value type is the percentile of values in a column: x, where x belongs to  [0; 100].
-/// </summary>  
-  PercentileByCol
-}
-
 /// <summary>
 /// The base class for all "continuous" cell highlights (with color scale, 
 /// bar chart or icon set).
@@ -80,14 +22,25 @@ public class ContinuousHighlight : GraphicHighlight
   /// that position, so new sets must be appended and existing ones never reordered.
   /// </summary>
   private static List<int[]> iconSets; // array of icon sets
+  private static List<int> iconSetsByIndex = new List<int>();
   
   /// <summary>
   /// Returns the index the set was stored under, which is the value to put in IconSet to select it.
+  /// The set is listed at the end of IconSetsByIndex.
   /// </summary>
   private static int RegisterIconSet(int[] icons)
   {
     iconSets.Add(icons);
+    iconSetsByIndex.Add(iconSets.Count - 1);
     return iconSets.Count - 1;
+  }
+
+  /// <summary>
+  /// Gets the IconSet values in the order the editor lists them.
+  /// </summary>
+  public static List<int> IconSetsByIndex
+  {
+    get { return iconSetsByIndex; }
   }
   
   /// <summary>
@@ -144,13 +97,17 @@ public class ContinuousHighlight : GraphicHighlight
   private double midValue = 50;
   private ContinuousHighlightValueType minValueType;
   private ContinuousHighlightValueType maxValueType;
-  private ContinuousHighlightValueType midValueType = ContinuousHighlightValueType.PercentileByRow;
+  private ContinuousHighlightValueType midValueType = ContinuousHighlightValueType.Percentile;
   private Color minValueColor = Color.Red;
   private Color maxValueColor = Color.Green;
   private Color midValueColor = Color.Yellow;
   private bool showCellValue = true;
   private bool gradientDraw = true;
   private Color frameColor = Color.Red;
+  private Color negativeBarColor = Color.Empty;
+  private Color negativeFrameColor = Color.Empty;
+  private ContinuousHighlightBarAxisPosition barAxisPosition;
+  private Color barAxisColor = Color.Black;
   private int iconSet;
   private IconRule[] icons;
   /// <summary>
@@ -250,6 +207,10 @@ public class ContinuousHighlight : GraphicHighlight
     gradientDraw = item.GetBoolProp("GradientDraw");
     frameColor = LoadColor(item, "FrameColor");
     showCellValue = item.GetBoolProp("ShowCellValue");
+    negativeBarColor = LoadColor(item, "NegativeBarColor");
+    negativeFrameColor = LoadColor(item, "NegativeFrameColor");
+    barAxisPosition = (ContinuousHighlightBarAxisPosition)item.GetIntProp("BarAxisPosition");
+    barAxisColor = LoadColor(item, "BarAxisColor");
     XmlItem iconItem = item.FindItem("ICONSET");
     // IconSet must be set before the ICON children are read: it resizes the icons array, and the
     // loop bound ImageCount comes from that new size. The setter only rebuilds when the index
@@ -280,6 +241,10 @@ public class ContinuousHighlight : GraphicHighlight
     item.SetBoolProp("GradientDraw", gradientDraw);
     SaveColor(item, "FrameColor", frameColor);
     item.SetBoolProp("ShowCellValue", showCellValue);
+    SaveColor(item, "NegativeBarColor", negativeBarColor);
+    SaveColor(item, "NegativeFrameColor", negativeFrameColor);
+    item.SetIntProp("BarAxisPosition", (int)barAxisPosition);
+    SaveColor(item, "BarAxisColor", barAxisColor);
     // From here on, item refers to the new ICONSET child. The icon entries are nested under it
     // rather than under the rule item.
     item = item.Add();
@@ -301,7 +266,7 @@ public class ContinuousHighlight : GraphicHighlight
     for (int i = 0; i < icons.Length; i++)
     {
       icons[i].ImageIndex = iconSets[iconSet][i];
-      icons[i].ValueType = ContinuousHighlightValueType.PercentByRow;
+      icons[i].ValueType = ContinuousHighlightValueType.Percent;
       icons[i].IsGreaterEqual = true;
       icons[i].Value = 100 / icons.Length * i;
     }
@@ -341,6 +306,10 @@ public class ContinuousHighlight : GraphicHighlight
         showCellValue = cont.showCellValue;
         gradientDraw = cont.gradientDraw;
         frameColor = cont.frameColor;
+        negativeBarColor = cont.negativeBarColor;
+        negativeFrameColor = cont.negativeFrameColor;
+        barAxisPosition = cont.barAxisPosition;
+        barAxisColor = cont.barAxisColor;
         // The field is assigned directly instead of through IconSet, so the source's icon
         // thresholds are not reset to defaults.
         iconSet = cont.iconSet;
@@ -413,10 +382,7 @@ public class ContinuousHighlight : GraphicHighlight
         {
           // The gradient ends at the mid colour with its luminosity forced to 1, not at
           // MaxValueColor. DrawValue uses the same end colour, so the preview matches the cells.
-          DrawUtils.HLSColor lightColor = new DrawUtils.HLSColor(midValueColor);
-          lightColor.luminosity = 1;
-          Color rightColor = lightColor.GetRGB();
-          Drawer.DrawGradient(g, r, MinValueColor, rightColor, GradientType.Horizontal);
+          Drawer.DrawGradient(g, r, MinValueColor, BarLightColor, GradientType.Horizontal);
         }
         else
           g.FillRectangle(BarBrush, r);
@@ -446,6 +412,12 @@ public class ContinuousHighlight : GraphicHighlight
         double minValue = GetMinValue(Value);
         double maxValue = GetMaxValue(Value);
         double cellValue = GetValue(Value);
+        int axis = GetBarAxis(r.Width, minValue, maxValue);
+        if (axis >= 0)
+        {
+          DrawAxisBar(g, r, axis, minValue, maxValue, cellValue);
+          break;
+        }
         int width = r.Width;
         // One tenth of the cell width is always drawn as a minimum stub, and only the other nine
         // tenths scale with the value. Example: with a width of 100 and a value halfway between
@@ -470,10 +442,7 @@ public class ContinuousHighlight : GraphicHighlight
         }
         if (gradientDraw)
         {
-          DrawUtils.HLSColor lightColor = new DrawUtils.HLSColor(midValueColor);
-          lightColor.luminosity = 1;
-          Color rightColor = lightColor.GetRGB();
-          Drawer.DrawGradient(g, r, MinValueColor, rightColor, GradientType.Horizontal);
+          Drawer.DrawGradient(g, r, MinValueColor, BarLightColor, GradientType.Horizontal);
         }
         else
           g.FillRectangle(BarBrush, r);
@@ -505,6 +474,78 @@ public class ContinuousHighlight : GraphicHighlight
     CanDrawText = CanDrawText && ShowCellValue;
   }
   
+  /// <summary>
+  /// The far end of a gradient bar: the mid color with its luminosity forced to 1.
+  /// </summary>
+  private Color BarLightColor
+  {
+    get
+    {
+      DrawUtils.HLSColor lightColor = new DrawUtils.HLSColor(midValueColor);
+      lightColor.luminosity = 1;
+      return lightColor.GetRGB();
+    }
+  }
+
+  /// <summary>
+  /// The offset of the bar axis in a cell of the given width: zero's place between min and max
+  /// for Auto when min is negative, the middle for Middle; -1 when bars start at the left edge.
+  /// </summary>
+  private int GetBarAxis(int width, double min, double max)
+  {
+    switch (barAxisPosition)
+    {
+      case ContinuousHighlightBarAxisPosition.Middle:
+        return width / 2;
+      case ContinuousHighlightBarAxisPosition.Auto:
+        if (min >= 0)
+          return -1;
+        if (max <= 0)
+          return width;
+        return (int)Math.Round(width * -min / (max - min));
+      default:
+        return -1;
+    }
+  }
+
+  /// <summary>
+  /// Draws a bar from the axis, then the axis as a dashed line. A positive value goes right, scaled
+  /// by max; a negative one goes left in the negative colors, scaled by min. With a middle axis
+  /// both sides share the larger of the two.
+  /// </summary>
+  private void DrawAxisBar(Graphics g, Rectangle r, int axis, double min, double max, double value)
+  {
+    bool negative = value < 0;
+    double bound = negative ? -min : max;
+    if (barAxisPosition == ContinuousHighlightBarAxisPosition.Middle)
+      bound = Math.Max(Math.Abs(min), Math.Abs(max));
+    int room = negative ? axis : r.Width - axis;
+    int length = bound <= 0 ? 0 : (int)Math.Round(room * Math.Min(1, Math.Abs(value) / bound));
+    Rectangle bar = new Rectangle(negative ? r.Left + axis - length : r.Left + axis, r.Top, length, r.Height);
+    Color frame = negative && !NegativeFrameColorIsEmpty ? negativeFrameColor : frameColor;
+    Color fill = negative && !NegativeBarColorIsEmpty ? negativeBarColor : minValueColor;
+    if (length > 0)
+    {
+      if (!frame.IsEmpty)
+      {
+        using (Pen pen = new Pen(frame))
+          g.DrawRectangle(pen, bar.X, bar.Y, bar.Width - 1, bar.Height - 1);
+        bar.Inflate(-1, -1);
+      }
+      // The strong color sits at the axis on both sides.
+      if (gradientDraw)
+        Drawer.DrawGradient(g, bar, negative ? BarLightColor : fill, negative ? fill : BarLightColor, GradientType.Horizontal);
+      else
+        using (Brush brush = new SolidBrush(fill))
+          g.FillRectangle(brush, bar);
+    }
+    using (Pen pen = new Pen(barAxisColor))
+    {
+      pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
+      g.DrawLine(pen, r.Left + axis, r.Top, r.Left + axis, r.Bottom - 1);
+    }
+  }
+
   /// <summary>
   /// Draws the icon set specified.
   /// </summary>
@@ -624,68 +665,40 @@ public class ContinuousHighlight : GraphicHighlight
 
   #region Private methods
   
+  /// <summary>
+  /// The bound of a value type on the cell's line: the column for the Columns scan direction, the
+  /// row otherwise. ColumnLimit gives the line's maximum (max true) or minimum; Percent and
+  /// Percentile take the stored number, in [0; 100], as the parameter; Number is the number itself.
+  /// </summary>
+  private double GetBound(MeasureCell value, ContinuousHighlightValueType type, double number, bool max)
+  {
+    bool byCol = ScanDirection == HighlightScanDirection.Columns;
+    switch (type)
+    {
+      case ContinuousHighlightValueType.ColumnLimit:
+        return owner.RequestMinMax(value, max, byCol);
+      case ContinuousHighlightValueType.Percent:
+        return owner.RequestPercent(value, number, byCol);
+      case ContinuousHighlightValueType.Percentile:
+        return owner.RequestPercentile(value, number, byCol);
+      default:
+        return number;
+    }
+  }
+
   private double GetMinValue(MeasureCell value)
   {
-    switch (minValueType)
-    {
-      case ContinuousHighlightValueType.BoundByRow:
-        // The second argument selects max (true) or min (false), and the third selects column
-        // (true) or row (false). The Percent and Percentile variants pass the stored number, in
-        // [0; 100], as the parameter.
-        return owner.RequestMinMax(value, false, false);
-      case ContinuousHighlightValueType.BoundByCol:
-        return owner.RequestMinMax(value, false, true);
-      case ContinuousHighlightValueType.PercentByRow:
-        return owner.RequestPercent(value, this.minValue, false);
-      case ContinuousHighlightValueType.PercentByCol:
-        return owner.RequestPercent(value, this.minValue, true);
-      case ContinuousHighlightValueType.PercentileByRow:
-        return owner.RequestPercentile(value, this.minValue, false);
-      case ContinuousHighlightValueType.PercentileByCol:
-        return owner.RequestPercentile(value, this.minValue, true);
-      default:
-        return this.minValue;
-    }
+    return GetBound(value, minValueType, minValue, false);
   }
   
   private double GetMaxValue(MeasureCell value)
   {
-    switch (maxValueType)
-    {
-      case ContinuousHighlightValueType.BoundByRow:
-        return owner.RequestMinMax(value, true, false);
-      case ContinuousHighlightValueType.BoundByCol:
-        return owner.RequestMinMax(value, true, true);
-      case ContinuousHighlightValueType.PercentByRow:
-        return owner.RequestPercent(value, this.maxValue, false);
-      case ContinuousHighlightValueType.PercentByCol:
-        return owner.RequestPercent(value, this.maxValue, true);
-      case ContinuousHighlightValueType.PercentileByRow:
-        return owner.RequestPercentile(value, this.maxValue, false);
-      case ContinuousHighlightValueType.PercentileByCol:
-        return owner.RequestPercentile(value, this.maxValue, true);
-      default:
-        return this.maxValue;
-    }
+    return GetBound(value, maxValueType, maxValue, true);
   }
 
   private double GetMidValue(MeasureCell value)
   {
-    // The Bound types have no case here, so with BoundByRow or BoundByCol the mid value is used as
-    // a plain number.
-    switch (midValueType)
-    {
-      case ContinuousHighlightValueType.PercentByRow:
-        return owner.RequestPercent(value, this.midValue, false);
-      case ContinuousHighlightValueType.PercentByCol:
-        return owner.RequestPercent(value, this.midValue, true);
-      case ContinuousHighlightValueType.PercentileByRow:
-        return owner.RequestPercentile(value, this.midValue, false);
-      case ContinuousHighlightValueType.PercentileByCol:
-        return owner.RequestPercentile(value, this.midValue, true);
-      default:
-        return this.midValue;
-    }
+    return GetBound(value, midValueType, midValue, true);
   }
   
   private double GetValue(MeasureCell value)
@@ -694,37 +707,12 @@ public class ContinuousHighlight : GraphicHighlight
   }
   
   /// <summary>
-  /// The Bound types always compare against the row or column maximum, whatever the icon's stored
-  /// value. The icon's IsGreaterEqual flag picks &gt;= or &gt; for the comparison.
+  /// ColumnLimit compares against the line's maximum, whatever the icon's stored value. The icon's
+  /// condition picks &gt;= or &gt; for the comparison.
   /// </summary>
   private bool MatchIcon(int index, MeasureCell value, double cellValue)
   {
-    double copareValue;
-    
-    switch (GetImageValueType(index))
-    {
-      case ContinuousHighlightValueType.BoundByRow:
-        copareValue = owner.RequestMinMax(value, true, false);
-        break;        
-      case ContinuousHighlightValueType.BoundByCol:
-        copareValue = owner.RequestMinMax(value, true, true);
-        break;
-      case ContinuousHighlightValueType.PercentByRow:
-        copareValue = owner.RequestPercent(value, GetImageValue(index), false);
-        break;
-      case ContinuousHighlightValueType.PercentByCol:
-        copareValue = owner.RequestPercent(value, GetImageValue(index), true);
-        break;
-      case ContinuousHighlightValueType.PercentileByRow:
-        copareValue = owner.RequestPercentile(value, GetImageValue(index), false);
-        break;
-      case ContinuousHighlightValueType.PercentileByCol:
-        copareValue = owner.RequestPercentile(value, GetImageValue(index), true);
-        break;
-      default:
-        copareValue = GetImageValue(index);
-        break;        
-    }
+    double copareValue = GetBound(value, GetImageValueType(index), GetImageValue(index), true);
     
     if (GetImageValueGreaterEqual(index))
       return cellValue >= copareValue;
@@ -988,6 +976,86 @@ public class ContinuousHighlight : GraphicHighlight
   }
   
   /// <summary>
+  /// Gets or sets the fill color of negative bars; Color.Empty draws them in the bar color.
+  /// </summary>
+  public Color NegativeBarColor
+  {
+    get { return negativeBarColor; }
+    set
+    {
+      if (negativeBarColor != value)
+      {
+        negativeBarColor = value;
+        DoChange();
+      }
+    }
+  }
+
+  /// <summary>
+  /// Gets a value indicating whether negative bars take the bar color.
+  /// </summary>
+  public bool NegativeBarColorIsEmpty
+  {
+    get { return negativeBarColor.IsEmpty; }
+  }
+
+  /// <summary>
+  /// Gets or sets the frame color of negative bars; Color.Empty draws them with the frame color.
+  /// </summary>
+  public Color NegativeFrameColor
+  {
+    get { return negativeFrameColor; }
+    set
+    {
+      if (negativeFrameColor != value)
+      {
+        negativeFrameColor = value;
+        DoChange();
+      }
+    }
+  }
+
+  /// <summary>
+  /// Gets a value indicating whether negative bars take the frame color.
+  /// </summary>
+  public bool NegativeFrameColorIsEmpty
+  {
+    get { return negativeFrameColor.IsEmpty; }
+  }
+
+  /// <summary>
+  /// Gets or sets where the axis between negative and positive bars lies.
+  /// </summary>
+  public ContinuousHighlightBarAxisPosition BarAxisPosition
+  {
+    get { return barAxisPosition; }
+    set
+    {
+      if (barAxisPosition != value)
+      {
+        barAxisPosition = value;
+        DoChange();
+      }
+    }
+  }
+
+  /// <summary>
+  /// Gets or sets the color of the bar axis.
+  /// </summary>
+  public Color BarAxisColor
+  {
+    get { return barAxisColor; }
+    set
+    {
+      if (barAxisColor != value)
+      {
+        barAxisColor = value;
+        DoChange();
+      }
+    }
+  }
+  
+  /// <summary>
   /// Gets or sets a value indicating whether the cell value should be visible.
   /// </summary>
   public bool ShowCellValue
@@ -1121,6 +1189,23 @@ public class ContinuousHighlight : GraphicHighlight
   }
 
   /// <summary>
+  /// Gets the comparison of the icon's threshold.
+  /// </summary>
+  public ContinuousHighlightIconCondition GetImageValueCondition(int icon)
+  {
+    return GetImageValueGreaterEqual(icon) ? ContinuousHighlightIconCondition.GreaterOrEqual :
+      ContinuousHighlightIconCondition.Greater;
+  }
+
+  /// <summary>
+  /// Sets the comparison of the icon's threshold.
+  /// </summary>
+  public void SetImageValueCondition(int icon, ContinuousHighlightIconCondition value)
+  {
+    SetImageValueGreaterEqual(icon, value == ContinuousHighlightIconCondition.GreaterOrEqual);
+  }
+
+  /// <summary>
   /// Gets the information about icon for using as icon image tooltip.
   /// </summary>
   public  string GetImageInfo(int icon)
@@ -1174,7 +1259,10 @@ public class ContinuousHighlight : GraphicHighlight
     #endregion
 
   }  
-  
+}
+
+namespace FastReport.Olap.Controls
+{
 /// <summary>
 /// Base class for external export toolbar items.
 /// </summary>

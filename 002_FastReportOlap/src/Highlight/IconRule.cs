@@ -1,6 +1,6 @@
 using System;
 
-namespace FastReport.Olap.Controls
+namespace FastReport.Olap.Highlight
 {
   /// <summary>
   /// This is the structure describing a row in the icon set.

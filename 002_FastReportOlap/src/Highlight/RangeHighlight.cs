@@ -2,7 +2,7 @@ using System;
 using SlicedObject = FastReport.Olap.Slice.CustomHighlight;
 using FastReport.Olap.Utils;
 
-namespace FastReport.Olap.Controls
+namespace FastReport.Olap.Highlight
 {
   /// <summary>
   /// Highlights cells whose value falls inside range.

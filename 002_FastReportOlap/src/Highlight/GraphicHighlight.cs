@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using SlicedObject = FastReport.Olap.Slice.CustomHighlight;
 using FastReport.Olap.Utils;
 using System.Drawing;
 using System.Windows.Forms;
+using FastReport.Olap.Styling;
+using FastReport.Olap.Types;
 
-namespace FastReport.Olap.Controls
+namespace FastReport.Olap.Highlight
 {
   /// <summary>
   /// Base for highlights that paint cells with a Style. It owns the style and turns style changes
@@ -13,6 +16,9 @@ namespace FastReport.Olap.Controls
   public abstract class GraphicHighlight : FastReport.Olap.Slice.CustomHighlight
   {
     Style style = new Style(null);
+    // The values of the lines of the matrix they were read from (see GetLineValues).
+    object linesMatrix;
+    Dictionary<long, List<double>> lines = new Dictionary<long, List<double>>();
 
     public GraphicHighlight(FastReport.Olap.Slice.CustomHighlights owner) : 
       base(owner) 
@@ -80,6 +86,39 @@ namespace FastReport.Olap.Controls
     public virtual Style GetStyleFor(FastReport.Olap.Slice.MeasureCell value)
     {
       return style;
+    }
+
+    /// <summary>
+    /// The numbers of the cell's line: the cells of the same measure and kind (cell, total or grand
+    /// total) in its column for the Columns scan direction, in its row otherwise. Read once per
+    /// matrix of the slice.
+    /// </summary>
+    protected List<double> GetLineValues(Slice.MeasureCell cell)
+    {
+      Slice.Slice slice = owner.MeasureField.slice;
+      if (linesMatrix != slice.Matrix)
+      {
+        lines.Clear();
+        linesMatrix = slice.Matrix;
+      }
+      bool byCol = ScanDirection == Slice.HighlightScanDirection.Columns;
+      int kind = cell.IsGrandTotal ? 2 : cell.IsTotal ? 1 : 0;
+      long key = ((long)(byCol ? cell.Col : cell.Row) << 3) | (long)(kind * 2 + (byCol ? 1 : 0));
+      List<double> result;
+      if (!lines.TryGetValue(key, out result))
+      {
+        result = new List<double>();
+        int count = byCol ? slice.RowCount : slice.ColCount;
+        for (int i = 0; i < count; i++)
+        {
+          Slice.MeasureCell c = byCol ? slice.GetMeasureCell(cell.Col, i) : slice.GetMeasureCell(i, cell.Row);
+          if (c.MeasureIndex == cell.MeasureIndex && c.IsTotal == cell.IsTotal &&
+            c.IsGrandTotal == cell.IsGrandTotal && c.Value.IsNumeric)
+            result.Add((double)c.Value);
+        }
+        lines[key] = result;
+      }
+      return result;
     }
 
     public Style Style

@@ -1,4 +1,4 @@
-namespace FastReport.Olap.Controls
+namespace FastReport.Olap.Highlight
 {
     /// <summary>
     /// Maps highlight enums to and from XML tokens. Each reader must stay in step with its writer.
@@ -25,13 +25,18 @@ namespace FastReport.Olap.Controls
         {
           switch (value)
           {
-            case "chvBoundByRow": return ContinuousHighlightValueType.BoundByRow;
-            case "chvBoundByCol": return ContinuousHighlightValueType.BoundByCol;
+            // The row and column tokens of earlier files read as the type alone; the line now
+            // follows the rule's scan direction.
+            case "chvColumnLimit":
+            case "chvBoundByRow":
+            case "chvBoundByCol": return ContinuousHighlightValueType.ColumnLimit;
             case "chvNumber": return ContinuousHighlightValueType.Number;
-            case "chvPercentByRow": return ContinuousHighlightValueType.PercentByRow;
-            case "chvPercentByCol": return ContinuousHighlightValueType.PercentByCol;
-            case "chvPercentileByRow": return ContinuousHighlightValueType.PercentileByRow;
-            case "chvPercentileByCol": return ContinuousHighlightValueType.PercentileByCol;
+            case "chvPercent":
+            case "chvPercentByRow":
+            case "chvPercentByCol": return ContinuousHighlightValueType.Percent;
+            case "chvPercentile":
+            case "chvPercentileByRow":
+            case "chvPercentileByCol": return ContinuousHighlightValueType.Percentile;
             // An unknown or null token falls back to Number.
             default: return ContinuousHighlightValueType.Number;
           }
@@ -60,20 +65,14 @@ namespace FastReport.Olap.Controls
         {
           switch (value)
           {
-            case ContinuousHighlightValueType.BoundByRow:
-              return "chvBoundByRow";
-            case ContinuousHighlightValueType.BoundByCol:
-              return "chvBoundByCol";
+            case ContinuousHighlightValueType.ColumnLimit:
+              return "chvColumnLimit";
             case ContinuousHighlightValueType.Number:
               return "chvNumber";
-            case ContinuousHighlightValueType.PercentByRow:
-              return "chvPercentByRow";
-            case ContinuousHighlightValueType.PercentByCol:
-              return "chvPercentByCol";
-            case ContinuousHighlightValueType.PercentileByRow:
-              return "chvPercentileByRow";
-            case ContinuousHighlightValueType.PercentileByCol:
-              return "chvPercentileByCol";
+            case ContinuousHighlightValueType.Percent:
+              return "chvPercent";
+            case ContinuousHighlightValueType.Percentile:
+              return "chvPercentile";
             // Matches the reader's fallback, so an unlisted value type saves and reloads as
             // Number.
             default:

@@ -1,0 +1,105 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using CloudPeers;
+using FastReport.Olap.Cloud.StorageClient.Dropbox;
+using FastReport.Olap.Cloud.StorageClient.FTP;
+using FastReport.Olap.Cloud.StorageClient.GoogleDrive;
+using FastReport.Olap.Utils;
+using Xunit;
+
+namespace FastReport.Olap.Tests
+{
+    public class CloudTests : IDisposable
+    {
+        // Bytes that a text transfer or a careless multipart cut would change.
+        private static readonly byte[] Data = { 0, 1, 255, 13, 10, 45, 45, 13, 10 };
+
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "olap-cloud-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
+
+        private static void SetServer(string section, string name, string url)
+        {
+            Config.Root.FindItem(section).FindItem("StorageSettings").SetProp(name, url);
+        }
+
+        [Fact]
+        public void DropboxUploadsWithItsTokenAndReportsTheRefusalOfAnother()
+        {
+            using (DropboxPeer peer = new DropboxPeer(folder, 0, "good"))
+            {
+                SetServer("DropboxCloud", "ServiceUrl", peer.Url);
+                new DropboxStorageClient("good").UploadFile("Sales ä.mdc", new MemoryStream(Data));
+                Assert.Equal(Data, File.ReadAllBytes(Path.Combine(peer.Folder, "Sales ä.mdc")));
+                WebException e = Assert.Throws<WebException>(() => new DropboxStorageClient("bad").UploadFile("x", new MemoryStream(Data)));
+                Assert.Contains("invalid_access_token", e.Message);
+            }
+        }
+
+        [Fact]
+        public void GoogleDriveSignsInWithTheClientAndUploads()
+        {
+            using (GoogleDrivePeer peer = new GoogleDrivePeer(folder, 0, "id", "secret"))
+            {
+                SetServer("GoogleDriveCloud", "ServiceUrl", peer.Url);
+                SetServer("GoogleDriveCloud", "SignInUrl", peer.Url);
+                GoogleDriveStorageClient client = new GoogleDriveStorageClient(new ClientInfo("", "id", "secret"));
+                client.UploadFile("Sales.xlsx", new MemoryStream(Data));
+                Assert.Equal(Data, File.ReadAllBytes(Path.Combine(peer.Folder, "Sales.xlsx")));
+                WebException e = Assert.Throws<WebException>(() =>
+                    new GoogleDriveStorageClient(new ClientInfo("", "id", "wrong")).UploadFile("x", new MemoryStream(Data)));
+                Assert.Contains("invalid_client", e.Message);
+            }
+        }
+
+        [Fact]
+        public void FtpUploadsToVsftpdAndReportsItsRefusal()
+        {
+            // vsftpd (Debian package, installed by .ci/run) as the launching user, anonymous upload into a temp folder.
+            Directory.CreateDirectory(folder);
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            string conf = Path.Combine(folder, "vsftpd.conf");
+            File.WriteAllText(conf, "listen=YES\nlisten_address=127.0.0.1\nlisten_port=" + port + "\nrun_as_launching_user=YES\n" +
+                "anonymous_enable=YES\nno_anon_password=YES\nwrite_enable=YES\nanon_upload_enable=YES\nanon_other_write_enable=YES\n" +
+                "anon_umask=022\nanon_root=" + folder + "\nallow_writeable_chroot=YES\nseccomp_sandbox=NO\n");
+            using (Process ftpd = Process.Start(new ProcessStartInfo("/usr/sbin/vsftpd", conf) { UseShellExecute = false }))
+                try
+                {
+                    for (int i = 0; i < 50 && !Accepts(port); i++)
+                        Thread.Sleep(100);
+                    new FtpStorageClient("127.0.0.1:" + port, "anonymous", "").UploadFile("Sales.mds", new MemoryStream(Data));
+                    Assert.Equal(Data, File.ReadAllBytes(Path.Combine(folder, "Sales.mds")));
+                    WebException e = Assert.Throws<WebException>(() =>
+                        new FtpStorageClient("ftp://127.0.0.1:" + port, "bob", "pw").UploadFile("x", new MemoryStream(Data)));
+                    Assert.StartsWith("530", e.Message);
+                }
+                finally
+                {
+                    ftpd.Kill();
+                }
+        }
+
+        private static bool Accepts(int port)
+        {
+            try
+            {
+                using (new TcpClient("127.0.0.1", port))
+                    return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+    }
+}
