@@ -125,6 +125,7 @@ namespace FastReport.Olap.BG
           slice = value;
           if (slice != null)
             slice.AlertEventHandler += new Types.SliceAlertEventHandler(sliceAlert);
+          LoadValueFields();
           LoadRecords(Types.SliceAlerts.None);
         }
       }
