@@ -15,6 +15,7 @@ namespace FastReport.Olap.Tests
   using FastReport.Olap.Cube;
   using FastReport.Olap.Export;
   using FastReport.Olap.Slice;
+  using FastReport.Olap.Types;
   using FastReport.Olap.Utils;
   using Xunit;
 
@@ -134,12 +135,10 @@ namespace FastReport.Olap.Tests
         Assert.Equal((double)value, double.Parse(got, CultureInfo.InvariantCulture), 4);
     }
 
+    public static readonly TheoryData<string> Formats = new TheoryData<string>() { "xlsx", "ods", "csv", "dbf", "html" };
+
     [Theory]
-    [InlineData("xlsx")]
-    [InlineData("ods")]
-    [InlineData("csv")]
-    [InlineData("dbf")]
-    [InlineData("html")]
+    [MemberData(nameof(Formats))]
     public void SliceIsWrittenAsTheGridShowsIt(string ext)
     {
       Slice slice = EngineCoreTests.MakeSlice(EngineCoreTests.LoadCube(), new[] { "Region" }, new[] { "Category" });
@@ -163,6 +162,30 @@ namespace FastReport.Olap.Tests
           MeasureCell cell = slice.GetMeasureCell(col, row);
           AssertValue(cell.Text, cell.Value, grid[top + row, left + col] ?? "");
         }
+    }
+
+    [Theory]
+    [MemberData(nameof(Formats))]
+    public void TreeAxesAreWrittenAsTheGridShowsThem(string ext)
+    {
+      Slice slice = EngineCoreTests.MakeSlice(EngineCoreTests.LoadCube(), new[] { "Category", "Product" }, new[] { "Region", "Country" });
+      AxisContainer x = slice.XAxisContainer, y = slice.YAxisContainer;
+      x.AxisType = AxisType.Tree;
+      y.AxisType = AxisType.Tree;
+      string[,] grid = Read(ext, Run(ext, e => e.Slice = slice));
+      // The columns show a row of members (regions and their countries) and a row of measures, the rows one column of members.
+      Assert.Equal(new[] { 2, 1 }, new[] { x.VisibleLevelsCount, y.VisibleLevelsCount });
+      foreach (SliceDrawHeader h in EngineCoreTests.Headers(x, 0).Values.Concat(EngineCoreTests.Headers(x, 1).Values))
+        Assert.Equal(h.Text, grid[0, 1 + h.TreeRect.Cell]);
+      foreach (var p in EngineCoreTests.Headers(x, 2))
+        Assert.Equal(p.Value.Text, grid[1, 1 + p.Key]);
+      foreach (SliceDrawHeader h in EngineCoreTests.Headers(y, 0).Values.Concat(EngineCoreTests.Headers(y, 1).Values))
+        Assert.Equal(h.Text, grid[2 + h.TreeRect.Cell, 0]);
+      for (int row = 0; row < slice.RowCount; row++)
+      {
+        MeasureCell cell = slice.GetMeasureCell(0, row);
+        AssertValue(cell.Text, cell.Value, grid[2 + row, 1]);
+      }
     }
 
     [Fact]

@@ -41,7 +41,7 @@ namespace FastReport.Olap.Export
 
     /// <summary>
     /// The slice as the grid shows it: the X axis headers above the data, the Y axis headers to its
-    /// left, each header at its TreeRect place and span, the data cells below and to the right.
+    /// left, each header at its shown level and its TreeRect cell and span, the data cells below and to the right.
     /// </summary>
     private static ExportTable GetSliceTable(FastReport.Olap.Slice.Slice slice)
     {
@@ -54,7 +54,7 @@ namespace FastReport.Olap.Export
       if (top > 0 && x.VisibleNodeCount > 0)
         x.TraverseAxis(0, top - 1, 0, (sender, header) =>
         {
-          ExportCell cell = AddHeader(table, left + header.TreeRect.Cell, header.TreeRect.Level, header);
+          ExportCell cell = AddHeader(table, left + header.TreeRect.Cell, header.Level, header);
           cell.ColSpan = header.TreeRect.SizeCell;
           cell.RowSpan = header.TreeRect.SizeLevel;
           return false;
@@ -62,7 +62,7 @@ namespace FastReport.Olap.Export
       if (left > 0 && y.VisibleNodeCount > 0)
         y.TraverseAxis(0, left - 1, 0, (sender, header) =>
         {
-          ExportCell cell = AddHeader(table, header.TreeRect.Level, top + header.TreeRect.Cell, header);
+          ExportCell cell = AddHeader(table, header.Level, top + header.TreeRect.Cell, header);
           cell.ColSpan = header.TreeRect.SizeLevel;
           cell.RowSpan = header.TreeRect.SizeCell;
           return false;
