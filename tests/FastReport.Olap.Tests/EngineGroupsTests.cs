@@ -1,5 +1,6 @@
 namespace FastReport.Olap.Tests
 {
+  using System.IO;
   using System.Linq;
   using FastReport.Olap.Controls;
   using FastReport.Olap.Cube;
@@ -48,6 +49,34 @@ namespace FastReport.Olap.Tests
       Assert.Equal(2, region.DeniedUniqueValuesCount);
       Assert.Equal(CheckState.Unchecked, region.GetUniqueValuesFilterStateOfGroup(0));
       Assert.Equal(Sum(cube, r => true) - americasSum, Value(slice, 0, slice.RowCount - 1), 6);
+    }
+
+    [Fact]
+    public void GroupsAndCollapsedMembersStayOnTheirValuesAfterAppend()
+    {
+      Cube cube = LoadCube();
+      Slice slice = MakeSlice(cube, new[] { "Region", "Country" }, new string[0]);
+      SliceField country = slice.SliceFields.GetFieldByName("Country");
+      Group group = country.GroupsManager.CreateGroup("FG");
+      country.GroupsManager.AddUniqueValueIdToGroup(country.GetUniqueValueId("France"), group);
+      country.GroupsManager.AddUniqueValueIdToGroup(country.GetUniqueValueId("Germany"), group);
+      SliceDrawHeader europe = Headers(slice.YAxisContainer, 0).Values.First(h => h.Text == "Europe");
+      slice.YAxisContainer.SetExpanded(0, europe.NodeIndex, europe.MeasureIndex, false);
+      string path = Path.GetTempFileName();
+      try
+      {
+        // Values that sort before the ones in the group and before the collapsed member.
+        File.WriteAllText(path, "<CUBE><FIELDS><FIELD Name=\"Region\"/><FIELD Name=\"Country\"/></FIELDS><RECORDS>"
+          + "<R F0=\"Africa\" F1=\"Algeria\"/><R F0=\"Europe\" F1=\"Austria\"/></RECORDS></CUBE>");
+        cube.Append(path);
+      }
+      finally
+      {
+        File.Delete(path);
+      }
+      Assert.Equal(new[] { "France", "Germany" }, Enumerable.Range(0, 2).Select(i => country.GetGroupedUniqueValueCaption(0, i)));
+      var collapsed = Headers(slice.YAxisContainer, 0).Values.Where(h => (h.CellProperties & PropertyOfCellAxis.Collapsed) != 0);
+      Assert.Equal(new[] { "Europe" }, collapsed.Select(h => h.Text).Distinct());
     }
 
     [Fact]

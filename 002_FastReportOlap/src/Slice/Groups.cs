@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using FastReport.Olap.Types;
+using FastReport.Olap.Utils;
 
 namespace FastReport.Olap.Slice
 {
@@ -204,11 +205,15 @@ namespace FastReport.Olap.Slice
       }
     }
 
-    /// <summary>Drops the value ids that are past the unique values (after the cube changed).</summary>
-    internal void Validate()
+    /// <summary>Moves the value ids to the new ids of their values after the unique values were read again; values that are gone drop out.</summary>
+    internal void Validate(List<Variant> oldValues)
     {
       foreach (Group g in groups)
-        g.valueIds.RemoveAll(v => v >= field.UniqueValueCount);
+      {
+        List<int> ids = g.valueIds.ConvertAll(v => v < oldValues.Count ? field.GetUniqueValueId(oldValues[v]) : -1);
+        g.valueIds.Clear();
+        g.valueIds.AddRange(ids.FindAll(v => v >= 0));
+      }
     }
   }
 

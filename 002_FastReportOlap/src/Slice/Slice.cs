@@ -346,11 +346,7 @@ namespace FastReport.Olap.Slice
         foreach (SliceField f in old)
           RemoveSliceField(f);
         foreach (SliceField f in AllFields())
-        {
           f.BuildUniqueValues();
-          if (f.HasGroups)
-            f.GroupsManager.Validate();
-        }
         Changed(SliceAlerts.RebuildMeasuresContaner);
       }
       finally

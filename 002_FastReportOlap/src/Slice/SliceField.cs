@@ -88,7 +88,7 @@ namespace FastReport.Olap.Slice
     }
 
     /// <summary>
-    /// Reads the sorted unique values from the cube records. Filter states are kept by value, so a value keeps its state when the ids shift.
+    /// Reads the sorted unique values from the cube records. Filter states and groups are kept by value, so a value keeps its state when the ids shift.
     /// </summary>
     internal void BuildUniqueValues()
     {
@@ -96,6 +96,7 @@ namespace FastReport.Olap.Slice
       for (int i = 0; i < uniqueValues.Count && i < allowed.Length; i++)
         oldStates[uniqueValues[i]] = allowed[i];
       Variant singleValue = uniqueValueSingleIndex >= 0 && uniqueValueSingleIndex < uniqueValues.Count ? uniqueValues[uniqueValueSingleIndex] : new Variant();
+      List<Variant> oldValues = uniqueValues;
 
       int count = slice.Cube == null ? 0 : slice.Cube.RecordCount;
       Variant[] values = new Variant[count];
@@ -121,6 +122,8 @@ namespace FastReport.Olap.Slice
       }
       int single;
       uniqueValueSingleIndex = ids.TryGetValue(singleValue, out single) ? single : 0;
+      if (HasGroups)
+        groupsManager.Validate(oldValues);
     }
 
     /// <summary>Number of unique values.</summary>

@@ -139,7 +139,8 @@ namespace FastReport.Olap.Slice
         child = new AxisNode() { Parent = this, Field = field, ValueId = isGroup ? ~key : key, IsGroup = isGroup, Depth = Depth + 1 };
         child.IsOthers = key == SliceMatrix.OthersId;
         child.IsEmptySub = field.IsSubGroup && !IsGroup;
-        child.Key = Key + "/" + field.Name + (isGroup ? ":g" : ":") + child.ValueId.ToString();
+        // Keyed by the value, not its id, so that states stay with the value when a reload or an append shifts the ids.
+        child.Key = Key + "/" + field.Name + (isGroup ? ":g" + child.ValueId.ToString() : child.IsOthers ? ":o" : ":" + Slice.ValueText(field.SliceField.GetUniqueValue(child.ValueId)));
         childMap[key] = child;
         layout.AddNode(child);
         Children.Add(child);

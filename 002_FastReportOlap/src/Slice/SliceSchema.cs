@@ -98,7 +98,7 @@ namespace FastReport.Olap.Slice
     }
 
     /// <summary>Text of a value in a schema ("\u0001" marks no value).</summary>
-    private static string ValueText(Variant v)
+    internal static string ValueText(Variant v)
     {
       return v.IsNull ? "\u0001" : Converter.ToInvariantString(v);
     }
