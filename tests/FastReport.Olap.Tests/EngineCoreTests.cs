@@ -311,6 +311,10 @@ namespace FastReport.Olap.Tests
         copy.Save(path, SliceSaveExtras.None);
         copy.Load(path);
         Assert.Equal(0, copy.SliceFields.GetFieldByName("Category").DeniedUniqueValuesCount);
+        // Loaded into a used slice, a schema without groups gives what a fresh slice gives: the old group is gone.
+        Slice fresh = new Slice() { Cube = cube };
+        fresh.Load(path);
+        Assert.Equal(fresh.RowCount, copy.RowCount);
       }
       finally
       {

@@ -409,7 +409,7 @@ namespace FastReport.Olap.Slice
       return result;
     }
 
-    /// <summary>Takes every field off the axes and filters, deletes the measures and clears filters, states, sizes and selection.</summary>
+    /// <summary>Takes every field off the axes and filters, deletes the measures and clears filters, groups, states, sizes and selection.</summary>
     public void Clear()
     {
       BeginUpdate();
@@ -421,7 +421,10 @@ namespace FastReport.Olap.Slice
         while (measuresContainer.MeasuresCount > 0)
           measuresContainer.DeleteMeasure(0);
         foreach (SliceField f in AllFields())
+        {
           f.SetAllAllowed();
+          f.GroupsManager.Clear();
+        }
         xAxisContainer.ClearStates();
         yAxisContainer.ClearStates();
         colWidths.Clear();
