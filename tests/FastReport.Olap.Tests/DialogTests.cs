@@ -38,26 +38,44 @@ namespace FastReport.Olap.Tests
       Get<Button>(form, "btnOk").PerformClick();
     }
 
-    // Runs start, which shows dialogs, and hands each new dialog of this thread to the next step;
-    // a step may open a nested dialog, which gets the step after it.
+    // Runs start, which shows dialogs, and hands the next step the top dialog of this thread
+    // whenever another one comes on top: a dialog that a step opens (through Later), then its
+    // owner again when it closes. A failing step cancels the dialog and fails the test.
     internal static void OnDialogs(Action start, params Action<Form>[] steps)
     {
       int next = 0;
-      List<Form> seen = new List<Form>();
+      Form last = null;
+      Exception error = null;
       using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 20 })
       {
         timer.Tick += (sender, e) =>
         {
-          Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => !f.InvokeRequired && f.Visible && !seen.Contains(f));
-          if (form == null || next >= steps.Length)
+          Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => !f.InvokeRequired && f.Visible);
+          if (form == null || form == last || next >= steps.Length || error != null)
             return;
-          seen.Add(form);
-          steps[next++](form);
+          last = form;
+          try
+          {
+            steps[next++](form);
+          }
+          catch (Exception ex)
+          {
+            error = ex;
+            form.DialogResult = DialogResult.Cancel;
+          }
         };
         timer.Start();
         start();
       }
+      if (error != null)
+        throw error;
       Assert.Equal(steps.Length, next);
+    }
+
+    // Clicks the button once the step has returned, for a button that opens a dialog.
+    internal static void Later(Button button)
+    {
+      button.BeginInvoke(new MethodInvoker(button.PerformClick));
     }
 
     private static Slice.Slice SampleSlice()
@@ -77,8 +95,7 @@ namespace FastReport.Olap.Tests
           Get<TextBox>(form, "edCaption").Text = "Largest";
           Get<ComboBox>(form, "cbFunction").SelectedIndex = (int)AggregateFunction.Max - 1;
           Get<TextBox>(form, "edFormat").Text = "0.0";
-          Get<Button>(form, "btnAdd").PerformClick();
-          Ok(form);
+          Later(Get<Button>(form, "btnAdd"));
         },
         rules =>
         {
@@ -86,7 +103,8 @@ namespace FastReport.Olap.Tests
           types.Controls.OfType<RadioButton>().Single(r => r.Text == Res.Get("Highlight,Top,Caption")).Checked = true;
           Get<NumericUpDown>(Get<Panel>(rules, "editorPanel").Controls[0], "udTopCount").Value = 1;
           Ok(rules);
-        });
+        },
+        Ok);
       Assert.True(result);
       Assert.Equal("Largest", measure.Caption);
       Assert.Equal(AggregateFunction.Max, measure.AggregateFunction);
@@ -130,7 +148,7 @@ namespace FastReport.Olap.Tests
       Assert.Equal(SortDirection.Descending, field.SortDirection);
       Assert.Equal(TotalPosition.Hide, field.TotalPosition);
       Assert.Equal(Alignment.Center, field.Alignment);
-      Assert.Equal(new[] { AggregateFunction.Max }, field.AdditionalTotalFunctions);
+      Assert.Equal(new[] { AggregateFunction.Max }, field.AdditionalTotalFunctions.ToArray());
     }
 
     [Fact]
@@ -151,7 +169,7 @@ namespace FastReport.Olap.Tests
       Assert.Equal(AxisSortType.ByTotalValue, axis.AxisSortType);
       Assert.True(slice.HideColZeros);
       Assert.Equal(TotalPosition.Before, axis.GrandTotalPosition);
-      Assert.Equal(new[] { AggregateFunction.Avg }, axis.AdditionalGrandTotalFunctions);
+      Assert.Equal(new[] { AggregateFunction.Avg }, axis.AdditionalGrandTotalFunctions.ToArray());
     }
 
     [Fact]
@@ -241,9 +259,8 @@ namespace FastReport.Olap.Tests
         {
           Control editor = Get<Panel>(rules, "editorPanel").Controls[0];
           Get<ComboBox>(editor, "cbHighlightKind").SelectedIndex = (int)ContinuousHighlightKind.BarChart;
-          Get<Button>(editor, "btnNegative").PerformClick();
           Get<CheckedListBox>(rules, "applyToBox").SetItemChecked(1, true);
-          Ok(rules);
+          Later(Get<Button>(editor, "btnNegative"));
         },
         negative =>
         {
@@ -251,7 +268,8 @@ namespace FastReport.Olap.Tests
           Get<ColorCombo>(negative, "cbFillColor").SelectedValue = Color.Blue;
           Get<ComboBox>(negative, "cbAxisPosition").SelectedIndex = (int)ContinuousHighlightBarAxisPosition.Middle;
           Ok(negative);
-        });
+        },
+        Ok);
       Assert.Equal(ContinuousHighlightKind.BarChart, result.Kind);
       Assert.Equal(Color.Blue.ToArgb(), result.NegativeBarColor.ToArgb());
       Assert.Equal(ContinuousHighlightBarAxisPosition.Middle, result.BarAxisPosition);

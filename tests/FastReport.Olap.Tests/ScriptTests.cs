@@ -48,7 +48,7 @@ namespace FastReport.Olap.Tests
       Assert.Equal("Axis_CalculateMeasure", editor.Value);
       Assert.Equal(new[] { "Axis_CalculateMeasure" }, slice.CodeHelper.GetEvents(typeof(CalculateMeasureEventHandler)));
       Assert.Empty(slice.CodeHelper.GetEvents(typeof(EventHandler)));
-      Assert.Equal(0, slice.CodeErrors.Count);
+      Assert.Empty(slice.CodeErrors);
     }
 
     [Fact]
@@ -82,7 +82,7 @@ namespace FastReport.Olap.Tests
       int last = loaded.RowCount - 1;
       Assert.Equal(GrandTotal(cube) + cube.RecordCount, EngineCoreTests.Value(loaded, 0, last), 6);
       Assert.Equal(-1, EngineCoreTests.Value(loaded, 1, last));
-      Assert.Equal(0, loaded.CodeErrors.Count);
+      Assert.Empty(loaded.CodeErrors);
     }
 
     [Fact]
@@ -91,7 +91,7 @@ namespace FastReport.Olap.Tests
       Slice slice = CalculatedSlice(EngineCoreTests.LoadCube(), "Axis_Calculate",
         "public class Script\r\n{\r\n  void Axis_Calculate(object sender, FastReport.Olap.Code.Editor.CalculateMeasureEventArgs e)\r\n  {\r\n    e.Value = missing;\r\n  }\r\n}\r\n");
       Assert.True(slice.GetMeasureCell(0, slice.RowCount - 1).Value.IsNull);
-      Assert.Equal(1, slice.CodeErrors.Count);
+      Assert.Single(slice.CodeErrors);
       Assert.StartsWith("(5,", slice.CodeErrors.Text);
       Assert.Contains("missing", slice.CodeErrors.Text);
     }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using FastReport.Olap.Chart.TeeChart;
 using FastReport.Olap.Utils;
-using FastReport.Olap.Chart.TeeChart.Editor;
 
 namespace FastReport.Olap.Chart
 {

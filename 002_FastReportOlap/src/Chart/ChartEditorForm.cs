@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using FastReport.Olap.Utils;
 using FastReport.Olap.Types;
 using FastReport.Olap.Forms;
-using FastReport.Olap.Chart.TeeChart.Editor;
 using FastReport.Olap.Chart.TeeChart.Chart;
 using System.Resources;
 

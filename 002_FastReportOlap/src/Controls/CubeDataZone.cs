@@ -8,6 +8,7 @@ using FastReport.Olap.Slice;
 using System.ComponentModel;
 using FastReport.Olap.Utils;
 using FastReport.Olap.Types;
+using CheckState = FastReport.Olap.Types.CheckState;
 
 namespace FastReport.Olap.Controls
 {
@@ -200,7 +201,7 @@ namespace FastReport.Olap.Controls
 
       if (this.HasFilteringSupport)
       {
-        if ((Restrictions & Restrictions.DontEditUnfilteredFields) == 0)
+        if ((Restrictions & ZoneRestrictions.DontEditUnfilteredFields) == 0)
           result |= ItemOptions.DropDown;
 
         if (GetFilter(Col).GetDeniedValuesCount() > 0)
@@ -346,7 +347,7 @@ namespace FastReport.Olap.Controls
 
     protected void DropDown(int Col)
     {
-      if ((Restrictions & Restrictions.DontEditUnfilteredFields) != 0)
+      if ((Restrictions & ZoneRestrictions.DontEditUnfilteredFields) != 0)
         return;
 
       dropDownIndex = Col;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using FastReport.Editor.MenuControls;
 using FastReport.Olap.Slice;
 using FastReport.Olap.Styling;
 using FastReport.Olap.Utils;

@@ -88,7 +88,7 @@ namespace FastReport.Olap.Controls
     private int firstVisibleRow;
     private VScrollBar vertScroll;
     private HScrollBar horzScroll;
-    private Selection selection;
+    private Selection selection = new Selection();
     private PointInfo lastPointInfo;
     #endregion
 

@@ -4,11 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using FastReport.Olap.Types;
 using FastReport.Olap.Utils;
-using FastReport.Olap.Sizing;
-using FastReport.Utils;
-using FastReport.Olap.Meta;
-using FastReport.Olap.OlapEngine;
-using FastReport.Olap.Pivot;
 
 namespace FastReport.Olap.Controls
 {
@@ -548,7 +543,7 @@ namespace FastReport.Olap.Controls
             {
                 popupWindow.FormClosed += new FormClosedEventHandler(popupClosed);
                 popupWindow.UIStyle = ZoneOwner.UIStyle;
-                popupWindow.Options = PopupOptions.CloseOnMouseDown | PopupOptions.CloseOnMouseWheel;
+                popupWindow.Options = PopupOptions.Default | PopupOptions.CloseOnMouseDown | PopupOptions.CloseOnMouseWheel;
                 popupWindow.PopupAt(this, new Point(r.Left, r.Bottom));
             }
         }

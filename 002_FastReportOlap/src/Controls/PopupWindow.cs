@@ -265,6 +265,8 @@ namespace FastReport.Olap.Controls
         }
   }
 
+  public delegate void ContextPopupEventHandler(object sender, ContextPopupEventArgs e);
+
   public class ContextPopupEventArgs : EventArgs
   {
     private Point location;

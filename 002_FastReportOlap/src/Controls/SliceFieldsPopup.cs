@@ -2,9 +2,7 @@ using System.Windows.Forms;
 using FastReport.Olap.Styling;
 using FastReport.Olap.Slice;
 using FastReport.Olap.Utils;
-using FastReport.Olap.Data;
 using FastReport.Olap.Types;
-using FastReport.Editor.MenuControls;
 
 
 namespace FastReport.Olap.Controls

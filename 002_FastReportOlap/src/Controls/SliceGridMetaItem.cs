@@ -1,5 +1,4 @@
 using FastReport.Olap.Controls;
-using FastReport.Olap.Pivot;
 using System.Windows.Forms;
 
 namespace FastReport.Olap.Controls

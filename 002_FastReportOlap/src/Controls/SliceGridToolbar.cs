@@ -941,7 +941,9 @@ namespace FastReport.Olap.Controls
       DoMetaUpdate(meta, null);
       // A group start shows as a separator before this button.
       BeginGroup = (meta.Options & ItemOption.StartGroup) != 0;
-      if ((meta.Options & ItemOption.HasDropDown) != 0)
+      // Any item with sub-items gets a drop-down, whichever option names it (the cube export
+      // marks none).
+      if (meta.GetSubItems() != null)
       {
         MetaItem[] items = meta.GetSubItems();
         if (items != null)

@@ -64,7 +64,7 @@ namespace FastReport.Olap.Controls
       popup = new TopNPopup(FindForm());
       popup.Slice = grid.Slice;
       popup.UIStyle = grid.UIStyle;
-      popup.Options = PopupOptions.CheckBoxes | PopupOptions.CheckBoxesThreeStates;
+      popup.Options = PopupOptions.Default | PopupOptions.CheckBoxes | PopupOptions.CheckBoxesThreeStates;
       popup.DataProvider.AfterCloseUp += new AfterCloseUpEventHandler(PopupAfterCloseUp);
       // Seeds each checkbox from the processor's current Active flag; returning false lets the
       // traversal visit every node.

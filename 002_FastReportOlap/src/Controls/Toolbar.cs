@@ -63,6 +63,12 @@ namespace FastReport.Olap.Controls
     }
 
 
+    /// <inheritdoc/>
+    protected override System.Drawing.Size DefaultSize
+    {
+      get { return new System.Drawing.Size(200, 25); }
+    }
+
     /// <summary>
     /// Builds one button per item from ToolItems. A null list from an OnGetMetaItems handler leaves
     /// the toolbar empty.

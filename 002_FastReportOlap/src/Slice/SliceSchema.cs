@@ -9,7 +9,7 @@ namespace FastReport.Olap.Slice
   {
     /// <summary>
     /// Saves the layout of the slice to an .mds file: measures, the fields of each axis and of the filters in order with their settings,
-    /// axis settings, expand and hidden states, sizes and selection; the member filters and groups when the extras say so.
+    /// axis settings, expand and hidden states, sizes and selection; the member filters, groups and charts when the extras say so.
     /// </summary>
     public void Save(string fileName, SliceSaveExtras extras)
     {
@@ -95,6 +95,8 @@ namespace FastReport.Olap.Slice
                 item.Add("DENY").SetProp("Value", ValueText(f.GetUniqueValue(i)));
           }
       }
+      if ((extras & SliceSaveExtras.Charts) != 0)
+        SaveCharts(root.Add("CHARTS"));
       root.Save(fileName);
     }
 
@@ -273,6 +275,7 @@ namespace FastReport.Olap.Slice
             f.UVFilterType = type;
         }
         LoadTopNs(root.FindItem("TOPNS"));
+        LoadCharts(root.FindItem("CHARTS"));
         Changed(SliceAlerts.Load | SliceAlerts.RebuildMeasuresContaner);
       }
       finally
@@ -381,5 +384,7 @@ namespace FastReport.Olap.Slice
     partial void LoadTopNs(XmlItem item);
     partial void SaveMeasureExtras(MeasureField measure, XmlItem item);
     partial void LoadMeasureExtras(MeasureField measure, XmlItem item);
+    partial void SaveCharts(XmlItem item);
+    partial void LoadCharts(XmlItem item);
   }
 }
