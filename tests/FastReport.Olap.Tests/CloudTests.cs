@@ -1,15 +1,20 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Windows.Forms;
 using CloudPeers;
+using FastReport.Olap.Controls;
 using FastReport.Olap.Cloud.StorageClient.Dropbox;
 using FastReport.Olap.Cloud.StorageClient.FTP;
 using FastReport.Olap.Cloud.StorageClient.GoogleDrive;
 using FastReport.Olap.Utils;
 using Xunit;
+using static FastReport.Olap.Tests.EngineCoreTests;
 
 namespace FastReport.Olap.Tests
 {
@@ -18,16 +23,16 @@ namespace FastReport.Olap.Tests
         // Bytes that a text transfer or a careless multipart cut would change.
         private static readonly byte[] Data = { 0, 1, 255, 13, 10, 45, 45, 13, 10 };
 
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "olap-cloud-" + Guid.NewGuid().ToString("N"));
+        private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "olap-cloud-" + Guid.NewGuid().ToString("N"))).FullName;
 
         public void Dispose()
         {
             Directory.Delete(folder, true);
         }
 
-        private static void SetServer(string section, string name, string url)
+        private static void SetSetting(string section, string name, string value)
         {
-            Config.Root.FindItem(section).FindItem("StorageSettings").SetProp(name, url);
+            Config.Root.FindItem(section).FindItem("StorageSettings").SetProp(name, value);
         }
 
         [Fact]
@@ -35,7 +40,7 @@ namespace FastReport.Olap.Tests
         {
             using (DropboxPeer peer = new DropboxPeer(folder, 0, "good"))
             {
-                SetServer("DropboxCloud", "ServiceUrl", peer.Url);
+                SetSetting("DropboxCloud", "ServiceUrl", peer.Url);
                 new DropboxStorageClient("good").UploadFile("Sales ä.mdc", new MemoryStream(Data));
                 Assert.Equal(Data, File.ReadAllBytes(Path.Combine(peer.Folder, "Sales ä.mdc")));
                 WebException e = Assert.Throws<WebException>(() => new DropboxStorageClient("bad").UploadFile("x", new MemoryStream(Data)));
@@ -48,8 +53,8 @@ namespace FastReport.Olap.Tests
         {
             using (GoogleDrivePeer peer = new GoogleDrivePeer(folder, 0, "id", "secret"))
             {
-                SetServer("GoogleDriveCloud", "ServiceUrl", peer.Url);
-                SetServer("GoogleDriveCloud", "SignInUrl", peer.Url);
+                SetSetting("GoogleDriveCloud", "ServiceUrl", peer.Url);
+                SetSetting("GoogleDriveCloud", "SignInUrl", peer.Url);
                 GoogleDriveStorageClient client = new GoogleDriveStorageClient(new ClientInfo("", "id", "secret"));
                 client.UploadFile("Sales.xlsx", new MemoryStream(Data));
                 Assert.Equal(Data, File.ReadAllBytes(Path.Combine(peer.Folder, "Sales.xlsx")));
@@ -63,7 +68,6 @@ namespace FastReport.Olap.Tests
         public void FtpUploadsToVsftpdAndReportsItsRefusal()
         {
             // vsftpd (Debian package, installed by .ci/run) as the launching user, anonymous upload into a temp folder.
-            Directory.CreateDirectory(folder);
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
@@ -87,6 +91,28 @@ namespace FastReport.Olap.Tests
                 {
                     ftpd.Kill();
                 }
+        }
+
+        [Fact]
+        public void SaveToCloudOpensTheDialogOfTheChosenServiceAskingForMissingCredentials()
+        {
+            SliceGridToolbar toolbar = new SliceGridToolbar() { Grid = new SliceGrid() { Slice = MakeSlice(LoadCube(), new[] { "Region" }, new string[0]) } };
+            SetSetting("DropboxCloud", "AccessToken", "");
+            SetSetting("GoogleDriveCloud", "ClientId", "");
+            MetaItem save = toolbar.ToolItems[0];
+            List<Type> opened = new List<Type>();
+            Action<Form> close = form =>
+            {
+                opened.Add(form.GetType());
+                form.Close();
+            };
+            DialogTests.OnDialogs(() =>
+            {
+                foreach (MetaItem client in save.GetSubItems().Last().GetSubItems())
+                    save.DoChildClick(toolbar, client);
+            }, close, close, close, close, close);
+            Assert.Equal(new[] { typeof(FtpStorageClientForm), typeof(ApplicationInfoForm), typeof(DropboxStorageClientForm),
+                typeof(ClientInfoForm), typeof(GoogleDriveStorageClientForm) }, opened);
         }
 
         private static bool Accepts(int port)

@@ -33,6 +33,12 @@ namespace FastReport.Olap.Tests
       throw new ArgumentException(name);
     }
 
+    // Picks a color of the list as the user does.
+    internal static void Pick(ColorCombo combo, Color color)
+    {
+      combo.SelectedIndex = combo.Items.IndexOf(color);
+    }
+
     internal static void Ok(Form form)
     {
       Get<Button>(form, "btnOk").PerformClick();
@@ -241,31 +247,36 @@ namespace FastReport.Olap.Tests
       {
         StyleEditor editor = form.Controls.OfType<StyleEditor>().Single();
         Get<ComboBox>(editor, "cbFillStyle").SelectedIndex = (int)GradientType.Vertical;
-        Get<ColorCombo>(editor, "cbFillColor").SelectedValue = Color.Red;
-        Get<ColorCombo>(editor, "cbTextColor").SelectedValue = Color.FromArgb(1, 2, 3);
+        Pick(Get<ColorCombo>(editor, "cbFillColor"), Color.Red);
+        Pick(Get<ColorCombo>(editor, "cbTextColor"), Color.Navy);
         Ok(form);
       });
       Assert.Equal(GradientType.Vertical, style.GradientType);
       Assert.Equal(Color.Red.ToArgb(), style.FillColor.ToArgb());
-      Assert.Equal(Color.FromArgb(1, 2, 3).ToArgb(), style.TextColor.ToArgb());
+      Assert.Equal(Color.Navy.ToArgb(), style.TextColor.ToArgb());
     }
 
     [Fact]
     public void ContinuousEditorsSetKindAndNegativeBars()
     {
       ContinuousHighlight result = null;
-      OnDialogs(() => result = (ContinuousHighlight)new HighlightRuleForm().Execute(new ContinuousHighlight(null)),
+      ContinuousHighlight icons = new ContinuousHighlight(null) { Kind = ContinuousHighlightKind.IconSet };
+      OnDialogs(() => result = (ContinuousHighlight)new HighlightRuleForm().Execute(icons),
         rules =>
         {
           Control editor = Get<Panel>(rules, "editorPanel").Controls[0];
-          Get<ComboBox>(editor, "cbHighlightKind").SelectedIndex = (int)ContinuousHighlightKind.BarChart;
+          ComboBox kind = Get<ComboBox>(editor, "cbHighlightKind");
+          Assert.Equal((int)ContinuousHighlightKind.IconSet, kind.SelectedIndex);
+          kind.SelectedIndex = (int)ContinuousHighlightKind.BarChart;
           Get<CheckedListBox>(rules, "applyToBox").SetItemChecked(1, true);
           Later(Get<Button>(editor, "btnNegative"));
         },
         negative =>
         {
+          // The rule's empty negative colors show as "same as positive".
+          Assert.True(Get<CheckBox>(negative, "cbSameFrameColor").Checked);
           Get<CheckBox>(negative, "cbSameFillColor").Checked = false;
-          Get<ColorCombo>(negative, "cbFillColor").SelectedValue = Color.Blue;
+          Pick(Get<ColorCombo>(negative, "cbFillColor"), Color.Blue);
           Get<ComboBox>(negative, "cbAxisPosition").SelectedIndex = (int)ContinuousHighlightBarAxisPosition.Middle;
           Ok(negative);
         },
@@ -273,6 +284,7 @@ namespace FastReport.Olap.Tests
       Assert.Equal(ContinuousHighlightKind.BarChart, result.Kind);
       Assert.Equal(Color.Blue.ToArgb(), result.NegativeBarColor.ToArgb());
       Assert.Equal(ContinuousHighlightBarAxisPosition.Middle, result.BarAxisPosition);
+      Assert.True(result.NegativeFrameColorIsEmpty);
       Assert.Equal(HighlightApply.Cells | HighlightApply.Totals, result.ApplyTo);
     }
 

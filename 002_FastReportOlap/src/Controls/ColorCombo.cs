@@ -7,6 +7,8 @@ namespace FastReport.Olap.Controls
     /// <summary>
     /// A drop-down list of colors drawn as swatches with their names. A color that is not in the
     /// list is added to it when it is selected; ShowEmpty puts the empty color first.
+    /// SelectedValueChanged reports the user's choices, not the colors that code sets: the editors
+    /// show their object's colors without writing them back.
     /// </summary>
     [System.ComponentModel.ToolboxItem(false)]
     public class ColorCombo : ComboBox
@@ -16,6 +18,7 @@ namespace FastReport.Olap.Controls
             Color.Purple, Color.Gray, Color.Silver, Color.Maroon, Color.Olive, Color.Navy, Color.Teal,
             Color.Lime, Color.Aqua, Color.Fuchsia, Color.LightGreen, Color.LightBlue, Color.Pink };
         private bool showEmpty;
+        private bool setting;
 
         public ColorCombo()
         {
@@ -60,8 +63,21 @@ namespace FastReport.Olap.Controls
                 }
                 if (index < 0)
                     index = Items.Add(value);
-                SelectedIndex = index;
+                setting = true;
+                try
+                {
+                    SelectedIndex = index;
+                }
+                finally
+                {
+                    setting = false;
+                }
             }
+        }
+
+        protected override void OnSelectedValueChanged(System.EventArgs e)
+        {
+            base.OnSelectedValueChanged(e);
         }
 
         protected override void OnDrawItem(DrawItemEventArgs e)

@@ -26,8 +26,12 @@ namespace FastReport.Olap.Controls
       dataZone = CreateDataZone();
       Controls.Add(captionZone);
       Controls.Add(dataZone);
-      Size = new Size(500, 350);
       FullUpdate();
+    }
+
+    protected override Size DefaultSize
+    {
+      get { return new Size(500, 350); }
     }
 
     /// <summary>Makes the data zone; a derived grid shows other records.</summary>

@@ -49,7 +49,6 @@ namespace FastReport.Olap.Controls
       dataZone = new SliceDataZone(this);
       statusZone = new SliceStatusZone(this);
       Controls.AddRange(new Control[] { fieldsZone, filtersZone, captionZone, columnsZone, rowsZone, xAxisZone, yAxisZone, dataZone, statusZone });
-      Size = new Size(500, 350);
       FullUpdate(SliceAlerts.None);
     }
 
@@ -58,6 +57,11 @@ namespace FastReport.Olap.Controls
       SliceItemsZone zone = new SliceItemsZone(this);
       zone.ContainerType = type;
       return zone;
+    }
+
+    protected override Size DefaultSize
+    {
+      get { return new Size(500, 350); }
     }
 
     #region Zones

@@ -299,11 +299,11 @@ namespace FastReport.Olap.Controls
         switch (actionType)
         {
           case 0:
-            gridToolbar.Grid.Slice.Cube.Load(ofd.FileName);
+            ProgressForm.Run(gridToolbar.Grid.Slice.Cube, Res.Get("Strings,sLoading"), () => gridToolbar.Grid.Slice.Cube.Load(ofd.FileName));
             break;
           case 1:
             // Append adds the file's data to the cube already loaded, instead of replacing it.
-            gridToolbar.Grid.Slice.Cube.Append(ofd.FileName);
+            ProgressForm.Run(gridToolbar.Grid.Slice.Cube, Res.Get("Strings,sLoading"), () => gridToolbar.Grid.Slice.Cube.Append(ofd.FileName));
             break;
           case 2:
            gridToolbar.Grid.Slice.Load(ofd.FileName);

@@ -419,7 +419,7 @@ namespace FastReport.Olap.Forms
             this.cbTotalEvent.Location = new System.Drawing.Point(133, 110);
             this.cbTotalEvent.Name = "cbTotalEvent";
             this.cbTotalEvent.ObjectName = "";
-            this.cbTotalEvent.Size = new System.Drawing.Size(191, 21);
+            this.cbTotalEvent.Size = new System.Drawing.Size(191, 42);
             this.cbTotalEvent.Slice = null;
             this.cbTotalEvent.TabIndex = 23;
             this.cbTotalEvent.UseFields = false;

@@ -23,12 +23,10 @@ namespace FastReport.Olap.Forms
             AutoScaleMode = AutoScaleMode.Dpi;
             ClientSize = new Size(300, 150);
             Padding = new Padding(7);
-            btnCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             btnCancel.DialogResult = DialogResult.Cancel;
             btnCancel.Size = new Size(75, 23);
             btnCancel.Location = new Point(218, 120);
             btnCancel.TabIndex = 101;
-            btnOk.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             btnOk.DialogResult = DialogResult.OK;
             btnOk.Size = new Size(75, 23);
             btnOk.Location = new Point(140, 120);
@@ -45,6 +43,21 @@ namespace FastReport.Olap.Forms
             btnOk.Text = Res.Get("Strings,sOkBtn");
             btnCancel.Text = Res.Get("Strings,sCancelBtn");
             ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// Puts the buttons that the dialog itself holds into its bottom right corner, where they stay
+        /// when it is resized; the size of a derived dialog is known only now.
+        /// </summary>
+        protected override void OnLoad(System.EventArgs e)
+        {
+            if (btnOk.Parent == this)
+            {
+                btnCancel.Location = new Point(ClientSize.Width - 82, ClientSize.Height - 30);
+                btnOk.Location = new Point(btnCancel.Left - 78, btnCancel.Top);
+                btnOk.Anchor = btnCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            }
+            base.OnLoad(e);
         }
 
         /// <summary>

@@ -41,9 +41,9 @@ namespace FastReport.Olap.Forms
             MeasureEditorForm.AddRow(table, cbFromMeasure, null);
             MeasureEditorForm.AddRow(table, lblAlignment, cbAlignment);
             MeasureEditorForm.AddRow(table, lblAdditionalTotals, null);
-            MeasureEditorForm.AddRow(table, clbAdditionalTotals, null);
             clbAdditionalTotals.CheckOnClick = true;
             clbAdditionalTotals.Height = 100;
+            MeasureEditorForm.AddRow(table, clbAdditionalTotals, null);
             ClientSize = new Size(355, 337);
             Controls.Add(tabControl);
             Localize();

@@ -155,7 +155,7 @@ namespace FastReport.Olap.Forms
                 string s = h.ToString();
                 lbHighlights.Items.Add(s == h.GetType().ToString() ? h.Caption : h.Caption + ": " + s);
             }
-            lbHighlights.SelectedIndex = Math.Min(index, highlights.Count - 1);
+            lbHighlights.SelectedIndex = Math.Min(Math.Max(index, 0), highlights.Count - 1);
             btnEdit.Enabled = btnDelete.Enabled = lbHighlights.SelectedIndex >= 0;
         }
 
@@ -228,12 +228,16 @@ namespace FastReport.Olap.Forms
             TableLayoutPanel display = NewTable(pgDisplay);
             AddRow(display, lblAlignment, cbAlignment);
             AddRow(display, lblDisplayAs, null);
-            AddRow(display, clbDisplayAs, null);
             clbDisplayAs.CheckOnClick = true;
             clbDisplayAs.Height = 130;
+            AddRow(display, clbDisplayAs, null);
 
-            lbHighlights.SetBounds(6, 6, 230, 200);
-            lbHighlights.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            // The list fills the page beside a column of buttons.
+            FlowLayoutPanel buttonPanel = new FlowLayoutPanel();
+            buttonPanel.Dock = DockStyle.Right;
+            buttonPanel.FlowDirection = FlowDirection.TopDown;
+            buttonPanel.Width = 95;
+            lbHighlights.Dock = DockStyle.Fill;
             lbHighlights.IntegralHeight = false;
             lbHighlights.SelectedIndexChanged += (sender, e) => btnEdit.Enabled = btnDelete.Enabled = lbHighlights.SelectedIndex >= 0;
             lbHighlights.DoubleClick += btnEdit_Click;
@@ -241,11 +245,13 @@ namespace FastReport.Olap.Forms
             EventHandler[] handlers = { btnAdd_Click, btnEdit_Click, btnDelete_Click };
             for (int i = 0; i < buttons.Length; i++)
             {
-                buttons[i].SetBounds(242, 6 + i * 29, 85, 23);
-                buttons[i].Anchor = AnchorStyles.Top | AnchorStyles.Right;
+                buttons[i].Width = 85;
                 buttons[i].Click += handlers[i];
             }
-            pgHighlights.Controls.AddRange(new Control[] { lbHighlights, btnAdd, btnEdit, btnDelete });
+            buttonPanel.Controls.AddRange(buttons);
+            pgHighlights.Padding = new Padding(6);
+            pgHighlights.Controls.Add(lbHighlights);
+            pgHighlights.Controls.Add(buttonPanel);
 
             TableLayoutPanel format = NewTable(pgFormat);
             AddRow(format, lblFormat, edFormat);
@@ -257,12 +263,13 @@ namespace FastReport.Olap.Forms
         }
 
         /// <summary>
-        /// A two-column table of labels and editors that fills the page.
+        /// A two-column table of labels and editors at the top of the page.
         /// </summary>
         internal static TableLayoutPanel NewTable(Control page)
         {
             TableLayoutPanel table = new TableLayoutPanel();
-            table.Dock = DockStyle.Fill;
+            table.Dock = DockStyle.Top;
+            table.AutoSize = true;
             table.Padding = new Padding(3);
             table.ColumnCount = 2;
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 40F));
@@ -273,12 +280,12 @@ namespace FastReport.Olap.Forms
 
         /// <summary>
         /// Adds a row to the table: the label and its editor, or the label alone across both columns.
-        /// A combo box becomes a drop-down list.
+        /// A combo box becomes a drop-down list; a list keeps its height.
         /// </summary>
         internal static void AddRow(TableLayoutPanel table, Control label, Control editor)
         {
             int row = table.RowCount++;
-            table.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+            table.RowStyles.Add(label is ListBox ? new RowStyle(SizeType.Absolute, label.Height + 6) : new RowStyle(SizeType.AutoSize));
             label.Dock = DockStyle.Fill;
             if (label is Label)
                 ((Label)label).TextAlign = ContentAlignment.MiddleLeft;

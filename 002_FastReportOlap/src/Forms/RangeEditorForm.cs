@@ -214,8 +214,9 @@ namespace FastReport.Olap.Forms
           RangeControl frame = new RangeControl();
           frames.Add(frame);
           int index = AddRow();
+          // The frame keeps to the first column, which takes its width (Mono's table layout
+          // leaves spanning controls out of the column widths).
           rangesPanel.Controls.Add(frame, 0, index);
-          rangesPanel.SetColumnSpan(frame, 2);
         }
       }
       else if (frames.Count > ranges.Count)

@@ -316,6 +316,9 @@ public class ContinuousHighlight : GraphicHighlight
         InternalSetImageCount(cont.ImageCount);
         for (int i = 0; i < ImageCount; i++)
           icons[i] = cont.icons[i];
+        // The fields are set directly, so the change is reported here, once at EndUpdate; the
+        // editors refresh themselves on it.
+        DoChange();
       }
       base.Assign(source);
     }

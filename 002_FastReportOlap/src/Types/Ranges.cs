@@ -91,19 +91,19 @@ namespace FastReport.Olap.Types
     public event EventHandler Changed;
 
     /// <summary>What the range compares.</summary>
-    public RangeCompareObject CompareObject { get { return compareObject; } set { compareObject = value; DoChanged(); } }
+    public RangeCompareObject CompareObject { get { return compareObject; } set { Set(ref compareObject, value); } }
     /// <summary>Condition for numbers and dates.</summary>
-    public RangeValueCondition ValueCondition { get { return valueCondition; } set { valueCondition = value; DoChanged(); } }
+    public RangeValueCondition ValueCondition { get { return valueCondition; } set { Set(ref valueCondition, value); } }
     /// <summary>Condition for texts.</summary>
-    public RangeTextCondition TextCondition { get { return textCondition; } set { textCondition = value; DoChanged(); } }
+    public RangeTextCondition TextCondition { get { return textCondition; } set { Set(ref textCondition, value); } }
     /// <summary>Low bound (or the only one).</summary>
-    public Variant LowRange { get { return lowRange; } set { lowRange = value; DoChanged(); } }
+    public Variant LowRange { get { return lowRange; } set { Set(ref lowRange, value); } }
     /// <summary>High bound of Between and Beyond.</summary>
-    public Variant HighRange { get { return highRange; } set { highRange = value; DoChanged(); } }
+    public Variant HighRange { get { return highRange; } set { Set(ref highRange, value); } }
     /// <summary>Text of a text condition.</summary>
-    public string Text { get { return text; } set { text = value ?? ""; DoChanged(); } }
+    public string Text { get { return text; } set { Set(ref text, value ?? ""); } }
     /// <summary>True to compare texts without case.</summary>
-    public bool IgnoreCase { get { return ignoreCase; } set { ignoreCase = value; DoChanged(); } }
+    public bool IgnoreCase { get { return ignoreCase; } set { Set(ref ignoreCase, value); } }
 
     /// <summary>Starts a batch of changes.</summary>
     public void BeginUpdate()
@@ -117,6 +117,17 @@ namespace FastReport.Olap.Types
       if (updateCount > 0 && --updateCount == 0 && changed)
       {
         changed = false;
+        DoChanged();
+      }
+    }
+
+    // Sets a field, and reports a change only when the value differs: the editors refresh
+    // themselves on Changed and set the same values back.
+    private void Set<T>(ref T field, T value)
+    {
+      if (!Equals(field, value))
+      {
+        field = value;
         DoChanged();
       }
     }
@@ -141,6 +152,19 @@ namespace FastReport.Olap.Types
       Text = range.text;
       IgnoreCase = range.ignoreCase;
       EndUpdate();
+    }
+
+    /// <summary>The condition as text, such as "greater than 100" or "contains abc".</summary>
+    public override string ToString()
+    {
+      if (compareObject == RangeCompareObject.None)
+        return Res.Get(CompareObjectStr[0]);
+      if (compareObject == RangeCompareObject.Text)
+        return Res.Get(TextConditionStr[(int)textCondition]) + " " + text;
+      string s = Res.Get(ValueConditionStr[(int)valueCondition]) + " " + lowRange;
+      if (valueCondition == RangeValueCondition.Between || valueCondition == RangeValueCondition.Beyond)
+        s += " " + Res.Get("Strings,sAnd") + " " + highRange;
+      return s;
     }
 
     /// <summary>Returns true when the value meets the condition.</summary>

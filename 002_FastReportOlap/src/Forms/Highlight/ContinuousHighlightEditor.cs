@@ -151,6 +151,10 @@ namespace FastReport.Olap.Forms.Highlight
         kind == ContinuousHighlightKind.IconSet;
       cbGradientDraw.Visible = kind == ContinuousHighlightKind.BarChart;
       btnNegative.Visible = kind == ContinuousHighlightKind.BarChart;
+      // The gradient check box and the max color combo share a cell: the one shown takes it, as
+      // Mono's table layout gives hidden controls cells too.
+      tableControl.SetCellPosition(kind == ContinuousHighlightKind.BarChart ? cbMaxValueColor : cbGradientDraw, new TableLayoutPanelCellPosition(2, 0));
+      tableControl.SetCellPosition(kind == ContinuousHighlightKind.BarChart ? cbGradientDraw : cbMaxValueColor, new TableLayoutPanelCellPosition(3, 4));
 
       lblIconSet.Visible = kind == ContinuousHighlightKind.IconSet;
       cbIconSet.Visible = kind == ContinuousHighlightKind.IconSet;
