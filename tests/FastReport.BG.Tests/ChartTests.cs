@@ -88,6 +88,15 @@ namespace FastReport.BG.Tests
       Assert.Equal(1, changes);
       Assert.Equal(1, source.Records[1].Index);
       Assert.Equal(chart.Palette[1], Top(chart, "B").Style.FillColor);
+
+      // Changes deeper in the tree reach the chart, and the path of a nested record round-trips.
+      HierarchicalRecord g = source.Records.Add(new HierarchicalRecord("G"));
+      g.Children.Add(new HierarchicalRecord("C", 2)).Value = 4;
+      Assert.Equal(4, changes);
+      Assert.Single(Top(chart, "G").Children);
+      chart.SelectionType = SelectionType.Single;
+      chart.SelectedRecordTextPath = new[] { "G", "C" };
+      Assert.Equal(new[] { "G", "C" }, chart.SelectedRecordTextPath);
     }
 
     [Fact]
@@ -118,6 +127,12 @@ namespace FastReport.BG.Tests
       Assert.Equal(1, chart.MaxDepth);
       Assert.False(Top(chart, "East").Children[0].Visible);
       Assert.Equal("East", ((TreeMapNode)chart.HitTest(H.Center(Top(chart, "East").Children[0].Bounds)).Node).Record.Text);
+
+      var sunburst = H.Chart<Sunburst.Sunburst>(sales);
+      sunburst.MaxDepth = 1;
+      SunburstGeometry hidden = ((SunburstNode)Top(sunburst, "East").Children[0]).Geometry;
+      PointF mid = Styling.Drawer.GetArcPoint(hidden.Center, (hidden.StartAngle + hidden.SweepAngle / 2) * Math.PI / 180, (hidden.MinRadius + hidden.MaxRadius) / 2);
+      Assert.Null(sunburst.HitTest(Point.Round(mid)).Node);
     }
 
     [Fact]

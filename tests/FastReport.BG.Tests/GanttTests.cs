@@ -16,13 +16,10 @@ namespace FastReport.BG.Tests
       var chart = new GanttChart { Size = new Size(600, 250) };
       var data = new GanttDataSource();
       chart.DataSource = data;
-      int crane = chart.GetResourceIndex("Crane"), team = chart.GetResourceIndex("Team");
+      int crane = chart.GetResourceIndex("Crane"), team = chart.GetResourceIndex("Team A");
       data.Records = new[] {
         new GanttRecord { Text = "Dig", StartDate = new DateTime(2024, 1, 3), EndDate = new DateTime(2024, 2, 20), Index = crane },
         new GanttRecord { Text = "Build", StartDate = new DateTime(2024, 2, 1), EndDate = new DateTime(2024, 6, 1, 12, 0, 0), Index = team } };
-      // Reloading clears the resource names, so they are registered again.
-      chart.GetResourceIndex("Crane");
-      chart.GetResourceIndex("Team");
       chart.TextOnIntervals = true;
       return chart;
     }
@@ -37,6 +34,8 @@ namespace FastReport.BG.Tests
           chart.Distance = d;
           chart.HeaderPosition = h;
           using (var bmp = H.Render(chart))
+          {
+            Func<int, int, bool> line = (x, y) => Enumerable.Range(y - 1, 3).Any(v => bmp.GetPixel(x, v).GetBrightness() < 0.5);
             foreach (var node in chart.Nodes)
             {
               Color bar = chart.Palette[node.Record.Index];
@@ -44,7 +43,12 @@ namespace FastReport.BG.Tests
               Assert.True(Enumerable.Range(0, bmp.Width).Any(x => bmp.GetPixel(x, y).ToArgb() == bar.ToArgb()), d + " " + h + " " + node);
               bool underHeader = h == HeaderPosition.Top || h == HeaderPosition.All;
               Assert.Equal(underHeader, chart.Nodes[0].Bounds.Top >= chart.HeaderHeight);
+              // A grid line above every row, and a line between the two header rows.
+              Assert.True(line(2, Math.Max(1, node.Bounds.Top)), d + " " + h + " row line " + node);
+              if (underHeader)
+                Assert.True(Enumerable.Range(400, 100).All(x => line(x, (int)chart.HeaderHeight / 2)), d + " " + h);
             }
+          }
         }
       Assert.NotEqual(chart.Palette[0], chart.Palette[1]);
     }
@@ -93,8 +97,9 @@ namespace FastReport.BG.Tests
           editor.Show();
           var name = H.Find<TextBox>(editor, "tbTaskName");
           name.Text = text;
-          H.Find<Button>(editor, "btnOkMain").PerformClick();
-          // An empty task name keeps the dialog open and shows the error; a name closes it with OK.
+          H.Call(editor, "ProcessDialogKey", Keys.Enter);
+          // Enter goes through OK: an empty task name keeps the dialog open and shows the error;
+          // a name closes it with OK.
           Assert.Equal(text != "", editor.DialogResult == DialogResult.OK);
           Assert.Equal(text == "", ((ErrorProvider)H.Field(editor, "provider")).GetError(name) != "");
         }

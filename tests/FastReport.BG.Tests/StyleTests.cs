@@ -54,6 +54,20 @@ namespace FastReport.BG.Tests
     }
 
     [Fact]
+    public void LabelIsDrawnInABoxAFractionNarrowerThanItsMeasuredWidth()
+    {
+      // Measured widths are whole pixels; a month label in a 43.7 pixel box is measured 44 wide.
+      using (var bmp = new Bitmap(100, 40))
+      using (var g = Graphics.FromImage(bmp))
+      {
+        var style = new Style { TextColor = Color.Black };
+        float w = g.MeasureString("January", style.Font).Width - 0.5f;
+        Drawer.DrawText(g, new RectangleF(0, 0, w, 40), style, "January", new StringFormat());
+        Assert.True(H.Contains(bmp, c => c.A > 0));
+      }
+    }
+
+    [Fact]
     public void RecordsSerializeThroughXmlItems()
     {
       var root = new HierarchicalRecord("Root");

@@ -186,6 +186,16 @@ namespace FastReport.BG.Data
         }
 
         /// <summary>
+        /// Raises Change on this record and on each of its ancestors, so a change anywhere in the
+        /// tree reaches the root and the source that listens to it.
+        /// </summary>
+        protected internal override void DoChange()
+        {
+            base.DoChange();
+            parent?.DoChange();
+        }
+
+        /// <summary>
         /// Gets or sets the tag object.
         /// </summary>
         /// <remarks>
@@ -224,8 +234,8 @@ namespace FastReport.BG.Data
         {
             get
             {
-                // The level is one deeper than the parent's: the parent's Children report the
-                // parent's Level plus one.
+                // The level is the one the parent's Children report: one deeper than the parent,
+                // and 0 for the top-level records under the root record.
                 if (parent != null)
                     return parent.Children.Level;
                 else 

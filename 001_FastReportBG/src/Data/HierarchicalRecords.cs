@@ -52,6 +52,15 @@ namespace FastReport.BG.Data
         }
 
         /// <summary>
+        /// Raises the collection change, then reports it as a change of the owner record.
+        /// </summary>
+        protected override void OnCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            base.OnCollectionChanged(e);
+            owner?.DoChange();
+        }
+
+        /// <summary>
         /// Gets the minimum value of all records.
         /// </summary>
         public double Min()
@@ -102,9 +111,10 @@ namespace FastReport.BG.Data
         {
             get
             {
-                // A collection with no owner is level 0. One owned by a record is that record's
-                // level plus one, so the children of a root record are at level 1.
-                if (owner == null)
+                // A collection with no owner, or owned by the root record, holds the top-level
+                // records at level 0 in either source. One owned by another record is that
+                // record's level plus one.
+                if (owner == null || owner is HierarchicalRootRecord)
                     return 0;
                 else
                     return owner.Level + 1;

@@ -22,7 +22,6 @@ namespace FastReport.BG.Data
     /// </example>
     public class HierarchicalRecordsSource : HierarchicalDataSourceBase
     {
-        private HierarchicalRecords records;
         private readonly HierarchicalRootRecord root = new HierarchicalRootRecord();
 
         /// <summary>
@@ -30,16 +29,10 @@ namespace FastReport.BG.Data
         /// </summary>
         public HierarchicalRecordsSource()
         {
-            // Changes raised by the root are forwarded as changes of this source.
+            // Changes raised by the root are forwarded as changes of this source. The records
+            // report their own changes and those of their children up to the root, so a change
+            // anywhere in the tree arrives here.
             root.Change += Root_Change;
-            // This collection is owned by the root, so records added here get the root as Parent.
-            records = root.Children;
-            records.CollectionChanged += Records_CollectionChanged;
-        }
-
-        private void Records_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
-        {
-            DoChange();
         }
 
         private void Root_Change(object sender, EventArgs e)
@@ -54,7 +47,7 @@ namespace FastReport.BG.Data
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public override HierarchicalRecords Records
         {
-            // Returns the root's own child collection, which the constructor watches for changes.
+            // Returns the root's own child collection, so records added here get the root as Parent.
             get { return root.Children; }
         }
 

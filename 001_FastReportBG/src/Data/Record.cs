@@ -83,7 +83,7 @@ namespace FastReport.BG.Data
         /// <summary>
         /// Raises the Change event.
         /// </summary>
-        protected void DoChange()
+        protected internal virtual void DoChange()
         {
             Change?.Invoke(this, EventArgs.Empty);
         }

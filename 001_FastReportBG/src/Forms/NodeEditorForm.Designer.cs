@@ -51,6 +51,8 @@ namespace FastReport.BG.Forms
             // 
             this.btnOk.Location = new System.Drawing.Point(-200, 223);
             this.btnOk.Margin = new System.Windows.Forms.Padding(2);
+            this.btnOk.DialogResult = System.Windows.Forms.DialogResult.None;
+            this.btnOk.Click += new System.EventHandler(this.btnOkMain_Click);
             // 
             // lblTaskName
             // 

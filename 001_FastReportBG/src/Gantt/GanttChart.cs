@@ -230,8 +230,7 @@ namespace FastReport.BG.Gantt
             styles.Changed += Styles_Changed;
             Palette.Changed += Palette_Changed;
             MouseDoubleClick += GanttChart_MouseDoubleClick;
-            // Must come before the header settings below; setting DataSource loads nodes and
-            // clears the resource indexes.
+            // Must come before the header settings below; setting DataSource loads the nodes.
             DataSource = new GanttDataSource();
             SegmentationInHeader = 12;
             Pattern = "MMMM";
@@ -386,9 +385,9 @@ namespace FastReport.BG.Gantt
 
         public void SaveResources(Stream s)
         {
-            // Element names cannot contain spaces, so spaces become underscores. LoadResources
-            // does not reverse this, so "Team A" comes back as "Team_A".
-            var xelement = new XElement("root", from kv in Resources select new XElement(kv.Key.Replace(" ", "_"), kv.Value));
+            // Element names cannot contain spaces and some other characters, so names are
+            // encoded here and decoded by LoadResources: "Team A" comes back as "Team A".
+            var xelement = new XElement("root", from kv in Resources select new XElement(XmlConvert.EncodeLocalName(kv.Key), kv.Value));
 
             xelement.Save(s);
         }
@@ -408,7 +407,7 @@ namespace FastReport.BG.Gantt
             foreach (XmlElement node in xmlDocument.LastChild.ChildNodes)
             {
                 // A duplicate element name throws, because Dictionary.Add rejects repeated keys.
-                Resources.Add(node.Name, int.Parse(node.InnerText));
+                Resources.Add(XmlConvert.DecodeName(node.Name), int.Parse(node.InnerText));
             }
         }
 
@@ -623,9 +622,6 @@ namespace FastReport.BG.Gantt
         {
             ganttNodes.Clear();
             if (dataSource == null) return;
-            // Clears resource indexes along with the nodes, so any resource mapping is lost on
-            // every reload.
-            dataSource.ResourceIndexes.Clear();
             foreach (var record in DataSource.Records)
             {
                 var node = new GanttNode(record, this);
@@ -759,10 +755,11 @@ namespace FastReport.BG.Gantt
 
             switch (HeaderPosition)
             {
+                case HeaderPosition.Top:
                 case HeaderPosition.All:
                 {
-                    // With HeaderPosition.All, lines start at the top of each row below the
-                    // header.
+                    // With the header at the top (Top or All), lines start at the top of each row
+                    // below the header.
                     for (int i = 0; i < ganttNodes.Count; i++)
                     {
                         g.DrawLine(Pens.Black, 0, HeaderHeight + activitiesSize.Height * i, Width, HeaderHeight + activitiesSize.Height * i);

@@ -74,7 +74,8 @@ namespace FastReport.BG.Gantt
         }
 
         /// <summary>
-        /// Header rectangle to the right of the caption column, at the top or below the last row.
+        /// Header rectangle to the right of the caption column, at the top (Top or All) or below
+        /// the last row.
         /// The default height is two rows.
         /// </summary>
         protected RectangleF GetRectangle()
@@ -82,7 +83,7 @@ namespace FastReport.BG.Gantt
             return new Rectangle
                 (
                     (int)Math.Round(actvivitiesSize.Width),
-                    owner.HeaderPosition == HeaderPosition.Top ? 0 : (int)Math.Round(actvivitiesSize.Height * ganttNodes.Count),
+                    owner.HeaderPosition == HeaderPosition.Top || owner.HeaderPosition == HeaderPosition.All ? 0 : (int)Math.Round(actvivitiesSize.Height * ganttNodes.Count),
                     Width,
                     owner.DefaultHeaderHeight ? (int)Math.Round(actvivitiesSize.Height * 2) : (int)Math.Round(owner.HeaderHeight)
                  );

@@ -188,7 +188,9 @@ namespace FastReport.BG.Styling
                 var szMax = new SizeF(r.Width, float.MaxValue);
                 szReal = g.MeasureString(text, style.Font, szMax, sf);
             }
-            if (szReal.Width <= r.Width && szReal.Height <= r.Height)
+            // The measured size is rounded up to whole pixels, so the box is compared rounded up
+            // too: a word laid out on one line in a 43.7 pixel wide box is measured 44 wide.
+            if (szReal.Width <= Math.Ceiling(r.Width) && szReal.Height <= Math.Ceiling(r.Height))
             {
                 if (style.TextGlowColor.IsEmpty)
                     using (Brush b = new SolidBrush(style.TextColor))

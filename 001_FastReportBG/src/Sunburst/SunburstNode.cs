@@ -145,12 +145,12 @@ namespace FastReport.BG.Sunburst
         }
 
         /// <summary>
-        /// Returns null before any Build call, since there is no path to test yet. A hit on a node
-        /// is returned before its children are searched.
+        /// Returns null before any Build call, since there is no path to test yet, and for a
+        /// hidden node. A hit on a node is returned before its children are searched.
         /// </summary>
         public override HierarchicalNode GetNodeAt(Point pt)
         {
-            if (path == null)
+            if (path == null || !Visible)
             {
                 return null;
             }
