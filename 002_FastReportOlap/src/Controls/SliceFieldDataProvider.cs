@@ -203,6 +203,12 @@ namespace FastReport.Olap.Controls
           field.UniqueValueSingleIndex = field.GetUnGroupedUniqueValueIdByOrder(d);
           break;
       }
+      // In a multi-select filter only the single value stays allowed, as a group's single check does.
+      if((t & 0xFF00) != 0x0200 && field.UVFilterType == UniqueValuesFilterType.MultiSelect)
+      {
+        field.SetAllDenied();
+        field.SetAllowedUniqueValue(field.UniqueValueSingleIndex, true);
+      }
     }
     
     public override void DoBeforePopup()

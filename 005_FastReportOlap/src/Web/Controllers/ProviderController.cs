@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Http;
 
 using System.Threading.Tasks;
 
+using FastReport.Olap.Controls;
 using FastReport.Olap.Slice;
 using FastReport.Olap.Utils;
 
