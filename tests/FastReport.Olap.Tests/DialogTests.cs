@@ -46,29 +46,35 @@ namespace FastReport.Olap.Tests
 
     // Runs start, which shows dialogs, and hands the next step the top dialog of this thread
     // whenever another one comes on top: a dialog that a step opens (through Later), then its
-    // owner again when it closes. A failing step cancels the dialog and fails the test.
+    // owner again when it closes. A failing step, or a dialog left over, cancels the open dialogs
+    // and fails the test.
     internal static void OnDialogs(Action start, params Action<Form>[] steps)
     {
-      int next = 0;
+      int next = 0, idle = 0;
       Form last = null;
       Exception error = null;
       using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 20 })
       {
         timer.Tick += (sender, e) =>
         {
-          Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => !f.InvokeRequired && f.Visible);
-          if (form == null || form == last || next >= steps.Length || error != null)
+          Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => !f.InvokeRequired && f.Visible && f.Modal);
+          if (form == null || (form == last && error == null && ++idle < 250))
             return;
+          if (error == null && (form == last || next >= steps.Length))
+            error = new InvalidOperationException("Dialog left open: " + form.Text);
           last = form;
-          try
-          {
-            steps[next++](form);
-          }
-          catch (Exception ex)
-          {
-            error = ex;
+          idle = 0;
+          if (error == null)
+            try
+            {
+              steps[next++](form);
+            }
+            catch (Exception ex)
+            {
+              error = ex;
+            }
+          if (error != null)
             form.DialogResult = DialogResult.Cancel;
-          }
         };
         timer.Start();
         start();

@@ -77,7 +77,8 @@ namespace FastReport.Olap.Controls
 
         protected override void OnSelectedValueChanged(System.EventArgs e)
         {
-            base.OnSelectedValueChanged(e);
+            if (!setting)
+                base.OnSelectedValueChanged(e);
         }
 
         protected override void OnDrawItem(DrawItemEventArgs e)

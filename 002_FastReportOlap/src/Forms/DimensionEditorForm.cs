@@ -97,6 +97,7 @@ namespace FastReport.Olap.Forms
             if (ShowDialog() != DialogResult.OK)
                 return false;
 
+            field.slice.BeginUpdate();
             field.Caption = edCaption.Text;
             field.SortDirection = (SortDirection)cbSort.SelectedIndex;
             field.TotalPosition = (TotalPosition)cbTotals.SelectedIndex;
@@ -105,6 +106,7 @@ namespace FastReport.Olap.Forms
             field.AdditionalTotalFunctions.Clear();
             foreach (int i in clbAdditionalTotals.CheckedIndices)
                 field.AdditionalTotalFunctions.Add((AggregateFunction)(i + 1));
+            field.slice.EndUpdate();
             return true;
         }
     }

@@ -104,10 +104,14 @@ namespace FastReport.Olap.Forms
                 highlights.Add(Copy(measure.Highlights[i]));
             UpdateHighlights();
             edFormat.Text = measure.DisplayFormat;
+            edFormat_TextChanged(null, null);
 
             if (ShowDialog() != DialogResult.OK)
                 return false;
+            // One rebuild of the slice for all the changes.
+            measure.slice.BeginUpdate();
             Apply();
+            measure.slice.EndUpdate();
             return true;
         }
 
