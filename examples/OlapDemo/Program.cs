@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
+using FastReport.BG.Sunburst;
+using FastReport.Olap.BG;
 using FastReport.Olap.Chart;
 using FastReport.Olap.Controls;
 using FastReport.Olap.Cube;
@@ -12,9 +14,10 @@ using FastReport.Olap.Types;
 namespace OlapDemo
 {
   /// <summary>
-  /// One window with two tabs: a SliceGrid over the sample sales cube (Region and Country on the
-  /// rows, the year of the date on the columns, the sum of Amount) and a CubeGrid with the cube's
-  /// records, each under its toolbar. With "--png dir" it saves each tab as a PNG and exits.
+  /// One window with tabs: a SliceGrid over the sample sales cube (Region and Country on the
+  /// rows, the year of the date on the columns, the sum of Amount), a CubeGrid with the cube's
+  /// records, each under its toolbar, a Chart of the slice and a Sunburst fed by the slice
+  /// (HierarchicalDataSliceSource). With "--png dir" it saves each tab as a PNG and exits.
   /// </summary>
   static class Program
   {
@@ -103,11 +106,44 @@ namespace OlapDemo
       chartPage.Controls.Add(chartToolbar);
       tabs.TabPages.Add(chartPage);
 
+      TabPage sunburstPage = new TabPage("Sunburst");
+      HierarchicalDataSliceSource sliceSource = new HierarchicalDataSliceSource();
+      sliceSource.Slice = slice;
+      Sunburst sunburst = new Sunburst();
+      sunburst.Dock = DockStyle.Fill;
+      sunburst.DataSource = sliceSource;
+      ComboBox axisCombo = new ComboBox();
+      axisCombo.DropDownStyle = ComboBoxStyle.DropDownList;
+      axisCombo.Items.AddRange(new object[] { AxisRegion.Rows, AxisRegion.Columns });
+      axisCombo.SelectedItem = sliceSource.Axis;
+      axisCombo.SelectedIndexChanged += (s, e) => sliceSource.Axis = (AxisRegion)axisCombo.SelectedItem;
+      ComboBox valueCombo = new ComboBox();
+      valueCombo.DropDownStyle = ComboBoxStyle.DropDownList;
+      // the measures of the slice, refilled when a measure is added or removed
+      EventHandler fillValues = (s, e) =>
+      {
+        valueCombo.Items.Clear();
+        foreach (string name in sliceSource.GetValueMembers())
+          valueCombo.Items.Add(name);
+        valueCombo.SelectedItem = sliceSource.ValueMember;
+      };
+      fillValues(null, EventArgs.Empty);
+      sliceSource.ValueMembersChange += fillValues;
+      valueCombo.SelectedIndexChanged += (s, e) => sliceSource.ValueMember = (string)valueCombo.SelectedItem;
+      FlowLayoutPanel sunburstBar = new FlowLayoutPanel();
+      sunburstBar.Dock = DockStyle.Top;
+      sunburstBar.Height = 30;
+      sunburstBar.Controls.Add(axisCombo);
+      sunburstBar.Controls.Add(valueCombo);
+      sunburstPage.Controls.Add(sunburst);
+      sunburstPage.Controls.Add(sunburstBar);
+      tabs.TabPages.Add(sunburstPage);
+
       if (args.Length == 2 && args[0] == "--png")
       {
         Directory.CreateDirectory(args[1]);
         form.Show();
-        foreach (TabPage page in new TabPage[] { slicePage, cubePage, chartPage })
+        foreach (TabPage page in new TabPage[] { slicePage, cubePage, chartPage, sunburstPage })
         {
           tabs.SelectedTab = page;
           Application.DoEvents();
