@@ -129,6 +129,8 @@ namespace OlapDemo
       };
       fillValues(null, EventArgs.Empty);
       sliceSource.ValueMembersChange += fillValues;
+      // the source falls back to the first measure when the chosen one is removed
+      sliceSource.ValueMemberChange += (s, e) => valueCombo.SelectedItem = sliceSource.ValueMember;
       valueCombo.SelectedIndexChanged += (s, e) => sliceSource.ValueMember = (string)valueCombo.SelectedItem;
       FlowLayoutPanel sunburstBar = new FlowLayoutPanel();
       sunburstBar.Dock = DockStyle.Top;
