@@ -6,7 +6,6 @@ function FroPopup(prefix, container, buttons, onButton, onClose) {
     this.onClose = onClose;
     this.el = froMake(prefix, 'div', 'popup', null);
     this.content = froMake(prefix, 'div', 'popup-content', this.el);
-    this.content.tabIndex = 0;
     var footer = froMake(prefix, 'div', 'popup-footer', this.el);
     var titles = {
         selectAll: 'Select all', clearAll: 'Clear all', inverse: 'Inverse', showAvailable: 'Show available values only',
@@ -15,7 +14,6 @@ function FroPopup(prefix, container, buttons, onButton, onClose) {
     function button(name, onClick) {
         var btn = froMake(prefix, 'div', 'popup-footer-btn pointer', footer);
         btn.title = titles[name];
-        btn.setAttribute('data-button', name);
         froMake(prefix, 'div', 'popup-footer-btn-icon popup-footer-' + name, btn);
         btn.onclick = onClick;
     }

@@ -18,7 +18,6 @@ FroTreeContent.prototype.addNodes = function (nodes, treeLike, lines) {
     nodes.forEach(function (node, i) {
         var last = i === nodes.length - 1;
         var row = froMake(p, 'div', 'node', self.element);
-        row.setAttribute('data-index', node.index);
         lines.forEach(function (line) {
             froMake(p, 'div', 'tree' + (line ? ' !line' : ''), row);
         });
