@@ -15,8 +15,10 @@ namespace CloudPeers
             DropboxPeer dropbox = new DropboxPeer(folder, int.Parse(Arg(4, "8401")), Arg(1, "dropbox-token"));
             GoogleDrivePeer google = new GoogleDrivePeer(folder, int.Parse(Arg(5, "8402")), Arg(2, "google-id"), Arg(3, "google-secret"));
             Console.WriteLine("Uploads go to " + System.IO.Path.GetFullPath(folder) + ". Settings for FastReport.Olap.config:");
+            Console.WriteLine("<Config>");
             Console.WriteLine("  <DropboxCloud><StorageSettings ServiceUrl=\"" + dropbox.Url + "\"/></DropboxCloud>");
             Console.WriteLine("  <GoogleDriveCloud><StorageSettings ServiceUrl=\"" + google.Url + "\" SignInUrl=\"" + google.Url + "\"/></GoogleDriveCloud>");
+            Console.WriteLine("</Config>");
             Thread.Sleep(Timeout.Infinite);
         }
     }
