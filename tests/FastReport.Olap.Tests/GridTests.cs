@@ -161,6 +161,9 @@ namespace FastReport.Olap.Tests
         Assert.Equal(TotalPosition.Before, slice.YAxisContainer.GrandTotalPosition);
         MenuClick(rows, Center(Header(rows, "Europe").Bounds), 21, 1);
         Assert.Equal(AxisType.Tree, slice.YAxisContainer.AxisType);
+        // The tree's members column reaches the data cells: no gap under the row fields.
+        Header(rows, "Europe");
+        Assert.Equal(grid.DataZone.Left, rows.Cells.Max(c => c.Bounds.Right));
 
         // Dragging the bottom edge of a row header sets the row's height in the slice.
         CellInfo france = Header(rows, "France");
@@ -258,6 +261,12 @@ namespace FastReport.Olap.Tests
         string status = string.Join(" ", strip.Items.Cast<ToolStripItem>().Select(i => i.Text));
         Assert.Contains("Sum: " + ((double)slice.GetMeasureCell(0, 0).Value).ToString("#0.##"), status);
         Assert.Contains("Count: 1", status);
+
+        // A cell far off is brought into view over rows of different heights.
+        form.ClientSize = new Size(400, 300);
+        Application.DoEvents();
+        grid.DataZone.SelectCell(slice.ColCount - 1, slice.RowCount - 1, true);
+        Assert.Equal(new Point(slice.ColCount - 1, slice.RowCount - 1), new Point(grid.DataZone.LastVisibleCol, grid.DataZone.LastVisibleRow));
       }
     }
 
@@ -290,6 +299,12 @@ namespace FastReport.Olap.Tests
         popup.CloseUp(false);
         Assert.Equal(1, filter.GetDeniedValuesCount());
         Assert.True(data.RowCount < cube.RecordCount);
+
+        // The custom filter of the date column starts comparing dates.
+        string compare = null;
+        DialogTests.OnDialogs(() => MenuClick(data, new Point(18 + cube.GetFieldByName("Date").Index * 80 + 30, 10), 4),
+          f => { compare = f.Controls.Find("cbCompareObject", true)[0].Text; f.Close(); });
+        Assert.Equal(Utils.Res.Get(Range.CompareObjectStr[(int)RangeCompareObject.Date]), compare);
 
         string file = Path.GetTempFileName();
         new CubeGridToolbar() { Grid = grid };

@@ -593,7 +593,7 @@ namespace FastReport.Olap.Controls
       Ranges ranges = new Ranges();
       if (Filter.CubeField.DataType == DataType.String)
         ranges.DefaultCompareObject = RangeCompareObject.Text;
-      else if (Filter.CubeField.DataType == DataType.Date)
+      else if (Filter.CubeField.DataType == DataType.Date || Filter.CubeField.DataType == DataType.DateTime)
         ranges.DefaultCompareObject = RangeCompareObject.Date;
       else
         ranges.DefaultCompareObject = RangeCompareObject.Value;

@@ -1056,12 +1056,14 @@ namespace FastReport.Olap.Controls
     {
       if (Col < FirstVisibleCol)
         FirstVisibleCol = Col;
-      else if (Col > LastVisibleCol)
-        FirstVisibleCol += (Col - LastVisibleCol);
+      else
+        while (Col > LastVisibleCol && horzScroll.Enabled && FirstVisibleCol < horzScroll.Maximum)
+          FirstVisibleCol += (Col - LastVisibleCol);
       if (Row < FirstVisibleRow)
         FirstVisibleRow = Row;
-      else if (Row > LastVisibleRow)
-        FirstVisibleRow += (Row - LastVisibleRow);
+      else
+        while (Row > LastVisibleRow && vertScroll.Enabled && FirstVisibleRow < vertScroll.Maximum)
+          FirstVisibleRow += (Row - LastVisibleRow);
     }
 
     /// <summary>

@@ -114,7 +114,9 @@ namespace FastReport.Olap.Controls
         return ZoneOwner.DefaultRowHeight;
       if (level == 1)
         return cells.TreeMeasureSize;
-      return cells.TreeLevelSize + Math.Max(TreeMemberLevels - 1, 0) * cells.TreeLevelSpacing;
+      // The members column reaches at least under the row fields' buttons, so no gap is left before the data.
+      int fields = OwnerGrid.RowsZone.RequiredSize.Width - (AxisContainer.VisibleLevelsCount - 1) * cells.TreeMeasureSize;
+      return Math.Max(cells.TreeLevelSize + Math.Max(TreeMemberLevels - 1, 0) * cells.TreeLevelSpacing, fields);
     }
 
     private void SetLevelSize(int level, int size)

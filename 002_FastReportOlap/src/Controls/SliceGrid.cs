@@ -190,7 +190,7 @@ namespace FastReport.Olap.Controls
       int height = ClientSize.Height;
       int itemsHeight = filtersZone.RequiredSize.Height;
       int statusHeight = statusZone.MinimumSize.Height;
-      int left = Math.Max(Math.Max(yAxisZone.RequiredSize, rowsZone.RequiredSize.Width), DefaultColumnWidth);
+      int left = Math.Max(yAxisZone.RequiredSize, DefaultColumnWidth);
       left = Math.Max(Math.Min(left, width - DefaultColumnWidth), 0);
       int headerHeight = Math.Max(xAxisZone.RequiredSize, itemsHeight);
       int top = 0;
