@@ -53,6 +53,18 @@ namespace OlapDemo
       }
     }
 
+    /// <summary>Adds a tab that shows a view under its toolbar.</summary>
+    private static TabPage Page(TabControl tabs, string text, Control view, Control toolbar)
+    {
+      TabPage page = new TabPage(text);
+      view.Dock = DockStyle.Fill;
+      toolbar.Dock = DockStyle.Top;
+      page.Controls.Add(view);
+      page.Controls.Add(toolbar);
+      tabs.TabPages.Add(page);
+      return page;
+    }
+
     [STAThread]
     static void Main(string[] args)
     {
@@ -68,49 +80,32 @@ namespace OlapDemo
       tabs.Dock = DockStyle.Fill;
       form.Controls.Add(tabs);
 
-      TabPage slicePage = new TabPage("Slice");
       SliceGrid sliceGrid = new SliceGrid();
-      sliceGrid.Dock = DockStyle.Fill;
       sliceGrid.Slice = slice;
       SliceGridToolbar sliceToolbar = new SliceGridToolbar();
       sliceToolbar.BeginInit();
-      sliceToolbar.Dock = DockStyle.Top;
       sliceToolbar.Grid = sliceGrid;
       sliceToolbar.EndInit();
-      slicePage.Controls.Add(sliceGrid);
-      slicePage.Controls.Add(sliceToolbar);
-      tabs.TabPages.Add(slicePage);
+      TabPage slicePage = Page(tabs, "Slice", sliceGrid, sliceToolbar);
 
-      TabPage cubePage = new TabPage("Cube");
       CubeGrid cubeGrid = new CubeGrid();
-      cubeGrid.Dock = DockStyle.Fill;
       cubeGrid.Cube = cube;
       cubeGrid.FilterManager = new FilterManager(cube);
       CubeGridToolbar cubeToolbar = new CubeGridToolbar();
-      cubeToolbar.Dock = DockStyle.Top;
       cubeToolbar.Grid = cubeGrid;
-      cubePage.Controls.Add(cubeGrid);
-      cubePage.Controls.Add(cubeToolbar);
-      tabs.TabPages.Add(cubePage);
+      TabPage cubePage = Page(tabs, "Cube", cubeGrid, cubeToolbar);
 
-      TabPage chartPage = new TabPage("Chart");
       Chart chart = new Chart();
-      chart.Dock = DockStyle.Fill;
       chart.Slice = slice;
       ChartToolbar chartToolbar = new ChartToolbar();
       chartToolbar.BeginInit();
-      chartToolbar.Dock = DockStyle.Top;
       chartToolbar.Chart = chart;
       chartToolbar.EndInit();
-      chartPage.Controls.Add(chart);
-      chartPage.Controls.Add(chartToolbar);
-      tabs.TabPages.Add(chartPage);
+      TabPage chartPage = Page(tabs, "Chart", chart, chartToolbar);
 
-      TabPage sunburstPage = new TabPage("Sunburst");
       HierarchicalDataSliceSource sliceSource = new HierarchicalDataSliceSource();
       sliceSource.Slice = slice;
       Sunburst sunburst = new Sunburst();
-      sunburst.Dock = DockStyle.Fill;
       sunburst.DataSource = sliceSource;
       ComboBox axisCombo = new ComboBox();
       axisCombo.DropDownStyle = ComboBoxStyle.DropDownList;
@@ -131,13 +126,10 @@ namespace OlapDemo
       sliceSource.ValueMembersChange += fillValues;
       valueCombo.SelectedIndexChanged += (s, e) => sliceSource.ValueMember = (string)valueCombo.SelectedItem;
       FlowLayoutPanel sunburstBar = new FlowLayoutPanel();
-      sunburstBar.Dock = DockStyle.Top;
       sunburstBar.Height = 30;
       sunburstBar.Controls.Add(axisCombo);
       sunburstBar.Controls.Add(valueCombo);
-      sunburstPage.Controls.Add(sunburst);
-      sunburstPage.Controls.Add(sunburstBar);
-      tabs.TabPages.Add(sunburstPage);
+      TabPage sunburstPage = Page(tabs, "Sunburst", sunburst, sunburstBar);
 
       if (args.Length == 2 && args[0] == "--png")
       {
