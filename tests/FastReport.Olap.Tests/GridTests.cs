@@ -195,6 +195,11 @@ namespace FastReport.Olap.Tests
         Assert.Equal(1, slice.YAxisContainer.AxisFields.Count);
         Run(grid.DataZone, "OnDragDrop", Drop(grid.DataZone, slice.SliceFields.GetFieldByName("Quantity"), new Point(5, 5)));
         Assert.Equal(AggregateFunction.Sum, slice.MeasuresContainer.GetMeasureField(2).AggregateFunction);
+        // The field list's record count goes to the data area only.
+        SliceFieldsDataProvider fields = new SliceFieldsDataProvider(slice);
+        DragEventArgs count = Drop(grid.RowsZone, fields.GetDragItem(fields.GetNodeByIndex(slice.SliceFields.Count)), new Point(5, 5));
+        Run(grid.RowsZone, "OnDragOver", count);
+        Assert.Equal(DragDropEffects.None, count.Effect);
 
         // The date field's menu adds the year split after it.
         MenuClick(grid.ColumnsZone, new Point(20, 10), 12, 2);

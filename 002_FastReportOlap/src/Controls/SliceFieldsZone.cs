@@ -795,7 +795,8 @@ namespace FastReport.Olap.Controls
         /// <returns><b>True</b> if the container can accept this item (field); otherwise, <b>False</b>.</returns>
         protected override bool AcceptDrag(object dragItem)
         {
-            if ((Restrictions & ZoneRestrictions.DontDropItems) != 0) return false;
+            // A virtual field (the count of records) has no values to lay out; it only becomes a measure.
+            if ((Restrictions & ZoneRestrictions.DontDropItems) != 0 || dragItem is VirtualField) return false;
             if (dragItem is SliceField || dragItem is AxisField ||
               (dragItem is MeasureField && (dragItem as MeasureField).BaseSliceField != null))
             {
