@@ -1057,13 +1057,13 @@ namespace FastReport.Olap.Controls
       if (Col < FirstVisibleCol)
         FirstVisibleCol = Col;
       else
-        while (Col > LastVisibleCol && horzScroll.Enabled && FirstVisibleCol < horzScroll.Maximum)
-          FirstVisibleCol += (Col - LastVisibleCol);
+        while (Col > LastVisibleCol && horzScroll.Enabled && horzScroll.Value < horzScroll.Maximum)
+          MoveScroll(horzScroll, Col - LastVisibleCol);
       if (Row < FirstVisibleRow)
         FirstVisibleRow = Row;
       else
-        while (Row > LastVisibleRow && vertScroll.Enabled && FirstVisibleRow < vertScroll.Maximum)
-          FirstVisibleRow += (Row - LastVisibleRow);
+        while (Row > LastVisibleRow && vertScroll.Enabled && vertScroll.Value < vertScroll.Maximum)
+          MoveScroll(vertScroll, Row - LastVisibleRow);
     }
 
     /// <summary>
