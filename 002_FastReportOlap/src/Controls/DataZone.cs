@@ -1056,12 +1056,14 @@ namespace FastReport.Olap.Controls
     {
       if (Col < FirstVisibleCol)
         FirstVisibleCol = Col;
-      else if (Col > LastVisibleCol)
-        FirstVisibleCol += (Col - LastVisibleCol);
+      else
+        while (Col > LastVisibleCol && horzScroll.Enabled && horzScroll.Value < horzScroll.Maximum)
+          MoveScroll(horzScroll, Col - LastVisibleCol);
       if (Row < FirstVisibleRow)
         FirstVisibleRow = Row;
-      else if (Row > LastVisibleRow)
-        FirstVisibleRow += (Row - LastVisibleRow);
+      else
+        while (Row > LastVisibleRow && vertScroll.Enabled && vertScroll.Value < vertScroll.Maximum)
+          MoveScroll(vertScroll, Row - LastVisibleRow);
     }
 
     /// <summary>
