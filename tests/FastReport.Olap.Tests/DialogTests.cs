@@ -270,9 +270,17 @@ namespace FastReport.Olap.Tests
       OnDialogs(() => result = (ContinuousHighlight)new HighlightRuleForm().Execute(icons),
         rules =>
         {
-          Control editor = Get<Panel>(rules, "editorPanel").Controls[0];
+          Panel panel = Get<Panel>(rules, "editorPanel");
+          Control editor = panel.Controls[0], example = Get<PictureBox>(editor, "pbExample");
           ComboBox kind = Get<ComboBox>(editor, "cbHighlightKind");
           Assert.Equal((int)ContinuousHighlightKind.IconSet, kind.SelectedIndex);
+          // The editor's panel takes the height of its rows of icons.
+          Application.DoEvents();
+          Assert.True(panel.RectangleToClient(example.RectangleToScreen(example.ClientRectangle)).Bottom <= panel.ClientSize.Height);
+          kind.SelectedIndex = (int)ContinuousHighlightKind.ThreeColorScale;
+          ComboBox mid = Get<ComboBox>(editor, "cbMidValueType");
+          Assert.Equal(Res.Get("Strings,sPercentile"), mid.Text);
+          mid.SelectedIndex = 0;
           kind.SelectedIndex = (int)ContinuousHighlightKind.BarChart;
           Get<CheckedListBox>(rules, "applyToBox").SetItemChecked(1, true);
           Later(Get<Button>(editor, "btnNegative"));
@@ -288,6 +296,7 @@ namespace FastReport.Olap.Tests
         },
         Ok);
       Assert.Equal(ContinuousHighlightKind.BarChart, result.Kind);
+      Assert.Equal(ContinuousHighlightValueType.Number, result.MidValueType);
       Assert.Equal(Color.Blue.ToArgb(), result.NegativeBarColor.ToArgb());
       Assert.Equal(ContinuousHighlightBarAxisPosition.Middle, result.BarAxisPosition);
       Assert.True(result.NegativeFrameColorIsEmpty);

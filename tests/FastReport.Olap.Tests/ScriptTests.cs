@@ -33,18 +33,7 @@ namespace FastReport.Olap.Tests
       Slice slice = new Slice();
       CalculationEditor editor = new CalculationEditor() { Slice = slice, EventHandler = typeof(CalculateMeasureEventHandler),
         CalculationType = CalculationType.ScriptMethod, ObjectName = "Axis" };
-      // The code editor opens modally: OK is pressed as soon as it is idle.
-      EventHandler ok = null;
-      ok = (s, e) =>
-      {
-        Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-        if (form == null)
-          return;
-        Application.Idle -= ok;
-        ((Button)form.AcceptButton).PerformClick();
-      };
-      Application.Idle += ok;
-      editor.Controls[0].Controls.OfType<Button>().Single().PerformClick();
+      DialogTests.OnDialogs(editor.Controls[0].Controls.OfType<Button>().Single().PerformClick, DialogTests.Ok);
       Assert.Equal("Axis_CalculateMeasure", editor.Value);
       Assert.Equal(new[] { "Axis_CalculateMeasure" }, slice.CodeHelper.GetEvents(typeof(CalculateMeasureEventHandler)));
       Assert.Empty(slice.CodeHelper.GetEvents(typeof(EventHandler)));

@@ -44,6 +44,7 @@ namespace FastReport.Olap.Forms
 
         private List<Rule> rules = new List<Rule>();
         private int ruleIndex = -1;
+        private bool fitPending;
 
         private static string[] applyToStr = new string[] { "Strings,sToCells", "Strings,sToTotals", "Strings,sToGrandTotal" };
         private static string[] ScanDirectionStr = new string[] { "Highlight,Default,Auto", "Highlight,Default,Rows", "Highlight,Default,Columns" };
@@ -146,6 +147,7 @@ namespace FastReport.Olap.Forms
             ruleClass.Editor.Margin = new Padding(7);
             ruleClass.Editor.Dock = DockStyle.Fill;
             ruleClass.Editor.Localize();
+            ruleClass.Editor.Layout += EditorLayout;
 
             ruleClass.Radio = new System.Windows.Forms.RadioButton();
             ruleClass.Radio.AutoSize = true;
@@ -174,6 +176,43 @@ namespace FastReport.Olap.Forms
             editorPanel.Controls.Add(rules[ruleIndex].Editor);
             editorPanel.ResumeLayout();
             this.ResumeLayout(true);
+        }
+
+        /// <summary>
+        /// Mono's table layout leaves a control that spans rows out of their heights, which would cut
+        /// the editor to the rows beside it: the apply-to list, in one of them, takes the rest of the
+        /// height that the editor's content needs.
+        /// </summary>
+        private void EditorLayout(object sender, LayoutEventArgs e)
+        {
+            // Fitted once the layout in progress is over, as it changes the layout itself.
+            if (IsHandleCreated && !fitPending)
+            {
+                fitPending = true;
+                BeginInvoke(new MethodInvoker(FitEditor));
+            }
+        }
+
+        private void FitEditor()
+        {
+            fitPending = false;
+            Control editor = editorPanel.Controls.Count > 0 ? editorPanel.Controls[0] : null;
+            if (editor == null)
+                return;
+            int height = Math.Max(applyToBox.Height + ContentBottom(editor) - editor.ClientSize.Height, 40);
+            if (height != applyToBox.Height)
+                applyToBox.MinimumSize = applyToBox.Size = new Size(applyToBox.Width, height);
+        }
+
+        // The lowest bottom of the shown controls inside the control; the heights of containers that
+        // size themselves are read from their contents.
+        private static int ContentBottom(Control control)
+        {
+            int bottom = 0;
+            foreach (Control c in control.Controls)
+                if (c.Visible)
+                    bottom = Math.Max(bottom, c.Top + (c.AutoSize && c.Controls.Count > 0 ? ContentBottom(c) : c.Height) + c.Margin.Bottom);
+            return bottom;
         }
 
         public CustomHighlight Execute(CustomHighlight rule)

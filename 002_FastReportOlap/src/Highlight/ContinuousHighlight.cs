@@ -701,7 +701,8 @@ public class ContinuousHighlight : GraphicHighlight
 
   private double GetMidValue(MeasureCell value)
   {
-    return GetBound(value, midValueType, midValue, true);
+    // ColumnLimit is no mid bound, so the mid value is then used as a plain number.
+    return GetBound(value, midValueType == ContinuousHighlightValueType.ColumnLimit ? ContinuousHighlightValueType.Number : midValueType, midValue, true);
   }
   
   private double GetValue(MeasureCell value)

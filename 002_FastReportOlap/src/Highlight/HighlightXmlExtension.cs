@@ -25,16 +25,13 @@ namespace FastReport.Olap.Highlight
         {
           switch (value)
           {
-            // The row and column tokens of earlier files read as the type alone; the line now
-            // follows the rule's scan direction.
-            case "chvColumnLimit":
+            // The row and column tokens read as the type alone: the line follows the rule's scan
+            // direction.
             case "chvBoundByRow":
             case "chvBoundByCol": return ContinuousHighlightValueType.ColumnLimit;
             case "chvNumber": return ContinuousHighlightValueType.Number;
-            case "chvPercent":
             case "chvPercentByRow":
             case "chvPercentByCol": return ContinuousHighlightValueType.Percent;
-            case "chvPercentile":
             case "chvPercentileByRow":
             case "chvPercentileByCol": return ContinuousHighlightValueType.Percentile;
             // An unknown or null token falls back to Number.
@@ -66,13 +63,13 @@ namespace FastReport.Olap.Highlight
           switch (value)
           {
             case ContinuousHighlightValueType.ColumnLimit:
-              return "chvColumnLimit";
+              return "chvBoundByRow";
             case ContinuousHighlightValueType.Number:
               return "chvNumber";
             case ContinuousHighlightValueType.Percent:
-              return "chvPercent";
+              return "chvPercentByRow";
             case ContinuousHighlightValueType.Percentile:
-              return "chvPercentile";
+              return "chvPercentileByRow";
             // Matches the reader's fallback, so an unlisted value type saves and reloads as
             // Number.
             default:
