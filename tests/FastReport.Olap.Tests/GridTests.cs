@@ -13,6 +13,9 @@ using FastReport.Olap.Types;
 using Xunit;
 using static FastReport.Olap.Tests.EngineCoreTests;
 
+// The WinForms tests share Mono's one UI thread and the dialog hooks: one test class at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace FastReport.Olap.Tests
 {
   /// <summary>
