@@ -1,4 +1,3 @@
-using System;
 using SlicedObject = FastReport.Olap.Slice.CustomHighlight;
 using FastReport.Olap.Slice;
 using FastReport.Olap.Utils;
