@@ -40,10 +40,6 @@ namespace FastReport.Olap.Controls
       return new CubeDataZone(this);
     }
 
-    /// <summary>The cube caption.</summary>
-    [Browsable(false)]
-    public CubeCaptionZone CaptionZone { get { return captionZone; } }
-
     /// <summary>The records.</summary>
     [Browsable(false)]
     public CubeDataZone DataZone { get { return dataZone; } }

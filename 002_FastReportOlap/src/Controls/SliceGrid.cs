@@ -69,10 +69,6 @@ namespace FastReport.Olap.Controls
     [Browsable(false)]
     public SliceFieldsZone FieldsZone { get { return fieldsZone; } }
 
-    /// <summary>The fields of the filters.</summary>
-    [Browsable(false)]
-    public SliceItemsZone FiltersZone { get { return filtersZone; } }
-
     /// <summary>The fields on the columns.</summary>
     [Browsable(false)]
     public SliceItemsZone ColumnsZone { get { return columnsZone; } }
@@ -80,10 +76,6 @@ namespace FastReport.Olap.Controls
     /// <summary>The fields on the rows.</summary>
     [Browsable(false)]
     public SliceItemsZone RowsZone { get { return rowsZone; } }
-
-    /// <summary>The cube caption.</summary>
-    [Browsable(false)]
-    public SliceCaptionZone CaptionZone { get { return captionZone; } }
 
     /// <summary>The column headers.</summary>
     [Browsable(false)]
