@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using FastReport.Olap.Types;
-using FastReport.Olap.Utils;
 
 namespace FastReport.Olap.Cube
 {
