@@ -127,6 +127,23 @@ namespace FastReport.Olap.Tests
     }
 
     [Fact]
+    public void MeasureEditorKeepsAnInvalidFormatOut()
+    {
+      Slice.Slice slice = SampleSlice();
+      MeasureField measure = slice.MeasuresContainer.GetMeasureField(0);
+      bool result = true;
+      OnDialogs(() => result = MeasureEditorForm.Edit(measure, 0), form =>
+      {
+        Get<TextBox>(form, "edFormat").Text = "X2";
+        Ok(form);
+        Assert.Equal(Get<TabPage>(form, "pgFormat"), Get<TabControl>(form, "tabControl").SelectedTab);
+        Get<Button>(form, "btnCancel").PerformClick();
+      });
+      Assert.False(result);
+      Assert.NotEmpty(slice.GetMeasureCell(0, 0).Text);
+    }
+
+    [Fact]
     public void NewMeasureTakesTheFieldAndFunction()
     {
       Slice.Slice slice = SampleSlice();

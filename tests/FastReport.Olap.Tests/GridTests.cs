@@ -177,6 +177,12 @@ namespace FastReport.Olap.Tests
         Run(rows, "OnMouseUp", Mouse(MouseButtons.Left, new Point(edge.X, edge.Y + 15)));
         Assert.Equal(france.Bounds.Height + 15, slice.GetRowHeight(france.Data.TreeRect.Cell));
         Assert.Equal(france.Bounds.Height + 15, grid.DataZone.GetRowHeight(france.Data.TreeRect.Cell));
+        // A double click on the edge (down, up, down, double click, up) gives the automatic height back.
+        edge = new Point(edge.X, Header(rows, "France").Bounds.Bottom);
+        Run(rows, "OnMouseMove", Mouse(MouseButtons.None, edge));
+        foreach (string step in new[] { "OnMouseDown", "OnMouseUp", "OnMouseDown", "OnMouseDoubleClick", "OnMouseUp" })
+          Run(rows, step, Mouse(MouseButtons.Left, edge, step == "OnMouseDoubleClick" ? 2 : 1));
+        Assert.Equal(0, slice.GetRowHeight(france.Data.TreeRect.Cell));
 
         AxisZone cols = grid.XAxisZone;
         MenuClick(cols, Center(Header(cols, "Count").Bounds), 23);

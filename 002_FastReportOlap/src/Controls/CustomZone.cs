@@ -83,7 +83,9 @@ namespace FastReport.Olap.Controls
       info.CurrentPoint = e.Location;
       zone.MoveSizing(info);
       ActiveZone = null;
-      zone.StopSizing(info);
+      // A press that did not move (as the second one of a double click) sets no size.
+      if (info.CurrentPoint != info.StartPoint)
+        zone.StopSizing(info);
       zone.Invalidate();
     }
   }

@@ -28,6 +28,7 @@ namespace FastReport.Olap.Forms
         private CheckedListBox clbDisplayAs = new CheckedListBox();
         private ListBox lbHighlights = new ListBox();
         private Button btnAdd = new Button(), btnEdit = new Button(), btnDelete = new Button();
+        private bool formatValid = true;
 
         private static string[] alignmentStr = new string[] { "Strings,sLeftJustify", "Strings,sRightJustify", "Strings,sCenter" };
         private static string[] displayAsStr = new string[] { "Strings,sOriginalValue", "Strings,sRowPercentTotal",
@@ -207,14 +208,28 @@ namespace FastReport.Olap.Forms
         {
             CustomFormat format = new CustomFormat();
             format.Format = edFormat.Text;
+            formatValid = false;
             try
             {
                 lblSample.Text = Res.Get("Strings,sExample") + ": " + format.FormatValue(1234.5678);
+                formatValid = true;
             }
             catch (FormatException ex)
             {
                 lblSample.Text = ex.Message;
             }
+        }
+
+        // OK keeps the dialog open, on the display format page, while its sample shows the format
+        // as invalid: the measure would fail to format every cell.
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (DialogResult == DialogResult.OK && !formatValid)
+            {
+                e.Cancel = true;
+                tabControl.SelectedTab = pgFormat;
+            }
+            base.OnFormClosing(e);
         }
 
         private void InitializeComponent()
