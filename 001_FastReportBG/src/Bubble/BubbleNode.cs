@@ -27,7 +27,7 @@ namespace FastReport.BG.Bubble
         public BubbleNode(BubbleNode parent, Data.HierarchicalRecord record, Bubble bubble) : base(parent, record)
         {
             this.bubble = bubble;
-            // The node subscribes to the chart's style and palette events and never unsubscribes.
+            // The node subscribes to the chart's style and palette events until it is discarded.
             this.bubble.Styles.Changed += Styles_Changed;
             this.bubble.Palette.Changed += Palette_Changed;
             UpdateStyle();
@@ -153,6 +153,15 @@ namespace FastReport.BG.Bubble
         private void Styles_Changed(object sender, EventArgs e)
         {
             UpdateStyle();
+        }
+
+        internal void DetachEvents()
+        {
+            bubble.Styles.Changed -= Styles_Changed;
+            bubble.Palette.Changed -= Palette_Changed;
+            if (children != null)
+                foreach (BubbleNode n in children)
+                    n.DetachEvents();
         }
 
         private void UpdateBounds(BubbleNode node)
@@ -331,6 +340,8 @@ namespace FastReport.BG.Bubble
         /// </summary>
         internal void RebuildNodeHierarchy()
         {
+            foreach (BubbleNode n in children)
+                n.DetachEvents();
             children.Clear();
             circle.Packer.Clear();
             circle.Object = this;
