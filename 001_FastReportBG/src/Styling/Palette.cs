@@ -207,8 +207,9 @@ namespace FastReport.BG.Styling
                 {
                     paletteType = value;
                     // Only a real change reloads colors and raises Changed. For Custom,
-                    // UpdateColors does nothing.
+                    // UpdateColors does nothing, so Changed is raised here.
                     UpdateColors();
+                    if (value == PaletteType.Custom) DoChange();
                 }
             }
         }
