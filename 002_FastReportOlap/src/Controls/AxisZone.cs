@@ -1193,7 +1193,7 @@ namespace FastReport.Olap.Controls
                 if (firstVisibleLevel != value)
                 {
                     firstVisibleLevel = value;
-                    Invalidate();
+                    UpdateLayout();
                 }
             }
         }
