@@ -300,12 +300,12 @@ public class ContinuousHighlight : GraphicHighlight
         minValueType = cont.minValueType;
         maxValueType = cont.maxValueType;
         midValueType = cont.midValueType;
-        minValueColor = cont.minValueColor;
+        MinValueColor = cont.minValueColor;
         maxValueColor = cont.maxValueColor;
         midValueColor = cont.midValueColor;
         showCellValue = cont.showCellValue;
         gradientDraw = cont.gradientDraw;
-        frameColor = cont.frameColor;
+        FrameColor = cont.frameColor;
         negativeBarColor = cont.negativeBarColor;
         negativeFrameColor = cont.negativeFrameColor;
         barAxisPosition = cont.barAxisPosition;
