@@ -655,10 +655,10 @@ namespace FastReport.Olap.Controls
                 g.FillRectangle(SystemBrushes.WindowText, rSel);
                 rSel.Inflate(0, -(spacing >> 1));
                 TextRenderer.DrawText(g, sel, f, rSel, SystemColors.Window, SystemColors.WindowText, flags);
-                // The tail rectangle is moved only by the selection width, not by the prefix
-                // width, so the tail text is drawn from this moved origin.
-                r.X += rSel.Width;
-                r.Width -= rSel.Width;
+                // The tail rectangle is moved past both the prefix and the selection, so the tail
+                // text is drawn after the selection box.
+                r.Width -= rSel.Right - r.X;
+                r.X = rSel.Right;
             }
             if (after != "")
                 TextRenderer.DrawText(g, after, f, r, SystemColors.WindowText, flags);
@@ -1331,9 +1331,10 @@ namespace FastReport.Olap.Controls
             {
                 szText = TextRenderer.MeasureText(text, f, szText, flags);
                 // The height that counts is the taller of the text and the image, so an image
-                // alone can push the cell over sz.Height and trigger the widening step.
+                // alone can push the cell over sz.Height and trigger the widening step, unless the
+                // text is empty and measures a zero h0.
                 int h = Math.Max(szText.Height, szCell.Height);
-                if (h > sz.Height)
+                if (h > sz.Height && text != "")
                 {
                     int w = szText.Width;
                     // When the wrapped text is taller than the allowed height, the width is
@@ -1434,10 +1435,11 @@ namespace FastReport.Olap.Controls
                 r.Height--;
                 if (images != null && imageIndex != -1)
                 {
-                    // Only the left edge moves past the image. The width is not reduced, so the
-                    // text rectangle runs past the right edge of the cell by the image width.
+                    // The left edge moves past the image and the width shrinks by the same amount,
+                    // so the text rectangle stays inside the cell.
                     images.Draw(g, r.Location, imageIndex);
                     r.X += images.ImageSize.Width + axisCellSpacing;
+                    r.Width -= images.ImageSize.Width + axisCellSpacing;
                 }
                 if (text != "")
                 {
