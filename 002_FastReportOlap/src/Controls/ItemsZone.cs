@@ -172,9 +172,9 @@ namespace FastReport.Olap.Controls
         
         protected void InvalidateItem(int Index)
         {
-            // This bound allows Index equal to ItemCount. GetItemRect then walks one position past
+            // This bound keeps Index within the visible items. GetItemRect then never walks past
             // the last item.
-            if (Index < firstVisibleItem || Index > ItemCount)
+            if (Index < firstVisibleItem || Index >= ItemCount)
                 return;
             Invalidate(GetItemRect(Index));
         }
