@@ -542,9 +542,9 @@ namespace FastReport.Olap.Styling
     /// <inheritdoc/>
     protected override void InternalSetStyle(int index, Style style)
     {
-      // This override does not call the base version, so the style's index is not set and it does
-      // not forward Changed to the list.
+      // The base version sets the style's index and forwards Changed to the list.
       styles[index] = style;
+      base.InternalSetStyle(index, style);
     }
 
     /// <summary>
