@@ -392,17 +392,16 @@ namespace FastReport.Olap.Controls
                 else
                 {
                     // A rebuild walks visible nodes from the top, skipping rows above
-                    // FirstVisibleRow and stopping once a row would start below the clip; only
-                    // rows painted here are cached.
+                    // FirstVisibleRow and stopping once a row would start below the client area;
+                    // only rows painted here are cached.
                     int CurRow = 0;
                     int RowHeight = this.RowHeight;
-                    // Starting from the clip rectangle means a partial invalidation rebuilds a
-                    // cache holding only the clipped rows' positions measured from the clip top.
-                    Rectangle RowRect = clip;
+                    // Rows are measured from the client top, so cached bounds hold for any clip.
+                    Rectangle RowRect = ClientRectangle;
                     nodeCache.Clear();
                     dataProvider.TraverseVisible(dataProvider.GetFirstNode(), delegate (object TraverseNode)
                     {
-                        if (RowRect.Top < clip.Bottom)
+                        if (RowRect.Top < ClientRectangle.Bottom)
                         {
                             if (CurRow >= FirstVisibleRow)
                             {
