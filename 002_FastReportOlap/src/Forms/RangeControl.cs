@@ -219,6 +219,8 @@ namespace FastReport.Olap.Forms
 
         private void edRangeLow_TextChanged(object sender, EventArgs e)
         {
+            if (range == null)
+                return;
             range.BeginUpdate();
             try
             {
@@ -236,6 +238,8 @@ namespace FastReport.Olap.Forms
 
         private void edRangeHigh_TextChanged(object sender, EventArgs e)
         {
+            if (range == null)
+                return;
             range.BeginUpdate();
             try
             {
@@ -250,6 +254,8 @@ namespace FastReport.Olap.Forms
 
         private void edDateRangeLow_ValueChanged(object sender, EventArgs e)
         {
+            if (range == null)
+                return;
             range.BeginUpdate();
             try
             {
@@ -269,6 +275,8 @@ namespace FastReport.Olap.Forms
 
         private void edDateRangeHigh_ValueChanged(object sender, EventArgs e)
         {
+            if (range == null)
+                return;
             range.BeginUpdate();
             try
             {
@@ -286,6 +294,8 @@ namespace FastReport.Olap.Forms
 
         private void cbIgnoreCase_CheckedChanged(object sender, EventArgs e)
         {
+            if (range == null)
+                return;
             range.BeginUpdate();
             range.IgnoreCase = cbIgnoreCase.Checked;
             range.EndUpdate();
