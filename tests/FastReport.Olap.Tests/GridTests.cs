@@ -188,6 +188,10 @@ namespace FastReport.Olap.Tests
         MenuClick(cols, Center(Header(cols, "Count").Bounds), 23);
         Assert.Equal(1, slice.MeasuresContainer.MeasuresCount);
       }
+      // A header with no text beside an image taller than the header measures to the image.
+      ImageList images = new ImageList() { ImageSize = new Size(16, 64) };
+      Assert.True(grid.Drawer.MeasureAxisCell(grid.Font, new Size(100, 20), "", PropertyOfCellAxis.None, Alignment.Left,
+        Styling.DrawerState.Default, false, images, 0).Height >= 64);
     }
 
     [Fact]

@@ -591,8 +591,8 @@ namespace FastReport.Olap.Styling
                 rcs.Inflate(0, -(spacing >> 1));
                 TextRenderer.DrawText((IDeviceContext)g, first, f, rcs, SystemColors.Window, SystemColors.WindowText, flags);
                 // Trailing text starts after the highlighted run.
-                rc.X += rcs.Width;
-                rc.Width -= rcs.Width;
+                rc.Width -= rcs.Right - rc.X;
+                rc.X = rcs.Right;
             }
             if (last != "") {
                 TextRenderer.DrawText((IDeviceContext)g, last, f, rc, SystemColors.WindowText, flags);
@@ -1316,7 +1316,7 @@ namespace FastReport.Olap.Styling
             } else {
                 szText = TextRenderer.MeasureText(text, f, szText, flags);
                 int h = Math.Max(szText.Height, szIcons.Height);
-                if (h > sz.Height) {
+                if (h > sz.Height && text != "") {
                     // do the size adjusting, if the text height is largher than the merged size
                     int w = szText.Width;
                     // Measuring as a single line on the primary screen's size gives the height of
@@ -1324,8 +1324,8 @@ namespace FastReport.Olap.Styling
                     int oneLineH = TextRenderer.MeasureText(text, f, Screen.GetBounds(new Point(0, 0)).Size, flags | TextFormatFlags.SingleLine).Height;
                     // This widens the measuring box so the text wraps into no more lines than fit
                     // in sz.Height. For example, w=40, h=60 and a one-line height of 15 give a
-                    // width of 40*60/15 = 160. If oneLineH were zero, this would throw a
-                    // divide-by-zero.
+                    // width of 40*60/15 = 160. An empty text measures a zero height, so it
+                    // skips this step.
                     szText = TextRenderer.MeasureText(text, f, new Size(w * h / oneLineH, sz.Height), flags);
                 }
             }
@@ -1412,10 +1412,11 @@ namespace FastReport.Olap.Styling
             r.Height--;
             
             if ((images != null) && (imageIndex != -1)) {
-                // The image sits at the top-left of the text area. Only X advances, so r.Width is
-                // not reduced here.
+                // The image sits at the top-left of the text area. The text area starts after it
+                // and is narrowed by the same amount.
                 images.Draw(g, r.Location, imageIndex);
                 r.X += images.ImageSize.Width + axisCellSpacing;
+                r.Width -= images.ImageSize.Width + axisCellSpacing;
             }
 
             if (text != "") {
