@@ -213,6 +213,9 @@ namespace FastReport.Olap.Web.Tests
             var rows = data.GetProperty("cells").EnumerateArray().Select(r => (r[0].GetString(), double.Parse(r[6].GetString()))).ToList();
             Assert.Equal(rows.OrderBy(r => r.Item1, StringComparer.Ordinal).ThenBy(r => r.Item2), rows);
             Assert.Equal(1, data.GetProperty("columns")[6].GetProperty("sortIndex").GetInt32());
+            data = Post("cubegrid.action?group=columns&action=set-sort-direction", grid, "index", "6", "sortDirection", "Descending");
+            rows = data.GetProperty("cells").EnumerateArray().Select(r => (r[0].GetString(), double.Parse(r[6].GetString()))).ToList();
+            Assert.Equal(rows.OrderBy(r => r.Item1, StringComparer.Ordinal).ThenByDescending(r => r.Item2), rows);
             JsonElement tree = Post("provider.getCubeFilterPopup", grid, "index", "2");
             int dairy = Nodes(tree).Single(n => n.GetProperty("text").GetString() == "Dairy").GetProperty("index").GetInt32();
             Post("provider.setState", grid, "index", dairy.ToString(), "forceSingleCheck", "true");

@@ -277,6 +277,7 @@ namespace FastReport.Olap.Web.Controllers
                     // Enum.Parse is case-sensitive here and throws on a name that is not a
                     // SortDirection member.
                     column.SortDirection = (SortDirection)Enum.Parse(typeof(SortDirection), Form["sortDirection"]);
+                    webGrid.RecordSet.Update();
                     return true;
 
                 default:
