@@ -470,34 +470,34 @@ namespace FastReport.Olap.Web.Controllers
         /// Depth-first, pre-order walk that writes each node and then its following siblings as
         /// comma-joined JSON objects. The shared "index" numbers nodes in output order. For
         /// example, node A with children B and C, followed by sibling D, gives A=0, B=1, C=2, D=3.
-        /// Recursion follows siblings as well as children, so call depth grows with the length of
-        /// each sibling chain.
+        /// Recursion follows children only; each sibling chain is walked in a loop.
         /// </summary>
         private String TraverseProvider(Types.CustomNodeProvider provider, Object Start, ref int index)
         {
             // A null node ends a chain. Returning null rather than an empty string lets the caller
             // leave out the "children" key for leaf nodes.
             if (Start == null) return null;
-            // Only the node text goes through Converter.ToJson. Kind and state are written with
-            // their default string form.
-            String json = String.Format("{{\"index\":{0},\"text\":\"{1}\",\"kind\":\"{2}\",\"state\":\"{3}\",\"expanded\":{4}", 
-                index, Converter.ToJson(provider.GetNodeText(Start)), provider.GetNodeKind(Start), provider.GetNodeState(Start), 
-                provider.GetNodeExpanded(Start) ? "true" : "false");
-            // Incremented before descending, so a parent always gets a smaller number than its
-            // children.
-            index++;
-            String children = TraverseProvider(provider, provider.GetFirstChild(Start), ref index);
-            if (children != null)
+            StringBuilder result = new StringBuilder();
+            for (Object node = Start; node != null; node = provider.GetNextSibling(node))
             {
-                json += ",\"children\":[" + children + "]";
+                if (node != Start) result.Append(",");
+                // Only the node text goes through Converter.ToJson. Kind and state are written with
+                // their default string form.
+                String json = String.Format("{{\"index\":{0},\"text\":\"{1}\",\"kind\":\"{2}\",\"state\":\"{3}\",\"expanded\":{4}", 
+                    index, Converter.ToJson(provider.GetNodeText(node)), provider.GetNodeKind(node), provider.GetNodeState(node), 
+                    provider.GetNodeExpanded(node) ? "true" : "false");
+                // Incremented before descending, so a parent always gets a smaller number than its
+                // children.
+                index++;
+                String children = TraverseProvider(provider, provider.GetFirstChild(node), ref index);
+                if (children != null)
+                {
+                    json += ",\"children\":[" + children + "]";
+                }
+                json += "}";
+                result.Append(json);
             }
-            json += "}";
-            String next = TraverseProvider(provider, provider.GetNextSibling(Start), ref index);
-            if (next != null)
-            {
-                json += "," + next;
-            }
-            return json;
+            return result.ToString();
         }
 
         /// <summary>
