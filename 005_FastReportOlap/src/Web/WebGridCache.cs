@@ -19,6 +19,7 @@ namespace FastReport.Olap.Web
 		}
 
 		List<CacheItem> cache = new List<CacheItem>();
+		private readonly object syncRoot = new object();
 
 		private WebGridCache()
 		{
@@ -42,10 +43,10 @@ namespace FastReport.Olap.Web
 			item.Timer = new Timer((object state) =>
 			{
 				CacheItem theItem = (CacheItem)state;
-				theItem.WebGrid1 = null;
+				lock (syncRoot) theItem.WebGrid1 = null;
 			}, item, TimeSpan.FromMinutes(FastCubeGlobal.FastCubeOptions.CacheDuration), Timeout.InfiniteTimeSpan);
 
-			cache.Add(item);
+			lock (syncRoot) cache.Add(item);
 		}
 
 		public bool Touch(string id)
@@ -59,7 +60,7 @@ namespace FastReport.Olap.Web
 		{
 			Clean();
 
-			return cache.Find((item) => {
+			lock (syncRoot) return cache.Find((item) => {
 				if (item.WebGrid2.TryGetTarget(out var webGrid) && webGrid.ID == id)
 				{
 					// A hit restores the strong reference and restarts the expiry, so grids in use
@@ -76,7 +77,7 @@ namespace FastReport.Olap.Web
 		public void Remove(WebGrid webGrid)
 		{
 			// Entries whose grid was already collected are dropped as well.
-			cache = cache.Where((item) => {
+			lock (syncRoot) cache = cache.Where((item) => {
 				if (item.WebGrid2.TryGetTarget(out var theGrid))
 					return theGrid != webGrid;
 
@@ -86,7 +87,7 @@ namespace FastReport.Olap.Web
 
 		private void Clean()
 		{
-			cache = cache.Where((item) => {
+			lock (syncRoot) cache = cache.Where((item) => {
 				if (item.WebGrid2.TryGetTarget(out var webGrid))
 					return true;
 
