@@ -77,6 +77,15 @@ namespace FastReport.BG.Icicle
 			UpdateStyle();
 		}
 
+		internal void DetachEvents()
+		{
+			icicle.Styles.Changed -= Styles_Changed;
+			icicle.Palette.Changed -= Palette_Changed;
+			if (children != null)
+				foreach (IcicleNode n in children)
+					n.DetachEvents();
+		}
+
 		/// <summary>
 		/// Takes the record style and the colour from the parent, which a GetNodeColor handler may
 		/// replace.

@@ -31,6 +31,8 @@ namespace FastReport.BG.Icicle
 		/// </summary>
 		internal void RebuildNodeHierarchy()
 		{
+			foreach (IcicleNode n in children)
+				n.DetachEvents();
 			children.Clear();
 			if (Record?.Children == null)
 				return;

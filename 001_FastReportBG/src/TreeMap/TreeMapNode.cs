@@ -31,8 +31,7 @@ namespace FastReport.BG.TreeMap
     {
       this.treeMap = treeMap;
 
-      // Handlers subscribe to treeMap's events and are never removed here, so the treeMap keeps
-      // every node it has created alive.
+      // Handlers subscribe to treeMap's events until the node is discarded.
       this.treeMap.Styles.Changed += Styles_Changed;
       this.treeMap.Palette.Changed += Palette_Changed;
 
@@ -58,6 +57,15 @@ namespace FastReport.BG.TreeMap
     private void Styles_Changed(object sender, EventArgs e)
     {
       UpdateStyle();
+    }
+
+    internal void DetachEvents()
+    {
+      treeMap.Styles.Changed -= Styles_Changed;
+      treeMap.Palette.Changed -= Palette_Changed;
+      if (children != null)
+        foreach (TreeMapNode n in children)
+          n.DetachEvents();
     }
 
     public override void Draw(Graphics g)

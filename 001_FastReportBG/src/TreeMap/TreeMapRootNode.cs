@@ -25,7 +25,9 @@ namespace FastReport.BG.TreeMap
 
     internal void RebuildNodeHierarchy()
     {
-      // Replaces all children; the old ones keep their event subscriptions on treeMap.
+      // Replaces all children; the old ones are detached from treeMap's events.
+      foreach (TreeMapNode n in this.children)
+        n.DetachEvents();
       this.children.Clear();
       if (Record?.Children == null)
         return;
