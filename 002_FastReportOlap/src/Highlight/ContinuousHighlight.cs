@@ -426,14 +426,14 @@ public class ContinuousHighlight : GraphicHighlight
         // tenths scale with the value. Example: with a width of 100 and a value halfway between
         // min and max, the bar is 10 + round(90 * 0.5) = 55. Values at or below min get just the
         // stub. Values at or above max fill the whole cell, because width stays at its full 90.
-        int maxBarWidth = width / 10;
-        width -= maxBarWidth;
+        int minBarWidth = width / 10;
+        width -= minBarWidth;
         if (cellValue <= minValue)
           width = 0;
         else
         if (cellValue < maxValue)
           width = (int)Math.Round(width * (cellValue - minValue) / (maxValue - minValue));
-        r.Width = width + maxBarWidth;
+        r.Width = width + minBarWidth;
         if (!frameColor.IsEmpty)
         {
           r.Width--;
@@ -716,12 +716,12 @@ public class ContinuousHighlight : GraphicHighlight
   /// </summary>
   private bool MatchIcon(int index, MeasureCell value, double cellValue)
   {
-    double copareValue = GetBound(value, GetImageValueType(index), GetImageValue(index), true);
+    double compareValue = GetBound(value, GetImageValueType(index), GetImageValue(index), true);
     
     if (GetImageValueGreaterEqual(index))
-      return cellValue >= copareValue;
+      return cellValue >= compareValue;
     else
-      return cellValue > copareValue;
+      return cellValue > compareValue;
   }
   
   #endregion

@@ -95,7 +95,7 @@ namespace FastReport.Olap.Forms.Highlight
             this.cbAxisColor.ShowEmpty = false;
             this.cbAxisColor.Size = new System.Drawing.Size(145, 21);
             this.cbAxisColor.TabIndex = 25;
-            this.cbAxisColor.SelectedValueChanged += new System.EventHandler(this.colorCombo1_SelectedValueChanged);
+            this.cbAxisColor.SelectedValueChanged += new System.EventHandler(this.cbAxisColor_SelectedValueChanged);
             // 
             // lblNegativeStyle
             // 
@@ -176,7 +176,7 @@ namespace FastReport.Olap.Forms.Highlight
             this.cbSameFrameColor.TabIndex = 25;
             this.cbSameFrameColor.Text = "Apply same color as positive bar";
             this.cbSameFrameColor.UseVisualStyleBackColor = true;
-            this.cbSameFrameColor.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.cbSameFrameColor.CheckedChanged += new System.EventHandler(this.cbSameFrameColor_CheckedChanged);
             // 
             // lblAxisSettings
             // 

@@ -116,7 +116,7 @@ namespace FastReport.Olap.Forms.Highlight
             inUpdate = false;
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void cbSameFrameColor_CheckedChanged(object sender, EventArgs e)
         {
             inUpdate = true;
             cbFrameColor.Enabled = !cbSameFrameColor.Checked;
@@ -130,7 +130,7 @@ namespace FastReport.Olap.Forms.Highlight
             Highlight.BarAxisPosition = (ContinuousHighlightBarAxisPosition)cbAxisPosition.SelectedIndex;
         }
 
-        private void colorCombo1_SelectedValueChanged(object sender, EventArgs e)
+        private void cbAxisColor_SelectedValueChanged(object sender, EventArgs e)
         {
             Highlight.BarAxisColor = cbAxisColor.SelectedValue;
         }

@@ -80,7 +80,7 @@ namespace FastReport.Olap.Forms.Highlight
             this.cbTopType.Name = "cbTopType";
             this.cbTopType.Size = new System.Drawing.Size(121, 21);
             this.cbTopType.TabIndex = 1;
-            this.cbTopType.SelectedIndexChanged += new System.EventHandler(this.cbCondition_SelectedIndexChanged);
+            this.cbTopType.SelectedIndexChanged += new System.EventHandler(this.cbTopType_SelectedIndexChanged);
             // 
             // udTopCount
             // 

@@ -76,11 +76,10 @@ namespace FastReport.Olap.Forms.Highlight
                 exampleBox.Invalidate();
         }
         
-        private void cbCondition_SelectedIndexChanged(object sender, EventArgs e)
+        private void cbTopType_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Assumes the combo index equals the numeric TopType value, as set up in Localize.
-            TopType type = (TopType)cbTopType.SelectedIndex;
-            Highlight.TopType = type;
+            Highlight.TopType = (TopType)cbTopType.SelectedIndex;
         }
 
         private void udTopCount_ValueChanged(object sender, EventArgs e)
