@@ -1,4 +1,3 @@
-using SlicedObject = FastReport.Olap.Slice.CustomHighlight;
 using FastReport.Olap.Slice;
 using FastReport.Olap.Utils;
 
@@ -29,7 +28,7 @@ namespace FastReport.Olap.Highlight
       item.SetProp("Expression", expression);
     }
 
-    public override void Assign(SlicedObject source)
+    public override void Assign(CustomHighlight source)
     {
       BeginUpdate();
       try

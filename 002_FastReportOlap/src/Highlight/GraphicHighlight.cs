@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SlicedObject = FastReport.Olap.Slice.CustomHighlight;
 using FastReport.Olap.Utils;
 using System.Drawing;
 using System.Windows.Forms;
@@ -43,7 +42,7 @@ namespace FastReport.Olap.Highlight
       DoChange();
     }
 
-    public override void Assign(SlicedObject source)
+    public override void Assign(Slice.CustomHighlight source)
     {
       // EndUpdate runs even if assigning throws.
       BeginUpdate();

@@ -1,5 +1,4 @@
 using System;
-using SlicedObject = FastReport.Olap.Slice.CustomHighlight;
 using FastReport.Olap.Utils;
 
 namespace FastReport.Olap.Highlight
@@ -39,7 +38,7 @@ namespace FastReport.Olap.Highlight
     /// Copies the range only from another RangeHighlight. The base copy follows inside the same
     /// update block.
     /// </summary>
-    public override void Assign(SlicedObject source)
+    public override void Assign(Slice.CustomHighlight source)
     {
       BeginUpdate();
       try
