@@ -141,9 +141,7 @@ namespace FastReport.Olap.Forms
             ruleClass = new Rule();
             ruleClass.RuleType = highlightEditor;
 
-            object obj = highlightEditor.GetConstructor(Type.EmptyTypes).Invoke(null);
-
-            ruleClass.Editor = obj as BaseHighlightEditor;
+            ruleClass.Editor = highlightEditor.GetConstructor(Type.EmptyTypes).Invoke(null) as BaseHighlightEditor;
             ruleClass.Editor.Margin = new Padding(7);
             ruleClass.Editor.Dock = DockStyle.Fill;
             ruleClass.Editor.Localize();
@@ -224,7 +222,7 @@ namespace FastReport.Olap.Forms
                 if (rules[i].Editor.GetHighlightClass() == rule.GetType())
                 {
                     rules[i].Radio.Checked = true;
-                    rules[i].Editor.Highlight = (Olap.Highlight.GraphicHighlight)(object)rule;
+                    rules[i].Editor.Highlight = (Olap.Highlight.GraphicHighlight)rule;
                 }
             }
             foreach (HighlightApply ha in Enum.GetValues(typeof(HighlightApply)))
@@ -250,8 +248,7 @@ namespace FastReport.Olap.Forms
                     }
                 }
                 result.ApplyTo = apply;
-                HighlightScanDirection sd = (HighlightScanDirection)cbDirection.SelectedIndex;
-                result.ScanDirection = sd;
+                result.ScanDirection = (HighlightScanDirection)cbDirection.SelectedIndex;
                 return result;
             }
 
@@ -273,8 +270,7 @@ namespace FastReport.Olap.Forms
 
             // Every highlight class must have a public constructor that takes the owner
             // collection.
-            CustomHighlight result = ht.GetConstructor(new Type[] { typeof(CustomHighlights) }).Invoke(new object[] { owner }) as CustomHighlight;
-            return result;
+            return ht.GetConstructor(new Type[] { typeof(CustomHighlights) }).Invoke(new object[] { owner }) as CustomHighlight;
         }
 
         #endregion Public Methods

@@ -52,7 +52,7 @@ namespace FastReport.Olap.Forms.Highlight
 
             // Items are added in enum order, so an item's index equals its AverageValueCondition
             // value; the index casts below rely on this.
-            foreach(AverageValueCondition c in (AverageValueCondition[])Enum.GetValues(typeof(AverageValueCondition)))
+            foreach(AverageValueCondition c in Enum.GetValues(typeof(AverageValueCondition)))
                 cbCondition.Items.Add(Res.Get(AverageHighlight.ValueConditionStr[(int)c]));
                 
             // Runs after the items are added, since setting SelectedIndex on an empty list throws.
@@ -107,8 +107,7 @@ namespace FastReport.Olap.Forms.Highlight
         {
             // The selected index is cast straight back to the condition, so the item order must
             // match the enum.
-            AverageValueCondition condition = (AverageValueCondition)cbCondition.SelectedIndex;
-            Highlight.Condition = condition;
+            Highlight.Condition = (AverageValueCondition)cbCondition.SelectedIndex;
         }
 
         private void udStdDev_ValueChanged(object sender, EventArgs e)

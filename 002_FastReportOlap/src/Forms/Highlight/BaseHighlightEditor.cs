@@ -23,8 +23,7 @@ namespace FastReport.Olap.Forms.Highlight
             {
                 // The type needs a public constructor taking CustomHighlights, and null is passed
                 // for it. It must also derive from GraphicHighlight, or the next lines throw.
-                Object obj = myType.GetConstructor(new Type[] { typeof(CustomHighlights) }).Invoke(new Object[] { null });
-                highlight = obj as GraphicHighlight;
+                highlight = myType.GetConstructor(new Type[] { typeof(CustomHighlights) }).Invoke(new Object[] { null }) as GraphicHighlight;
                 highlight.Changed += new EventHandler(HighlightChanged);
             }
 

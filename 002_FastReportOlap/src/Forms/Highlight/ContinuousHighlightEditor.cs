@@ -241,8 +241,7 @@ namespace FastReport.Olap.Forms.Highlight
     {
       // Inverse of the shift used when loading: combo index 0 maps back to enum value 1 (Number),
       // so the mid point can never be ColumnLimit.
-      ContinuousHighlightValueType type = (ContinuousHighlightValueType)(cbMidValueType.SelectedIndex + 1);
-      Highlight.MidValueType = type;
+      Highlight.MidValueType = (ContinuousHighlightValueType)(cbMidValueType.SelectedIndex + 1);
       edMidValue.Text = Highlight.MidValue.ToString();
     }
 

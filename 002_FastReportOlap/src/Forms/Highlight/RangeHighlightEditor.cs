@@ -8,7 +8,7 @@ namespace FastReport.Olap.Forms.Highlight {
     public partial class RangeHighlightEditor : BaseHighlightEditor {
         public RangeHighlightEditor() {
             InitializeComponent();
-            this.rangeControl.Range = ((RangeHighlight)(object)this.Highlight).Range;
+            this.rangeControl.Range = ((RangeHighlight)this.Highlight).Range;
         }
 
         public override Type GetHighlightClass() {
@@ -24,7 +24,7 @@ namespace FastReport.Olap.Forms.Highlight {
         protected override void HighlightChanged(object sender, EventArgs e) {
             base.HighlightChanged(sender, e);
             // Rebind so the range control shows the new highlight's range.
-            this.rangeControl.Range = ((RangeHighlight)(object)this.Highlight).Range;
+            this.rangeControl.Range = ((RangeHighlight)this.Highlight).Range;
         }
 
         private void exampleBox_Paint(object sender, System.Windows.Forms.PaintEventArgs e) {
