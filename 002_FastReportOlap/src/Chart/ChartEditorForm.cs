@@ -109,12 +109,12 @@ namespace FastReport.Olap.Chart
             bool series = true;
             bool values = true;
 
-            switch (cbChartDataType.SelectedIndex)
+            switch ((ChartDataType)cbChartDataType.SelectedIndex)
             {
-                case 1:
+                case ChartDataType.ByAxisMeasures:
                     series = false;
                     break;
-                case 2:
+                case ChartDataType.ByMeasuresAxis:
                     values = false;
                     break;
             }
@@ -173,10 +173,10 @@ namespace FastReport.Olap.Chart
                 try
                 {
                     this.Chart.DataType = (ChartDataType)cbChartDataType.SelectedIndex;
-                    // Controls[0] checked gives AxisRegion 0 and anything else gives 1, matching
-                    // the order of labels set in Localize.
-                    this.Chart.SeriesAxis = (AxisRegion)(((RadioButton)gbSeriesAxis.Controls[0]).Checked ? 0 : 1);
-                    this.Chart.CategoriesAxis = (AxisRegion)(((RadioButton)gbValuesAxis.Controls[0]).Checked ? 0 : 1);
+                    // Controls[0] checked gives Columns and anything else gives Rows, matching the
+                    // order of labels set in Localize.
+                    this.Chart.SeriesAxis = ((RadioButton)gbSeriesAxis.Controls[0]).Checked ? AxisRegion.Columns : AxisRegion.Rows;
+                    this.Chart.CategoriesAxis = ((RadioButton)gbValuesAxis.Controls[0]).Checked ? AxisRegion.Columns : AxisRegion.Rows;
                     this.Chart.SeriesFieldCount = (int)edSeriesFieldCount.Value;
                     this.Chart.CategoriesFieldCount = (int)edValuesFieldCount.Value;
                     this.Chart.MeasureFieldIndex = (int)edMeasureFieldIndex.Value;
@@ -238,13 +238,13 @@ namespace FastReport.Olap.Chart
         private void radioButton1_CheckedChanged(object sender, EventArgs e)
         {
             if (CanChangeChart) 
-                this.Chart.SeriesAxis = (AxisRegion)(((RadioButton)gbSeriesAxis.Controls[0]).Checked ? 0 : 1);
+                this.Chart.SeriesAxis = ((RadioButton)gbSeriesAxis.Controls[0]).Checked ? AxisRegion.Columns : AxisRegion.Rows;
         }
 
         private void radioButton4_CheckedChanged(object sender, EventArgs e)
         {
             if (CanChangeChart) 
-                this.Chart.CategoriesAxis = (AxisRegion)(((RadioButton)gbValuesAxis.Controls[0]).Checked ? 0 : 1);
+                this.Chart.CategoriesAxis = ((RadioButton)gbValuesAxis.Controls[0]).Checked ? AxisRegion.Columns : AxisRegion.Rows;
         }
 
         private void edSeriesFieldCount_ValueChanged(object sender, EventArgs e)
