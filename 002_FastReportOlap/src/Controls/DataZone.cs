@@ -722,10 +722,10 @@ namespace FastReport.Olap.Controls
     {
       PointInfo Result = new PointInfo(-1, -1);
 
-      Point newCell = FirstCellOffset;
+      Point firstCellOffset = FirstCellOffset;
       RDrawing.Rectangle rect = ClientRectangle;
-      rect.Width = newCell.X;
-      rect.Height = newCell.Y;
+      rect.Width = firstCellOffset.X;
+      rect.Height = firstCellOffset.Y;
       if (rect.Contains(pt))
       {
         Result.Type = PointType.Corner;
@@ -733,7 +733,7 @@ namespace FastReport.Olap.Controls
       }
 
       rect.X += rect.Width;
-      rect.Height = newCell.Y;
+      rect.Height = firstCellOffset.Y;
       for (int i = FirstVisibleCol; i <= LastVisibleCol; i++)
       {
         rect.Width = GetColWidth(i);
@@ -764,8 +764,8 @@ namespace FastReport.Olap.Controls
       }
 
       rect = ClientRectangle;
-      rect.Offset(0, newCell.Y);
-      rect.Width = newCell.X;
+      rect.Offset(0, firstCellOffset.Y);
+      rect.Width = firstCellOffset.X;
       for (int i = FirstVisibleRow; i <= LastVisibleRow; i++)
       {
         rect.Height = GetRowHeight(i);
@@ -987,24 +987,24 @@ namespace FastReport.Olap.Controls
       switch (info.Type)
       {
         case SizingType.Horizontal:
-          Val = info.CurrentPoint.X - info.StartPoint.X + GetColWidth((int)info.Data);
+          Val = info.CurrentPoint.X - info.StartPoint.X + GetColWidth(info.Data);
           if (info.ResizeSibling)
           {
             for (int i = 0; i < ColCount; i++)
               SetColWidth(i, Val);
           }
           else
-            SetColWidth((int)info.Data, Val);
+            SetColWidth(info.Data, Val);
           break;
         case SizingType.Vertical:
-          Val = info.CurrentPoint.Y - info.StartPoint.Y + GetRowHeight((int)info.Data);
+          Val = info.CurrentPoint.Y - info.StartPoint.Y + GetRowHeight(info.Data);
           if (info.ResizeSibling)
           {
             for (int i = 0; i < RowCount; i++)
               SetRowHeight(i, Val);
           }
           else
-            SetRowHeight((int)info.Data, Val);
+            SetRowHeight(info.Data, Val);
           break;
       }
     }
@@ -1035,14 +1035,14 @@ namespace FastReport.Olap.Controls
       switch (info.Type)
       {
         case SizingType.Horizontal:
-          if (info.CurrentPoint.X - info.StartPoint.X + GetColWidth((int)info.Data) < SizingThreshold)
-            info.CurrentPoint.X = info.StartPoint.X - GetColWidth((int)info.Data) + SizingThreshold;
+          if (info.CurrentPoint.X - info.StartPoint.X + GetColWidth(info.Data) < SizingThreshold)
+            info.CurrentPoint.X = info.StartPoint.X - GetColWidth(info.Data) + SizingThreshold;
           if (info.CurrentPoint.X > ClientSize.Width)
             info.CurrentPoint.X = ClientSize.Width;
           break;
         case SizingType.Vertical:
-          if (info.CurrentPoint.Y - info.StartPoint.Y + GetRowHeight((int)info.Data) < SizingThreshold)
-            info.CurrentPoint.Y = info.StartPoint.Y - GetRowHeight((int)info.Data) + SizingThreshold;
+          if (info.CurrentPoint.Y - info.StartPoint.Y + GetRowHeight(info.Data) < SizingThreshold)
+            info.CurrentPoint.Y = info.StartPoint.Y - GetRowHeight(info.Data) + SizingThreshold;
           if (info.CurrentPoint.Y > ClientSize.Height)
             info.CurrentPoint.Y = ClientSize.Height;
           break;
@@ -1206,10 +1206,10 @@ namespace FastReport.Olap.Controls
         return;
 
       bool handled = true;
-      // P and R are the wanted first visible column and row. They are clamped and applied after
-      // the switch.
-      int P = FirstVisibleCol;
-      int R = FirstVisibleRow;
+      // firstCol and firstRow are the wanted first visible column and row. They are clamped and
+      // applied after the switch.
+      int firstCol = FirstVisibleCol;
+      int firstRow = FirstVisibleRow;
       bool add = (e.Modifiers & Keys.Shift) != Keys.None;
 
       if ((e.Modifiers & Keys.Control) != Keys.None)
@@ -1219,27 +1219,27 @@ namespace FastReport.Olap.Controls
           case Keys.Home:
             StartSelectionUpdate();
             StartSelection(0, 0, add);
-            P = 0;
-            R = 0;
+            firstCol = 0;
+            firstRow = 0;
             break;
 
           case Keys.End:
             StartSelectionUpdate();
             StartSelection(maxCol, maxRow, add);
-            P = horzScroll.Maximum;
-            R = vertScroll.Maximum;
+            firstCol = horzScroll.Maximum;
+            firstRow = vertScroll.Maximum;
             break;
 
           case Keys.Right:
             StartSelectionUpdate();
             if (MoveFocusedCell(LastVisibleCol - FirstVisibleCol, 0, add))
-              P += LastVisibleCol - FirstVisibleCol;
+              firstCol += LastVisibleCol - FirstVisibleCol;
             break;
 
           case Keys.Left:
             StartSelectionUpdate();
             if (MoveFocusedCell(FirstVisibleCol - LastVisibleCol, 0, add))
-              P += FirstVisibleCol - LastVisibleCol;
+              firstCol += FirstVisibleCol - LastVisibleCol;
             break;
 
           case Keys.A:
@@ -1267,68 +1267,68 @@ namespace FastReport.Olap.Controls
           case Keys.Home:
             StartSelectionUpdate();
             StartSelection(0, selection.Start.Y, add);
-            P = 0;
+            firstCol = 0;
             break;
 
           case Keys.End:
             StartSelectionUpdate();
             StartSelection(maxCol, selection.Start.Y, add);
-            P = horzScroll.Maximum;
+            firstCol = horzScroll.Maximum;
             break;
 
           case Keys.Up:
             StartSelectionUpdate();
             if (MoveFocusedCell(0, -1, add))
-              R -= 1;
+              firstRow -= 1;
             break;
 
           case Keys.Down:
             StartSelectionUpdate();
             if (MoveFocusedCell(0, 1, add))
-              R += 1;
+              firstRow += 1;
             break;
 
           case Keys.Left:
             StartSelectionUpdate();
             if (MoveFocusedCell(-1, 0, add))
-              P -= 1;
+              firstCol -= 1;
             break;
 
           case Keys.Right:
             StartSelectionUpdate();
             if (MoveFocusedCell(1, 0, add))
-              P += 1;
+              firstCol += 1;
             break;
 
           case Keys.PageDown:
             StartSelectionUpdate();
             if (MoveFocusedCell(0, LastVisibleRow - FirstVisibleRow, add))
-              R += LastVisibleRow - FirstVisibleRow;
+              firstRow += LastVisibleRow - FirstVisibleRow;
             break;
 
           case Keys.PageUp:
             StartSelectionUpdate();
             if (MoveFocusedCell(0, FirstVisibleRow - LastVisibleRow, add))
-              R += FirstVisibleRow - LastVisibleRow;
+              firstRow += FirstVisibleRow - LastVisibleRow;
             break;
         }
       }
 
       if (horzScroll.Enabled)
-        P = Math.Max(0, Math.Min(P, horzScroll.Maximum));
+        firstCol = Math.Max(0, Math.Min(firstCol, horzScroll.Maximum));
       else
-        P = 0;
+        firstCol = 0;
       if (vertScroll.Enabled)
-        R = Math.Max(0, Math.Min(R, vertScroll.Maximum));
+        firstRow = Math.Max(0, Math.Min(firstRow, vertScroll.Maximum));
       else
-        R = 0;
+        firstRow = 0;
       // Scrolling is applied only when a key asked for it and the position really changes.
-      handled &= (P != FirstVisibleCol) || (R != FirstVisibleRow);
+      handled &= (firstCol != FirstVisibleCol) || (firstRow != FirstVisibleRow);
 
       if (handled)
       {
-        FirstVisibleRow = R;
-        FirstVisibleCol = P;
+        FirstVisibleRow = firstRow;
+        FirstVisibleCol = firstCol;
         Invalidate(ClientRectangle);
       }
       // While Shift extends the selection, the view is not pulled back to the anchor cell.

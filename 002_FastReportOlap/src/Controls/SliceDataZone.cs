@@ -303,9 +303,8 @@ namespace FastReport.Olap.Controls
         {
             if (GetSlice() != null)
             {
-                Selection s = Selection;
                 // A start X of -1 means nothing is selected, so the slice gets an empty selection.
-                if (s.Start.X == -1)
+                if (Selection.Start.X == -1)
                     Grid.Slice.selection = new Slice.Selection();
                 else
                     Grid.Slice.SetVisibleSelection(Selection.Start.X, Selection.Start.Y, SelectedMeasure);
@@ -579,7 +578,7 @@ namespace FastReport.Olap.Controls
             // Menu item positions are fixed: ContextItemClick and PrepareContextMenuFor use
             // indices 0, 2, 3, 4, 6, 7, 9 and 10, so adding or reordering entries here must be
             // matched there.
-            string[] s1 = new string[]
+            string[] items = new string[]
             {
                 "Strings,sCopy",
                 "-",
@@ -594,25 +593,25 @@ namespace FastReport.Olap.Controls
                 "Highlight,Default,DataHighlight",
                 "Strings,sProperties"
             };
-            string[] s2 = new string[]
+            string[] alignments = new string[]
             {
                 "Strings,sLeftJustify",
                 "Strings,sRightJustify",
                 "Strings,sCenter"
             };
-            int[] imageIndexes = new int[]
+            int[] alignmentImages = new int[]
             {
                 14,16,15
             };
-            // Image indices match s3 entry by entry; the group-percent modes reuse the
+            // Image indices match displays entry by entry; the group-percent modes reuse the
             // total-percent images.
-            int[] s3indexes = new int[]
+            int[] displayImages = new int[]
             {
                 17, 18, 19, 18,19,20,21,22
             };
             // Order must follow the DisplayValueAs enum values, because the handlers map a submenu
             // index to Enum.GetValues by position.
-            string[] s3 = new string[]
+            string[] displays = new string[]
             {
                 "Strings,sOriginalValue",
                 "Strings,sRowPercentTotal",
@@ -623,13 +622,13 @@ namespace FastReport.Olap.Controls
                 "Strings,sRowRank",
                 "Strings,sColRank"
             };
-            string[] s4 = new string[]
+            string[] selectItems = new string[]
             {
                 "Strings,sSelectRow",
                 "Strings,sSelectCol",
                 "Strings,sSelectAll",
             };
-            foreach (string item in s1)
+            foreach (string item in items)
                 if (item == "-")
                     popup.Items.Add(item);
                 else
@@ -638,16 +637,16 @@ namespace FastReport.Olap.Controls
             popup.Items[10].ImageIndex = 10;
 
             ToolStripMenuItem ToolItem = (ToolStripMenuItem)popup.Items[2];
-            for (int i = 0; i < s2.Length; i++)
-                ((ToolStripMenuItem)ToolItem).DropDownItems.Add(Res.Get(s2[i]), null, new EventHandler(AlignmentItemClick)).Image = popup.ImageList.Images[imageIndexes[i]];
+            for (int i = 0; i < alignments.Length; i++)
+                ToolItem.DropDownItems.Add(Res.Get(alignments[i]), null, new EventHandler(AlignmentItemClick)).Image = popup.ImageList.Images[alignmentImages[i]];
 
             ToolItem = (ToolStripMenuItem)popup.Items[3];
-            for (int i = 0; i < s3.Length; i++)
-                ((ToolStripMenuItem)ToolItem).DropDownItems.Add(Res.Get(s3[i]), null, new EventHandler(DisplayAsItemClick)).Image = popup.ImageList.Images[s3indexes[i]];
+            for (int i = 0; i < displays.Length; i++)
+                ToolItem.DropDownItems.Add(Res.Get(displays[i]), null, new EventHandler(DisplayAsItemClick)).Image = popup.ImageList.Images[displayImages[i]];
 
             ToolItem = (ToolStripMenuItem)popup.Items[4];
-            for (int i = 0; i < s4.Length; i++)
-                ((ToolStripMenuItem)ToolItem).DropDownItems.Add(Res.Get(s4[i]), null, new EventHandler(SelectItemClick));
+            for (int i = 0; i < selectItems.Length; i++)
+                ToolItem.DropDownItems.Add(Res.Get(selectItems[i]), null, new EventHandler(SelectItemClick));
 
             return popup;
         }
@@ -690,8 +689,8 @@ namespace FastReport.Olap.Controls
             if (item != null)
             {
                 int index = (((ToolStripMenuItem)item.OwnerItem).DropDownItems).IndexOf(item);
-                // The submenu index is cast to Alignment directly, so s2 must follow the Alignment
-                // enum order.
+                // The submenu index is cast to Alignment directly, so alignments must follow the
+                // Alignment enum order.
                 GetSlice().MeasuresContainer.GetMeasureField(popupCell.MeasureIndex).Alignment = (Alignment)index;
             }
         }
@@ -718,17 +717,14 @@ namespace FastReport.Olap.Controls
             ToolStripMenuItem item = sender as ToolStripMenuItem;
             if (item != null)
             {
-                Selection selection;
                 int index = ((ToolStripMenuItem)item.OwnerItem).DropDownItems.IndexOf(item);
                 switch (index)
                 {
                     case 0:
-                        selection = Selection;
-                        SelectRow(selection.Rect.Top);
+                        SelectRow(Selection.Rect.Top);
                         break;
                     case 1:
-                        selection = Selection;
-                        SelectCol(selection.Rect.Left);
+                        SelectCol(Selection.Rect.Left);
                         break;
                     case 2:
                         SelectAll();
@@ -880,13 +876,13 @@ namespace FastReport.Olap.Controls
         /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
-            string templStr = "";
+            string caption = "";
             // Without a slice or cube, placeholder text is shown instead of the cube caption.
             if (((SliceGrid)ZoneOwner).Slice != null && ((SliceGrid)ZoneOwner).Slice.Cube != null)
-                templStr = ((SliceGrid)ZoneOwner).Slice.Cube.Caption;
+                caption = ((SliceGrid)ZoneOwner).Slice.Cube.Caption;
             else
-                templStr = "<cube is not assigned>";
-            ZoneOwner.drawer.DrawRowHeaderCell(e.Graphics, Font, ClientRectangle, templStr, DrawerState.Default, false);
+                caption = "<cube is not assigned>";
+            ZoneOwner.drawer.DrawRowHeaderCell(e.Graphics, Font, ClientRectangle, caption, DrawerState.Default, false);
         }
         #endregion // Public Methods
     }

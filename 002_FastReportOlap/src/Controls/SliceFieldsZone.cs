@@ -405,7 +405,7 @@ namespace FastReport.Olap.Controls
             // expand, 11 separator, 12 splits, 13 to 15 groups, 16 separator, 17 add measure, 18
             // and 19 top N, 20 properties. Inserting or reordering an entry shifts every index
             // after it.
-            string[] strIndex = new string[]{
+            string[] items = new string[]{
                 "Strings,sSort", "Strings,sTotals",
                 "Strings,sAlignment", "Strings,sRename", "Strings,sMoveToPage", "-", 
                 "Strings,sCustomFilter", "Strings,sClearFilter", "-",
@@ -431,9 +431,9 @@ namespace FastReport.Olap.Controls
             string str;
             
             // menu items
-            for (int i = 0; i < strIndex.Length; i++)
+            for (int i = 0; i < items.Length; i++)
             {
-                str = strIndex[i];
+                str = items[i];
                 if (str == "-")
                     menu.Items.Add (str);
                 else
@@ -613,7 +613,7 @@ namespace FastReport.Olap.Controls
             if (item != null)
             {
                 // The position among the top-level items, separators included, picks the action.
-                // The case numbers must stay in step with the strIndex layout.
+                // The case numbers must stay in step with the items layout.
                 int index = (item.Owner as ContextMenuStrip).Items.IndexOf(item);
                 AxisField field = GetItem(popupIndex) as AxisField;
                 switch (index)
