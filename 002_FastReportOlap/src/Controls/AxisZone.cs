@@ -292,9 +292,8 @@ namespace FastReport.Olap.Controls
                     cells.Valid = true;
                 }
 
-                Rectangle rect = ClientRectangle;
                 // Clips to the client rectangle without the right and bottom frames.
-                e.Graphics.SetClip(rect);
+                e.Graphics.SetClip(ClientRectangle);
                 for (int i = 0; i < cells.Count; i++)
                 {
                     DrawCellInfo(e.Graphics, cells[i]);
@@ -352,14 +351,14 @@ namespace FastReport.Olap.Controls
                                 if (Control.ModifierKeys == Keys.Control)
                                     AxisContainer.SetExpandedLevel(-1, ((lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0));
                                 else
-                                    AxisContainer.SetExpanded(-1, (int)lastPointInfo.Info.Data.NodeIndex, (int)lastPointInfo.Info.Data.MeasureIndex, (lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0);
+                                    AxisContainer.SetExpanded(-1, lastPointInfo.Info.Data.NodeIndex, lastPointInfo.Info.Data.MeasureIndex, (lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0);
                             }
                             else
                             {
                                 if (Control.ModifierKeys == Keys.Control)
                                     AxisContainer.SetExpandedLevel(lastPointInfo.Info.Data.TreeRect.Level, ((lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0));
                                 else
-                                    AxisContainer.SetExpanded((int)lastPointInfo.Info.Data.TreeRect.Level, (int)lastPointInfo.Info.Data.NodeIndex, (int)lastPointInfo.Info.Data.MeasureIndex, (lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0);
+                                    AxisContainer.SetExpanded(lastPointInfo.Info.Data.TreeRect.Level, lastPointInfo.Info.Data.NodeIndex, lastPointInfo.Info.Data.MeasureIndex, (lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0);
                             }
                             break;
 
@@ -367,9 +366,9 @@ namespace FastReport.Olap.Controls
                             // The hierarchy button collapses an expanded group and expands a
                             // collapsed one.
                             if ((lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.GExpanded) != 0)
-                                AxisContainer.SetExpandedGroup((int)lastPointInfo.Info.Data.TreeRect.Level, (int)lastPointInfo.Info.Data.NodeIndex, (int)lastPointInfo.Info.Data.MeasureIndex, false);
+                                AxisContainer.SetExpandedGroup(lastPointInfo.Info.Data.TreeRect.Level, lastPointInfo.Info.Data.NodeIndex, lastPointInfo.Info.Data.MeasureIndex, false);
                             else if ((lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.GCollapsed) != 0)
-                                AxisContainer.SetExpandedGroup((int)lastPointInfo.Info.Data.TreeRect.Level, (int)lastPointInfo.Info.Data.NodeIndex, (int)lastPointInfo.Info.Data.MeasureIndex, true);
+                                AxisContainer.SetExpandedGroup(lastPointInfo.Info.Data.TreeRect.Level, lastPointInfo.Info.Data.NodeIndex, lastPointInfo.Info.Data.MeasureIndex, true);
                             break;
                     }
                 }
@@ -410,14 +409,14 @@ namespace FastReport.Olap.Controls
                                 if (Control.ModifierKeys == Keys.Control)
                                     AxisContainer.SetExpandedLevel(-1, ((lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0));
                                 else
-                                    AxisContainer.SetExpanded(-1, (int)lastPointInfo.Info.Data.NodeIndex, (int)lastPointInfo.Info.Data.MeasureIndex, (lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0);
+                                    AxisContainer.SetExpanded(-1, lastPointInfo.Info.Data.NodeIndex, lastPointInfo.Info.Data.MeasureIndex, (lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0);
                             }
                             else
                             {
                                 if (Control.ModifierKeys == Keys.Control)
                                     AxisContainer.SetExpandedLevel(lastPointInfo.Info.Data.TreeRect.Level, ((lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0));
                                 else
-                                    AxisContainer.SetExpanded((int)lastPointInfo.Info.Data.TreeRect.Level, (int)lastPointInfo.Info.Data.NodeIndex, (int)lastPointInfo.Info.Data.MeasureIndex, (lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0);
+                                    AxisContainer.SetExpanded(lastPointInfo.Info.Data.TreeRect.Level, lastPointInfo.Info.Data.NodeIndex, lastPointInfo.Info.Data.MeasureIndex, (lastPointInfo.Info.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0);
                             }
                         }
                         break;
@@ -903,22 +902,22 @@ namespace FastReport.Olap.Controls
                     case 2: // Expand / Collapse
                         if ((popupInfo.Data.CellProperties & PropertyOfCellAxis.GrandTotal) != 0)
                         {
-                            AxisContainer.SetExpanded(-1, (int)popupInfo.Data.NodeIndex, (int)popupInfo.Data.MeasureIndex, (popupInfo.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0);
+                            AxisContainer.SetExpanded(-1, popupInfo.Data.NodeIndex, popupInfo.Data.MeasureIndex, (popupInfo.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0);
                         }
                         else
                         {
-                            AxisContainer.SetExpanded((int)popupInfo.Data.TreeRect.Level, (int)popupInfo.Data.NodeIndex, (int)popupInfo.Data.MeasureIndex, (popupInfo.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0);
+                            AxisContainer.SetExpanded(popupInfo.Data.TreeRect.Level, popupInfo.Data.NodeIndex, popupInfo.Data.MeasureIndex, (popupInfo.Data.CellProperties & PropertyOfCellAxis.Collapsed) != 0);
                         }
                         break;
 
                     case 3: // Expandgroup / Collapsegroup
                         if ((popupInfo.Data.CellProperties & PropertyOfCellAxis.GExpanded) != 0)
                         {
-                            AxisContainer.SetExpandedGroup((int)popupInfo.Data.TreeRect.Level, (int)popupInfo.Data.NodeIndex, (int)popupInfo.Data.MeasureIndex, false);
+                            AxisContainer.SetExpandedGroup(popupInfo.Data.TreeRect.Level, popupInfo.Data.NodeIndex, popupInfo.Data.MeasureIndex, false);
                         }
                         else if ((popupInfo.Data.CellProperties & PropertyOfCellAxis.GCollapsed) != 0)
                         {
-                            AxisContainer.SetExpandedGroup((int)popupInfo.Data.TreeRect.Level, (int)popupInfo.Data.NodeIndex, (int)popupInfo.Data.MeasureIndex, true);
+                            AxisContainer.SetExpandedGroup(popupInfo.Data.TreeRect.Level, popupInfo.Data.NodeIndex, popupInfo.Data.MeasureIndex, true);
                         }
                         break;
 
@@ -929,7 +928,7 @@ namespace FastReport.Olap.Controls
                         }
                         else
                         {
-                            AxisContainer.SetExpandedLevel((int)popupInfo.Data.TreeRect.Level, true);
+                            AxisContainer.SetExpandedLevel(popupInfo.Data.TreeRect.Level, true);
                         }
                         break;
 
@@ -940,7 +939,7 @@ namespace FastReport.Olap.Controls
                         }
                         else
                         {
-                            AxisContainer.SetExpandedLevel((int)popupInfo.Data.TreeRect.Level, false);
+                            AxisContainer.SetExpandedLevel(popupInfo.Data.TreeRect.Level, false);
                         }
                         break;
 
@@ -1039,7 +1038,7 @@ namespace FastReport.Olap.Controls
                     case 16: // Hide
                         // Total and grand-total cells are hidden as totals, identified by
                         // TotalIndex.
-                        AxisContainer.SetHidden((int)popupInfo.Data.TreeRect.Level, (int)popupInfo.Data.NodeIndex, (int)popupInfo.Data.MeasureIndex, (popupInfo.Data.CellProperties & (PropertyOfCellAxis.GrandTotal | PropertyOfCellAxis.StartTotal)) != 0, popupInfo.Data.TotalIndex);
+                        AxisContainer.SetHidden(popupInfo.Data.TreeRect.Level, popupInfo.Data.NodeIndex, popupInfo.Data.MeasureIndex, (popupInfo.Data.CellProperties & (PropertyOfCellAxis.GrandTotal | PropertyOfCellAxis.StartTotal)) != 0, popupInfo.Data.TotalIndex);
                         break;
 
                     case 17: // ShowAll

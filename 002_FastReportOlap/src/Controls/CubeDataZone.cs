@@ -373,7 +373,7 @@ namespace FastReport.Olap.Controls
         if (OwnerGrid.AutoExpandPopups)
           ((CubeFieldsPopup)popupWindow).ExpandAll();
 
-        ((CubeFieldsPopup)popupWindow).PopupAt(this, new Point(0, FirstCellOffset.Y));
+        popupWindow.PopupAt(this, new Point(0, FirstCellOffset.Y));
       }
       else
       {

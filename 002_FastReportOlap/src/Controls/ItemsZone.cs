@@ -531,9 +531,9 @@ namespace FastReport.Olap.Controls
 
         public void DropDown(int Index)
         {
-            // A negative index means there is nothing to drop down. Bit 8 of Restrictions blocks
-            // popups entirely.
-            if (Index < 0 || ((8 & (int)this.Restrictions) != 0))
+            // A negative index means there is nothing to drop down. DontShowPopupMenu blocks popups
+            // entirely.
+            if (Index < 0 || (Restrictions & ZoneRestrictions.DontShowPopupMenu) != 0)
                 return;
             dropDownIndex = Index;
             Rectangle r = GetItemRect(Index);
@@ -601,7 +601,7 @@ namespace FastReport.Olap.Controls
         {
             if (info.Type == SizingType.Horizontal)
             {
-                int oldWidth = GetItemWidth((int)info.Data);
+                int oldWidth = GetItemWidth(info.Data);
                 // The dragged edge is clamped so the new width never falls below sizingThreshold.
                 // For example, with an old width of 50 and a start X of 100, CurrentPoint.X cannot
                 // go below 51.
@@ -614,10 +614,10 @@ namespace FastReport.Olap.Controls
         {
             if (info.Type == SizingType.Horizontal)
             {
-                int oldWidth = GetItemWidth((int)info.Data);
+                int oldWidth = GetItemWidth(info.Data);
                 int delta = info.CurrentPoint.X - info.StartPoint.X;
                 int newWidth = oldWidth + delta;
-                SetItemWidth((int)info.Data, newWidth);
+                SetItemWidth(info.Data, newWidth);
             }
         }
 

@@ -147,7 +147,7 @@ namespace FastReport.Olap.Controls
                 ContextMenuStrip menu = item.Owner as ContextMenuStrip;
                 // Dispatch is by position in titles: 3 is delete and 4 is properties; the submenu
                 // owners fall through.
-                switch (menu.Items.IndexOf((ToolStripItem)item))
+                switch (menu.Items.IndexOf(item))
                 {
                     case 3:
                         // Delete uses the measure's own Index rather than the visible position,

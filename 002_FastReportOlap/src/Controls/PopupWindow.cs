@@ -51,8 +51,7 @@ namespace FastReport.Olap.Controls
     protected virtual void UpdateUIStyle() 
     {
       drawer.SetControlStyle(statusBar);
-      Color ctlBack = drawer.GetControlColor();
-      BackColor = ctlBack;
+      BackColor = drawer.GetControlColor();
       Invalidate();
     }
 

@@ -74,8 +74,7 @@ namespace FastReport.Olap.Controls
             return false;
           };
       popup.DataProvider.Traverse(popup.DataProvider.GetFirstNode(), item);
-      Size p = UIStyleUtils.GetStatusSize(topN);
-      popup.PopupAt(this, new Point(0, p.Height + 3));
+      popup.PopupAt(this, new Point(0, UIStyleUtils.GetStatusSize(topN).Height + 3));
     }
 
     private void PopupAfterCloseUp(object sender, AfterCloseUpEventArgs e)

@@ -107,14 +107,9 @@ namespace FastReport.Olap.Styling
             double temp2 = luminosity < 0.5 ? luminosity * (1.0 + saturation) : luminosity + saturation - (luminosity * saturation);
             double temp1 = 2.0 * luminosity - temp2;
 
-            double t3 = hue + 1.0 / 3;
-            r = GetColorComponent(temp1, temp2, t3);
-
-            double t2 = hue;
-            g = GetColorComponent(temp1, temp2, t2);
-
-            double t1 = hue - 1.0 / 3;
-            b = GetColorComponent(temp1, temp2, t1);
+            r = GetColorComponent(temp1, temp2, hue + 1.0 / 3);
+            g = GetColorComponent(temp1, temp2, hue);
+            b = GetColorComponent(temp1, temp2, hue - 1.0 / 3);
           }
         }
         // Truncates rather than rounds, so 0.999 becomes 254.
@@ -193,8 +188,7 @@ namespace FastReport.Olap.Styling
 		  StringFormatFlags f = format.FormatFlags;
 		  // Trailing spaces count toward the width. The caller's flags are put back afterwards
 		  // because the format belongs to the caller.
-		  StringFormatFlags fNew = f | StringFormatFlags.MeasureTrailingSpaces;
-		  format.FormatFlags = fNew;
+		  format.FormatFlags = f | StringFormatFlags.MeasureTrailingSpaces;
 		  format.SetMeasurableCharacterRanges(ranges);
 		  Region[] regs = g.MeasureCharacterRanges(text, font, layoutRect, format);
       format.FormatFlags = f;

@@ -78,7 +78,7 @@ namespace FastReport.Olap.Styling
       // Both forms are written so that readers of either property can load the color; an empty
       // color stores zero in the Alpha property.
       item.SetIntProp(propName + "Alpha", color.IsEmpty ? 0 : color.ToArgb());
-      item.SetIntProp(propName, (int)VCLTypeConverter.GetVCLColor(color));
+      item.SetIntProp(propName, VCLTypeConverter.GetVCLColor(color));
     }
 
     /// <summary>
