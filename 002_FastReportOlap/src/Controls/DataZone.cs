@@ -7,8 +7,6 @@ using FastReport.Olap.Styling;
 using FastReport.Olap.Utils;
 using FastReport.Olap.Types;
 
-using RDrawing = System.Drawing;
-
 namespace FastReport.Olap.Controls
 {
   /// <summary>
@@ -100,24 +98,24 @@ namespace FastReport.Olap.Controls
     #endregion
 
     #region Public Properties
-    public RDrawing.Size ScrollSize
+    public Size ScrollSize
     {
-      get { return new RDrawing.Size(vertScroll.Width, horzScroll.Height); }
+      get { return new Size(vertScroll.Width, horzScroll.Height); }
     }
 
     /// <summary>
     /// Hides the base property so that layout math leaves out the strip under the two scroll bars.
     /// </summary>
-    public new RDrawing.Rectangle ClientRectangle
+    public new Rectangle ClientRectangle
     {
-      get { return new RDrawing.Rectangle(new RDrawing.Point(0, 0), ClientSize); }
+      get { return new Rectangle(new Point(0, 0), ClientSize); }
     }
 
-    public new RDrawing.Size ClientSize
+    public new Size ClientSize
     {
       get
       {
-        return new RDrawing.Size(
+        return new Size(
           base.ClientSize.Width - vertScroll.Width,
           base.ClientSize.Height - horzScroll.Height);
       }
@@ -297,7 +295,7 @@ namespace FastReport.Olap.Controls
     /// If the old and new areas are the same, it is invalidated only once. Empty rectangles are
     /// skipped.
     /// </summary>
-    private void InvalidateRectsIfNeeded(RDrawing.Rectangle r1, RDrawing.Rectangle r2)
+    private void InvalidateRectsIfNeeded(Rectangle r1, Rectangle r2)
     {
       if (!r1.IsEmpty)
         Invalidate(r1);
@@ -321,9 +319,9 @@ namespace FastReport.Olap.Controls
     protected override void OnClientSizeChanged(EventArgs e)
     {
       base.OnClientSizeChanged(e);
-      vertScroll.Location = new RDrawing.Point(base.ClientSize.Width - vertScroll.Width, 0);
+      vertScroll.Location = new Point(base.ClientSize.Width - vertScroll.Width, 0);
       vertScroll.Height = base.ClientSize.Height - horzScroll.Height;
-      horzScroll.Location = new RDrawing.Point(0, base.ClientSize.Height - horzScroll.Height);
+      horzScroll.Location = new Point(0, base.ClientSize.Height - horzScroll.Height);
       horzScroll.Width = base.ClientSize.Width - vertScroll.Width;
       if (CanUpdateScrolls)
       {
@@ -403,12 +401,12 @@ namespace FastReport.Olap.Controls
     /// the loops run up to and including Width. X == -1 marks an empty selection and gives an empty
     /// rectangle.
     /// </summary>
-    protected RDrawing.Rectangle GetDataRect(Rectangle dataRect)
+    protected Rectangle GetDataRect(Rectangle dataRect)
     {
       if (dataRect.X == -1)
-        return new RDrawing.Rectangle(0, 0, 0, 0);
+        return new Rectangle(0, 0, 0, 0);
 
-      RDrawing.Rectangle Result = ClientRectangle;
+      Rectangle Result = ClientRectangle;
       Result.Offset(FirstCellOffset);
       Result.Size = new Size(0, 0);
       for (Int32 i = FirstVisibleCol; i < dataRect.X; i++)
@@ -424,9 +422,9 @@ namespace FastReport.Olap.Controls
 
       return Result;
     }
-    protected RDrawing.Rectangle GetDataRect(Point pt)
+    protected Rectangle GetDataRect(Point pt)
     {
-      RDrawing.Rectangle Result = ClientRectangle;
+      Rectangle Result = ClientRectangle;
       Result.Offset(FirstCellOffset);
       for (Int32 i = FirstVisibleCol; i < pt.X; i++)
         Result.X += GetColWidth(i);
@@ -440,9 +438,9 @@ namespace FastReport.Olap.Controls
     /// <summary>
     /// Len is a number of columns, not an offset. Callers covering a selection pass Width + 1.
     /// </summary>
-    protected RDrawing.Rectangle GetColHeaderRect(int Col, int Len)
+    protected Rectangle GetColHeaderRect(int Col, int Len)
     {
-      RDrawing.Rectangle Result = ClientRectangle;
+      Rectangle Result = ClientRectangle;
       Result.X += FirstCellOffset.X;
       Result.Size = new Size(0, FirstCellOffset.Y);
       for (Int32 i = FirstVisibleCol; i < Col; i++)
@@ -452,9 +450,9 @@ namespace FastReport.Olap.Controls
       return Result;
     }
 
-    protected RDrawing.Rectangle GetRowHeaderRect(int Row, int Len)
+    protected Rectangle GetRowHeaderRect(int Row, int Len)
     {
-      RDrawing.Rectangle Result = ClientRectangle;
+      Rectangle Result = ClientRectangle;
       Result.Y += FirstCellOffset.Y;
       Result.Size = new Size(FirstCellOffset.X, 0);
       for (Int32 i = FirstVisibleRow; i < Row; i++)
@@ -476,8 +474,8 @@ namespace FastReport.Olap.Controls
     /// </summary>
     protected virtual void StopSelectionUpdate()
     {
-      RDrawing.Rectangle r1 = GetDataRect(selection.SaveRect);
-      RDrawing.Rectangle r2 = GetDataRect(selection.Rect);
+      Rectangle r1 = GetDataRect(selection.SaveRect);
+      Rectangle r2 = GetDataRect(selection.Rect);
       if (!r2.Equals(r1) || !(selection.Start.Equals(selection.SaveStart)))
       {
         InvalidateRectsIfNeeded(r1, r2);
@@ -723,7 +721,7 @@ namespace FastReport.Olap.Controls
       PointInfo Result = new PointInfo(-1, -1);
 
       Point firstCellOffset = FirstCellOffset;
-      RDrawing.Rectangle rect = ClientRectangle;
+      Rectangle rect = ClientRectangle;
       rect.Width = firstCellOffset.X;
       rect.Height = firstCellOffset.Y;
       if (rect.Contains(pt))
@@ -808,7 +806,7 @@ namespace FastReport.Olap.Controls
 
     protected void ScrollIfAtBorder(Point pt)
     {
-      RDrawing.Rectangle rect = ClientRectangle;
+      Rectangle rect = ClientRectangle;
       if (pt.X <= rect.Left + BorderThreshold)
         MoveScroll(horzScroll, -horzScroll.SmallChange);
       if (pt.X >= rect.Right - BorderThreshold)
@@ -841,7 +839,7 @@ namespace FastReport.Olap.Controls
       switch (LastPointInfo.Type)
       {
         case PointType.Corner:
-          Invalidate(new RDrawing.Rectangle(0, 0, FirstCellOffset.X, FirstCellOffset.Y));
+          Invalidate(new Rectangle(0, 0, FirstCellOffset.X, FirstCellOffset.Y));
           break;
         case PointType.ColHeader:
         case PointType.ColHeaderDropDown:
