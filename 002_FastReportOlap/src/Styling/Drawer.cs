@@ -226,7 +226,7 @@ namespace FastReport.Olap.Styling
 
             if (brush != null) {
                 System.Drawing.Drawing2D.SmoothingMode oldMode = g.SmoothingMode;
-                // hack: fix panned cube cell corner artifact in fusion 2003 style
+                // hack: fix panned cube cell corner artifact in Office 2003 style
                 if (brush is SolidBrush && path == null) g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
                 if (path == null) g.FillRectangle(brush, r);
                 else g.FillPath(brush, path);
@@ -491,7 +491,7 @@ namespace FastReport.Olap.Styling
             }
             if (fillBrush != null) {
                 System.Drawing.Drawing2D.SmoothingMode oldMode = g.SmoothingMode;
-                // hack: fix panned cube cell corner artifact in fusion 2003 style
+                // hack: fix panned cube cell corner artifact in Office 2003 style
                 if (fillBrush is SolidBrush) g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
                 g.FillRectangle(fillBrush, r);
                 g.SmoothingMode = oldMode;
@@ -786,7 +786,7 @@ namespace FastReport.Olap.Styling
                 Brush b = new SolidBrush(backgroundColor);
                 if (b != null) {
                     System.Drawing.Drawing2D.SmoothingMode oldMode = g.SmoothingMode;
-                    // hack: fix panned cube cell corner artifact in fusion 2003 style
+                    // hack: fix panned cube cell corner artifact in Office 2003 style
                     if (b is SolidBrush) g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
                     g.FillRectangle(b, r);
                     g.SmoothingMode = oldMode;
@@ -875,7 +875,7 @@ namespace FastReport.Olap.Styling
         public virtual void DrawGridBody(Graphics g, Rectangle r) {
             Brush b = new SolidBrush(BackgroundColor);
             System.Drawing.Drawing2D.SmoothingMode oldMode = g.SmoothingMode;
-            // hack: fix panned cube cell corner artifact in fusion 2003 style
+            // hack: fix panned cube cell corner artifact in Office 2003 style
             if (b is SolidBrush) g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
             g.FillRectangle(b, r);
             g.SmoothingMode = oldMode;
