@@ -72,10 +72,10 @@ namespace FastReport.BG.BreadCrumbs
         {
             switch (index)
             {
-                case 0:
+                case idxBreadCrumb:
                     return new BreadCrumbStyle();
 
-                case 1:
+                case idxBreadCrumbHover:
                     return new BreadCrumbHoverStyle();
 
                 default:

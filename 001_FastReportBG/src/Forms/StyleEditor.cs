@@ -65,13 +65,13 @@ namespace FastReport.BG.Forms
       // Enum names are added in value order, so each index is taken as the enum value; this holds
       // only while the values run 0, 1, 2, … without gaps.
       foreach (string name in Enum.GetNames(typeof (Styling.FillStyle)))
-        this.cbFillStyle.Items.Add((object) Res.Get("FillStyle," + name));
+        this.cbFillStyle.Items.Add(Res.Get("FillStyle," + name));
       foreach (string name in Enum.GetNames(typeof (GradientStyle)))
-        this.cbGradientStyle.Items.Add((object) Res.Get("GradientStyle," + name));
+        this.cbGradientStyle.Items.Add(Res.Get("GradientStyle," + name));
       // The list starts at Horizontal, whose value is 0, so a list index equals the HatchStyle
       // value cast back and forth in the Style setter and ParamChanged.
       for (HatchStyle hatchStyle = HatchStyle.Horizontal; hatchStyle <= HatchStyle.SolidDiamond; ++hatchStyle)
-        this.cbHatchStyle.Items.Add((object) Enum.GetName(typeof (HatchStyle), (object) hatchStyle));
+        this.cbHatchStyle.Items.Add(Enum.GetName(typeof (HatchStyle), hatchStyle));
       this.cbFillColor.ShowEmpty = true;
       this.cbGradientColor.ShowEmpty = true;
       this.cbBorderColor.ShowEmpty = true;
@@ -93,14 +93,14 @@ namespace FastReport.BG.Forms
         this.canChange = false;
         try
         {
-          this.cbFillStyle.SelectedIndex = Convert.ToInt32((object) this.style.FillStyle);
-          this.cbGradientStyle.SelectedIndex = Convert.ToInt32((object) this.style.GradientStyle);
-          this.cbHatchStyle.SelectedIndex = Convert.ToInt32((object) this.style.HatchStyle);
+          this.cbFillStyle.SelectedIndex = Convert.ToInt32(this.style.FillStyle);
+          this.cbGradientStyle.SelectedIndex = Convert.ToInt32(this.style.GradientStyle);
+          this.cbHatchStyle.SelectedIndex = Convert.ToInt32(this.style.HatchStyle);
           this.cbFillColor.SelectedValue = this.style.FillColor;
           this.cbGradientColor.SelectedValue = this.style.Color2;
           // The box accepts 0 to 10, so a BorderWidth outside that range throws here; the finally
           // block still re-enables change handling.
-          this.edBorderWidth.Value = (Decimal) this.style.BorderWidth;
+          this.edBorderWidth.Value = this.style.BorderWidth;
           this.cbBorderColor.SelectedValue = this.style.BorderColor;
           this.cbTextColor.SelectedValue = this.style.TextColor;
           this.cbTextGlowColor.SelectedValue = this.style.TextGlowColor;
@@ -119,14 +119,14 @@ namespace FastReport.BG.Forms
     /// </summary>
     public static bool Edit(Style style)
     {
-      Form form = (Form) new BaseDialogForm();
+      Form form = new BaseDialogForm();
       form.Text = Res.Get("Forms,StyleEditor");
       StyleEditor styleEditor = new StyleEditor();
       styleEditor.Dock = DockStyle.Top;
       styleEditor.Style = style;
       // Keeps 60 pixels of client height below the top-docked editor.
       form.ClientSize = new Size(styleEditor.Width + form.Padding.Horizontal, styleEditor.Height + 60);
-      form.Controls.Add((Control) styleEditor);
+      form.Controls.Add(styleEditor);
       form.StartPosition = FormStartPosition.CenterScreen;
       form.MinimizeBox = false;
       form.MaximizeBox = false;
@@ -412,27 +412,27 @@ namespace FastReport.BG.Forms
       this.AutoScaleMode = AutoScaleMode.Font;
       this.AutoSize = true;
       this.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-      this.Controls.Add((Control) this.edBorderWidth);
-      this.Controls.Add((Control) this.lblBorderWidth);
-      this.Controls.Add((Control) this.cbBorderColor);
-      this.Controls.Add((Control) this.lblBorderColor);
-      this.Controls.Add((Control) this.cbHatchStyle);
-      this.Controls.Add((Control) this.lblHatchStyle);
-      this.Controls.Add((Control) this.cbGradientStyle);
-      this.Controls.Add((Control) this.lblGradientStyle);
-      this.Controls.Add((Control) this.cbTextGlowColor);
-      this.Controls.Add((Control) this.lblTextGlowColor);
-      this.Controls.Add((Control) this.btnFont);
-      this.Controls.Add((Control) this.exampleBox);
-      this.Controls.Add((Control) this.cbTextColor);
-      this.Controls.Add((Control) this.cbGradientColor);
-      this.Controls.Add((Control) this.cbFillColor);
-      this.Controls.Add((Control) this.cbFillStyle);
-      this.Controls.Add((Control) this.lblExample);
-      this.Controls.Add((Control) this.lblTextColor);
-      this.Controls.Add((Control) this.lblGradientColor);
-      this.Controls.Add((Control) this.lblFillColor);
-      this.Controls.Add((Control) this.lblFillStyle);
+      this.Controls.Add(this.edBorderWidth);
+      this.Controls.Add(this.lblBorderWidth);
+      this.Controls.Add(this.cbBorderColor);
+      this.Controls.Add(this.lblBorderColor);
+      this.Controls.Add(this.cbHatchStyle);
+      this.Controls.Add(this.lblHatchStyle);
+      this.Controls.Add(this.cbGradientStyle);
+      this.Controls.Add(this.lblGradientStyle);
+      this.Controls.Add(this.cbTextGlowColor);
+      this.Controls.Add(this.lblTextGlowColor);
+      this.Controls.Add(this.btnFont);
+      this.Controls.Add(this.exampleBox);
+      this.Controls.Add(this.cbTextColor);
+      this.Controls.Add(this.cbGradientColor);
+      this.Controls.Add(this.cbFillColor);
+      this.Controls.Add(this.cbFillStyle);
+      this.Controls.Add(this.lblExample);
+      this.Controls.Add(this.lblTextColor);
+      this.Controls.Add(this.lblGradientColor);
+      this.Controls.Add(this.lblFillColor);
+      this.Controls.Add(this.lblFillStyle);
       this.Name = nameof (StyleEditor);
       this.Size = new Size(459, 198);
       ((ISupportInitialize) this.exampleBox).EndInit();
