@@ -188,9 +188,7 @@ namespace FastReport.BG.Common
       {
         // RootNode must be set before this is assigned; a record not in the tree yields null and
         // returns to the root view.
-        HierarchicalNode node = RootNode.FindByRecord(value);
-
-        DrillDownNode = node;
+        DrillDownNode = RootNode.FindByRecord(value);
       }
     }
 

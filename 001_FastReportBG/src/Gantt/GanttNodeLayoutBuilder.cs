@@ -55,9 +55,7 @@ namespace FastReport.BG.Gantt
                     nodeBounds = new Rectangle(0, (int)Math.Round(offsetY + geometry.ActvivitiesSize.Height * i), owner.Width, (int)Math.Round(geometry.ActvivitiesSize.Height - 2));
 
                 // Each node gets a copy of the shared geometry with its own row bounds.
-                GanttGeometry ganttGeometry = new GanttGeometry(geometry, nodeBounds);
-                GanttNode node = nodes[i];
-                node.Build(ganttGeometry);
+                nodes[i].Build(new GanttGeometry(geometry, nodeBounds));
             }
 
         }

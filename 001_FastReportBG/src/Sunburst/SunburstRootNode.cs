@@ -36,8 +36,7 @@ namespace FastReport.BG.Sunburst
             {
                 foreach (HierarchicalRecord record in this.Record.Children)
                 {
-                    SunburstNode treeMapNode = new SunburstNode(this, record, this.sunburst);
-                    children.Add(treeMapNode);
+                    children.Add(new SunburstNode(this, record, this.sunburst));
                 }
             }
         }

@@ -174,8 +174,7 @@ namespace FastReport.BG.TreeMap
         return;
 
       // Children are laid out recursively by whatever builder the treeMap provides.
-      TreeMapLayoutBuilderBase tmb = treeMap.NewLayoutBuilder(clientRect, this);
-      tmb.BuildLayout();	    
+      treeMap.NewLayoutBuilder(clientRect, this).BuildLayout();	    
     }
 
   }

@@ -34,8 +34,7 @@ namespace FastReport.BG.TreeMap
 
       foreach(var childRecord in Record.Children)
       {
-        TreeMapNode node = new TreeMapNode(this, childRecord, treeMap);
-        this.children.Add(node);
+        this.children.Add(new TreeMapNode(this, childRecord, treeMap));
       }
     }
 
