@@ -168,13 +168,13 @@ namespace FastReport.BG.Bubble
         {
             // Nodes shorter than 30 pixels do not draw their children.
             node.hideChildren = node.rect.Height < minNodeThreshold;
-            var q = bubble.RootNode == node;
+            var isRoot = bubble.RootNode == node;
             var p = node.circle.Packer;
             var w = Math.Min(node.rect.Width, node.rect.Height);
 
             // The root packs into the whole rectangle. Every other node becomes the largest
             // centred square.
-            if (q)
+            if (isRoot)
             {
                 p.Left = node.rect.Left;
                 p.Top = node.rect.Top;
@@ -195,7 +195,7 @@ namespace FastReport.BG.Bubble
                 p.Width = w;
                 p.Height = w;
             }
-            p.Update(q ? CirclePacking.Packer.AreaType.Packed : CirclePacking.Packer.AreaType.Always);
+            p.Update(isRoot ? CirclePacking.Packer.AreaType.Packed : CirclePacking.Packer.AreaType.Always);
 
             if (node.Children != null)
                 foreach (BubbleNode nn in node.Children)

@@ -143,7 +143,7 @@ namespace FastReport.BG.Forms
 			// Casting the enum to an index assumes its values run 0, 1, 2, … in the order
 			// Enum.GetValues lists them.
 			tbBottomHeaderView.SelectedIndex = (int)GanttChart.BottomDateView;
-			nudSegInHeader.Value = (decimal)GanttChart.SegmentationInHeader;
+			nudSegInHeader.Value = GanttChart.SegmentationInHeader;
 			cbShowTopDate.Checked = GanttChart.ShowTopDateInHeader;
 			cbxScale.SelectedIndex = (int)GanttChart.Distance;
 			cbxHeaderPosition.SelectedIndex = (int)GanttChart.HeaderPosition;
@@ -197,15 +197,15 @@ namespace FastReport.BG.Forms
 		/// </summary>
 		protected virtual void Setup()
 		{
-			var _newNode = ResourceLoader.GetBitmap("Arrow");
+			var arrow = ResourceLoader.GetBitmap("Arrow");
 			btnUp.BackgroundImageLayout = ImageLayout.Stretch;
 			// Each button gets its own clone, so rotating and disposing the loaded bitmap does not
 			// affect the Up image.
-			btnUp.BackgroundImage = (Bitmap)_newNode.Clone();
-			_newNode.RotateFlip(RotateFlipType.Rotate180FlipNone);
+			btnUp.BackgroundImage = (Bitmap)arrow.Clone();
+			arrow.RotateFlip(RotateFlipType.Rotate180FlipNone);
 			btnDown.BackgroundImageLayout = ImageLayout.Stretch;
-			btnDown.BackgroundImage = (Bitmap)_newNode.Clone();
-			_newNode.Dispose();
+			btnDown.BackgroundImage = (Bitmap)arrow.Clone();
+			arrow.Dispose();
 
 			paletteControl.PaletteTypeChanged += PaletteControl_PaletteTypeChanged;
 			styles.Assign(GanttChart.Styles);
@@ -223,7 +223,7 @@ namespace FastReport.BG.Forms
 			SetupSampleDiagramm();
 			SetupNodeBoxAndStyleBox();
 			SetupResourceEditor();
-			nodesBox.MouseDoubleClick += ListBox1_MouseDoubleClick;
+			nodesBox.MouseDoubleClick += NodesBox_MouseDoubleClick;
 			listBox2.DoubleClick += ListBox2_DoubleClick;
 		}
 
@@ -335,7 +335,7 @@ namespace FastReport.BG.Forms
 			}
 		}
 
-		private void ListBox1_MouseDoubleClick(object sender, MouseEventArgs e)
+		private void NodesBox_MouseDoubleClick(object sender, MouseEventArgs e)
 		{
 			if (nodesBox.SelectedIndex == -1)
 				return;
@@ -344,13 +344,13 @@ namespace FastReport.BG.Forms
 				if (nodeEditorForm.ShowDialog() == DialogResult.OK)
 				{
 					nodeEditorForm.Execute();
-					GanttNode cNode = nodesBox.SelectedItem as GanttNode;
-					int indexA = nodesBox.SelectedIndex;
+					GanttNode node = nodesBox.SelectedItem as GanttNode;
+					int index = nodesBox.SelectedIndex;
 					// Removing and reinserting the same node makes the ListBox redraw its text
 					// after the edit. The index is taken first because removal clears the
 					// selection.
 					nodesBox.Items.RemoveAt(nodesBox.SelectedIndex);
-					nodesBox.Items.Insert(indexA, cNode);
+					nodesBox.Items.Insert(index, node);
 					GanttChart.Invalidate();
 					// Node editing may register new resources on the chart. Only unknown names are
 					// merged, so ids already changed in this dialog are kept.
@@ -398,8 +398,7 @@ namespace FastReport.BG.Forms
 		/// </summary>
 		public static bool Edit(GanttChart gantt)
 		{
-			GanttEditorForm gc = new GanttEditorForm(gantt);
-			return gc.Execute();
+			return new GanttEditorForm(gantt).Execute();
 		}
 
 		/// <summary>
@@ -471,13 +470,13 @@ namespace FastReport.BG.Forms
 			ganttSample.Invalidate();
 		}
 
-		private void checkBox2_CheckedChanged(object sender, EventArgs e)
+		private void cbDrawHorzGrid_CheckedChanged(object sender, EventArgs e)
 		{
 			ganttSample.DrawHorizontalGrid = cbDrawHorzGrid.Checked;
 			ganttSample.Invalidate();
 		}
 
-		private void checkBox3_CheckedChanged(object sender, EventArgs e)
+		private void cbDrawVertGrid_CheckedChanged(object sender, EventArgs e)
 		{
 			ganttSample.DrawVerticalGrid = cbDrawVertGrid.Checked;
 			ganttSample.Invalidate();
@@ -869,7 +868,7 @@ namespace FastReport.BG.Forms
             this.cbDrawHorzGrid.TabIndex = 25;
             this.cbDrawHorzGrid.Text = "Draw horizontal grid";
             this.cbDrawHorzGrid.UseVisualStyleBackColor = true;
-            this.cbDrawHorzGrid.CheckedChanged += new System.EventHandler(this.checkBox2_CheckedChanged);
+            this.cbDrawHorzGrid.CheckedChanged += new System.EventHandler(this.cbDrawHorzGrid_CheckedChanged);
             // 
             // cbDrawVertGrid
             // 
@@ -882,7 +881,7 @@ namespace FastReport.BG.Forms
             this.cbDrawVertGrid.TabIndex = 26;
             this.cbDrawVertGrid.Text = "Draw vertical grid";
             this.cbDrawVertGrid.UseVisualStyleBackColor = true;
-            this.cbDrawVertGrid.CheckedChanged += new System.EventHandler(this.checkBox3_CheckedChanged);
+            this.cbDrawVertGrid.CheckedChanged += new System.EventHandler(this.cbDrawVertGrid_CheckedChanged);
             // 
             // lblSegs
             // 

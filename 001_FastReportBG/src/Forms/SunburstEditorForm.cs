@@ -10,7 +10,7 @@ namespace FastReport.BG.Forms
 {
     public class SunburstEditorForm : BaseDialogForm
     {
-    Common.HierarchicalChartBase Sunburst;
+    Common.HierarchicalChartBase chart;
     private System.ComponentModel.IContainer components;
     private System.Windows.Forms.Panel panel2;
     private System.Windows.Forms.PictureBox paletteBox;
@@ -19,7 +19,7 @@ namespace FastReport.BG.Forms
 
         public SunburstEditorForm(Common.HierarchicalChartBase Sunburst)
         {
-            this.Sunburst = Sunburst;
+            chart = Sunburst;
 
             this.SuspendLayout();
             InitializeComponent();
@@ -43,12 +43,12 @@ namespace FastReport.BG.Forms
 
         private void Setup()
         {
-            cbPalette.SelectedIndex = Convert.ToInt32(Sunburst.Palette.PaletteType);
+            cbPalette.SelectedIndex = Convert.ToInt32(chart.Palette.PaletteType);
         }
 
         private void Apply()
         {
-            Sunburst.Palette.PaletteType = (PaletteType)cbPalette.SelectedIndex;
+            chart.Palette.PaletteType = (PaletteType)cbPalette.SelectedIndex;
         }
 
         private void paletteBox_Paint(object sender, PaintEventArgs e)
@@ -61,8 +61,7 @@ namespace FastReport.BG.Forms
 
         public static bool Edit(Common.HierarchicalChartBase Sunburst)
         {
-            SunburstEditorForm f = new SunburstEditorForm(Sunburst);
-            return f.Execute();
+            return new SunburstEditorForm(Sunburst).Execute();
         }
 
         public bool Execute()

@@ -137,8 +137,8 @@ namespace FastReport.BG.Gantt
             // Timeline offsets are relative to the end of the caption column, so its width is
             // added; the extra pixel keeps the bar off the column's edge line.
             RectangleF intervalRectangle = new RectangleF(geometry.ActvivitiesSize.Width + intervalX + 1, (float)(Top + Height * 0.1), intervalWidth, height);
-            using (Brush textBrush = IntervalStyle.CreateBrush(intervalRectangle))
-                g.FillRectangle(textBrush, intervalRectangle);
+            using (Brush brush = IntervalStyle.CreateBrush(intervalRectangle))
+                g.FillRectangle(brush, intervalRectangle);
 
             using (Pen pen = new Pen(IntervalStyle.BorderColor, intervalStyle.BorderWidth))
                 g.DrawRectangle(pen, intervalRectangle.X, intervalRectangle.Y, intervalRectangle.Width, intervalRectangle.Height);

@@ -106,7 +106,7 @@ namespace FastReport.BG.Gantt
                             verticalStringFormat.Alignment = StringAlignment.Center;
                             verticalStringFormat.LineAlignment = StringAlignment.Center;
 
-                            float cutomcurrentX = currentX;
+                            float labelX = currentX;
 
                             // In centre view the label is shifted back half a segment, so it is
                             // centred on the tick, and the tick shrinks to a quarter of the
@@ -117,13 +117,13 @@ namespace FastReport.BG.Gantt
                                 if (owner.HeaderPosition == HeaderPosition.Top)
                                     currentStartY = currentStartY + SegmentHeight / 2 + SegmentHeight / 4;
 
-                                cutomcurrentX -= intervalWidth / 2;
+                                labelX -= intervalWidth / 2;
                                 height = SegmentHeight / 4;
                             }
 
                             // The label is drawn at startY with the full height even in centre view;
                             // only the tick uses the adjusted values.
-                            FastReport.BG.Styling.Drawer.DrawText(g, new RectangleF(cutomcurrentX, startY, intervalWidth, SegmentHeight), owner.Styles.DefaultDraw, ((int)currentDay).ToString(), verticalStringFormat);
+                            FastReport.BG.Styling.Drawer.DrawText(g, new RectangleF(labelX, startY, intervalWidth, SegmentHeight), owner.Styles.DefaultDraw, ((int)currentDay).ToString(), verticalStringFormat);
                         }
 
                         g.DrawLine(Pens.Black, currentX, currentStartY, currentX, currentStartY + height);

@@ -56,7 +56,7 @@ namespace FastReport.BG.Gantt
 
                     if (owner.HeaderPosition != HeaderPosition.None)
                     {
-                        float customCurrentX = currentX;
+                        float labelX = currentX;
                         // Centre view moves the label back half a month and shortens the tick, as in
                         // the month header.
                         if (owner.BottomDateView == BottomDateView.Center)
@@ -64,11 +64,11 @@ namespace FastReport.BG.Gantt
                             if (owner.HeaderPosition == HeaderPosition.Top)
                                 currentStartY = currentStartY + SegmentHeight / 2 + SegmentHeight / 4;
 
-                            customCurrentX -= widthInPixels / 2;
+                            labelX -= widthInPixels / 2;
                             height = SegmentHeight / 4;
                         }
 
-                        Drawer.DrawText(g, new RectangleF(customCurrentX, verticalGridY, widthInPixels, SegmentHeight), owner.Styles.DefaultDraw, currentDate.ToString(GetPattern(), CultureInfo.CurrentCulture), verticalStringFormat);
+                        Drawer.DrawText(g, new RectangleF(labelX, verticalGridY, widthInPixels, SegmentHeight), owner.Styles.DefaultDraw, currentDate.ToString(GetPattern(), CultureInfo.CurrentCulture), verticalStringFormat);
                     }
                 }
                 if (owner.HeaderPosition != HeaderPosition.None)

@@ -19,7 +19,7 @@ namespace FastReport.BG.Gantt
       if (ganttNodes.Count == 0) return;
       int countdays = 0;
 
-      var maxDate = MinDate;
+      var currentDate = MinDate;
       int monthCount;
       int interval;
       float intervalDay;
@@ -35,8 +35,8 @@ namespace FastReport.BG.Gantt
       // complete months regardless of the day of month.
       for (int i = 0; i < monthCount; i++)
       {
-        countdays = countdays + DateTime.DaysInMonth(maxDate.Year, maxDate.Month);
-        maxDate = maxDate.AddMonths(1);
+        countdays = countdays + DateTime.DaysInMonth(currentDate.Year, currentDate.Month);
+        currentDate = currentDate.AddMonths(1);
       }
 
       // Pixels per day; e.g. 730 px over 365 days gives 2 px per day. countdays is at least one

@@ -347,11 +347,11 @@ namespace FastReport.BG.Icicle
 			ToolStripMenuItem item = sender as ToolStripMenuItem;
 			if (item != null)
 			{
-				ToolStripMenuItem levelItem = item.OwnerItem as ToolStripMenuItem;
-				int menuItem = levelItem.DropDownItems.IndexOf(item);
+				ToolStripMenuItem maxDepthItem = item.OwnerItem as ToolStripMenuItem;
+				int itemIndex = maxDepthItem.DropDownItems.IndexOf(item);
 				// Index 1 is the separator and is ignored; index k greater than 1 sets MaxDepth to
 				// k - 1.
-				switch (menuItem)
+				switch (itemIndex)
 				{
 					case 0:
 						MaxDepth = 0;
@@ -359,7 +359,7 @@ namespace FastReport.BG.Icicle
 					case 1:
 						break;
 					default:
-						MaxDepth = menuItem - 1;
+						MaxDepth = itemIndex - 1;
 						break;
 				}
 			}

@@ -168,19 +168,19 @@ namespace FastReport.BG.Styling
                 // even wraps give lighter ones, and the step count is (wraps + 1) / 2. With 4
                 // colors: index 5 is color 1 one step darker, 9 is one step lighter, and 13 is two
                 // steps darker.
-                int sgn = index / Count;
-                if (sgn == 0) return baseColor;
+                int steps = index / Count;
+                if (steps == 0) return baseColor;
                 var baseHls = new HLSColor(baseColor);
-                int g = sgn % 2 == 0 ? 1 : -1;
-                sgn = (sgn + 1) / 2;
+                int direction = steps % 2 == 0 ? 1 : -1;
+                steps = (steps + 1) / 2;
                 // Steps shrink near the ends of the range, from 0.2 to 0.05 to 0.01. A luminosity
                 // of 0.5 darkens to 0.3, then 0.1, then 0.05.
-                if (g == -1)
-                    while (sgn-- > 0) //darker
+                if (direction == -1)
+                    while (steps-- > 0) //darker
                         if (baseHls.luminosity >= 0.4) baseHls.luminosity -= 0.2;
                         else if (baseHls.luminosity > 0.1) baseHls.luminosity -= 0.05;
                         else baseHls.luminosity -= 0.01;
-                else while (sgn-- > 0) //lighter
+                else while (steps-- > 0) //lighter
                         if (baseHls.luminosity <= 0.6) baseHls.luminosity += 0.2;
                         else if (baseHls.luminosity < 0.9) baseHls.luminosity += 0.05;
                         else baseHls.luminosity += 0.01;
@@ -355,8 +355,7 @@ namespace FastReport.BG.Styling
                 return paletteColors.GetEnumerator();
             else
             {
-                IEnumerator enumerator = userColors.GetEnumerator();
-                return enumerator;
+                return userColors.GetEnumerator();
             }
         }
         /// <summary>

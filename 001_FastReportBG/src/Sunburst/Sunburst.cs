@@ -169,18 +169,18 @@ namespace FastReport.BG.Sunburst
           menu.Items.Add(Res.Get(s), null, ContextItemClick);
       }
 
-      ToolStripMenuItem maxItemDepth = menu.Items[0] as ToolStripMenuItem;
-      ((ToolStripMenuItem)maxItemDepth.DropDownItems.Add(Res.Get("Strings,Unlimited"), null, MaxDepthItemClick)).Checked = MaxDepth == 0;
+      ToolStripMenuItem maxDepthItem = menu.Items[0] as ToolStripMenuItem;
+      ((ToolStripMenuItem)maxDepthItem.DropDownItems.Add(Res.Get("Strings,Unlimited"), null, MaxDepthItemClick)).Checked = MaxDepth == 0;
 
       int depth = rootNode.GetDepth();
       if(depth > 1)
       {
         string levelStr = Res.Get("Strings,Levels");
-        maxItemDepth.DropDownItems.Add("-");
+        maxDepthItem.DropDownItems.Add("-");
         // Offers levels 1 to depth-2 only.
         for (int i = 1; i < depth - 1; i++)
         {
-          ((ToolStripMenuItem)maxItemDepth.DropDownItems.Add(string.Format(levelStr, i), null, MaxDepthItemClick)).Checked = MaxDepth == i;
+          ((ToolStripMenuItem)maxDepthItem.DropDownItems.Add(string.Format(levelStr, i), null, MaxDepthItemClick)).Checked = MaxDepth == i;
         }
       }
 

@@ -46,9 +46,9 @@ namespace FastReport.BG.TreeMap
     public void DrawBackground()
     {
       // The brush is made from bounds, so fills that depend on rectangle size follow the cell.
-      using (Brush eraser = style.CreateBrush(bounds))
+      using (Brush brush = style.CreateBrush(bounds))
       {
-        g.FillRectangle(eraser, bounds);        
+        g.FillRectangle(brush, bounds);        
       }
     }
 
