@@ -14,7 +14,7 @@ namespace FastReport.Olap.Slice
   {
     private FilterManager manager;
     private List<Variant> values;
-    private int[] recordValues;
+    private int[] recordValueIds;
     private bool[] allowed;
 
     internal UniqueValuesFieldFilter(FilterManager manager, CubeField cubeField)
@@ -31,9 +31,9 @@ namespace FastReport.Olap.Slice
       Dictionary<Variant, int> ids = new Dictionary<Variant, int>();
       for (int i = 0; i < values.Count; i++)
         ids[values[i]] = i;
-      recordValues = new int[cube.RecordCount];
-      for (int r = 0; r < recordValues.Length; r++)
-        recordValues[r] = ids[cube.GetValue(r, cubeField.Index)];
+      recordValueIds = new int[cube.RecordCount];
+      for (int r = 0; r < recordValueIds.Length; r++)
+        recordValueIds[r] = ids[cube.GetValue(r, cubeField.Index)];
       allowed = new bool[values.Count];
       for (int i = 0; i < allowed.Length; i++)
         allowed[i] = true;
@@ -111,15 +111,15 @@ namespace FastReport.Olap.Slice
     public bool[] GetAvailableValues()
     {
       bool[] result = new bool[values.Count];
-      for (int r = 0; r < recordValues.Length; r++)
-        if (!result[recordValues[r]] && manager.UniqueValuesFilter.IsRecordAllowed(r, this))
-          result[recordValues[r]] = true;
+      for (int r = 0; r < recordValueIds.Length; r++)
+        if (!result[recordValueIds[r]] && manager.UniqueValuesFilter.IsRecordAllowed(r, this))
+          result[recordValueIds[r]] = true;
       return result;
     }
 
     internal bool IsRecordAllowed(int recordIndex)
     {
-      return allowed[recordValues[recordIndex]];
+      return allowed[recordValueIds[recordIndex]];
     }
   }
 }

@@ -22,9 +22,9 @@ namespace FastReport.Olap.Web
 
         public async Task Invoke(HttpContext httpContext)
         {
-            bool rq = await RequestFastCubeController(httpContext);
+            bool handled = await RequestFastCubeController(httpContext);
 
-            if (!rq)
+            if (!handled)
                 await next.Invoke(httpContext);
         }
 

@@ -13,7 +13,7 @@ namespace FastReport.Olap.Web
         public Func<HttpRequest, bool> Authorize { get; set; } = null;
 
         /// <summary>
-        /// Duration to cache the data, in seconds.
+        /// Duration to cache the data, in minutes.
         /// </summary>
         public int CacheDuration { get; set; } = 15;
     }

@@ -34,8 +34,8 @@ namespace FastReport.Olap.Web
 
 			var item = new CacheItem 
 			{
-				WebGrid1 = webGrid,
-				WebGrid2 = new WeakReference<WebGrid>(webGrid)
+				StrongGrid = webGrid,
+				WeakGrid = new WeakReference<WebGrid>(webGrid)
 			};
 
 			// This is a one-shot timer. When it fires, only the strong reference is dropped. Find
@@ -43,7 +43,7 @@ namespace FastReport.Olap.Web
 			item.Timer = new Timer((object state) =>
 			{
 				CacheItem theItem = (CacheItem)state;
-				lock (syncRoot) theItem.WebGrid1 = null;
+				lock (syncRoot) theItem.StrongGrid = null;
 			}, item, TimeSpan.FromMinutes(FastCubeGlobal.FastCubeOptions.CacheDuration), Timeout.InfiniteTimeSpan);
 
 			lock (syncRoot) cache.Add(item);
@@ -61,24 +61,24 @@ namespace FastReport.Olap.Web
 			Clean();
 
 			lock (syncRoot) return cache.Find((item) => {
-				if (item.WebGrid2.TryGetTarget(out var webGrid) && webGrid.ID == id)
+				if (item.WeakGrid.TryGetTarget(out var webGrid) && webGrid.ID == id)
 				{
 					// A hit restores the strong reference and restarts the expiry, so grids in use
 					// stay alive.
-					item.WebGrid1 = webGrid;
+					item.StrongGrid = webGrid;
 					item.Timer.Change(TimeSpan.FromMinutes(FastCubeGlobal.FastCubeOptions.CacheDuration), Timeout.InfiniteTimeSpan);
 					return true;
 				}
 				else
 					return false;
-			})?.WebGrid1;
+			})?.StrongGrid;
 		}
 
 		public void Remove(WebGrid webGrid)
 		{
 			// Entries whose grid was already collected are dropped as well.
 			lock (syncRoot) cache = cache.Where((item) => {
-				if (item.WebGrid2.TryGetTarget(out var theGrid))
+				if (item.WeakGrid.TryGetTarget(out var theGrid))
 					return theGrid != webGrid;
 
 				return false;
@@ -88,7 +88,7 @@ namespace FastReport.Olap.Web
 		private void Clean()
 		{
 			lock (syncRoot) cache = cache.Where((item) => {
-				if (item.WebGrid2.TryGetTarget(out var webGrid))
+				if (item.WeakGrid.TryGetTarget(out var webGrid))
 					return true;
 
 				return false;
@@ -97,8 +97,8 @@ namespace FastReport.Olap.Web
 
 		class CacheItem
 		{
-			public WebGrid WebGrid1;
-			public WeakReference<WebGrid> WebGrid2;
+			public WebGrid StrongGrid;
+			public WeakReference<WebGrid> WeakGrid;
 			public Timer Timer;
 		}
 	}

@@ -249,11 +249,11 @@ namespace FastReport.Olap.Web.Controllers
                 else
                 {
                     // Later keys shift down by one so no gap is left where this key was.
-                    var columnIndex = column.SortIndex;
+                    var removedSortIndex = column.SortIndex;
                     column.SortIndex = -1;
 
                     for (int i = 0; i < recordSet.Columns.Count; i++)
-                        if (recordSet.Columns.GetCubeDataColumnAtIndex(i).SortIndex > columnIndex)
+                        if (recordSet.Columns.GetCubeDataColumnAtIndex(i).SortIndex > removedSortIndex)
                             recordSet.Columns.GetCubeDataColumnAtIndex(i).SortIndex--;
                 }
             }

@@ -294,14 +294,14 @@ namespace FastReport.Olap.Web.Controllers
                         // is added.
                         SliceField sliceField = null;
 
-                        if (dragItem is SliceField slField1)
-                            sliceField = slField1;
+                        if (dragItem is SliceField draggedSliceField)
+                            sliceField = draggedSliceField;
 
-                        else if (dragItem is AxisField slField2)
-                            sliceField = slField2.SliceField;
+                        else if (dragItem is AxisField axisField)
+                            sliceField = axisField.SliceField;
 
-                        else if (dragItem is MeasureField slField3)
-                            sliceField = slField3.BaseSliceField;
+                        else if (dragItem is MeasureField measureField)
+                            sliceField = measureField.BaseSliceField;
 
                         if (sliceField != null)
                             measures.AddMeasure(new MeasureField(
