@@ -38,6 +38,8 @@ namespace FastReport.Olap.Tests
       Assert.Equal(new[] { "Axis_CalculateMeasure" }, slice.CodeHelper.GetEvents(typeof(CalculateMeasureEventHandler)));
       Assert.Empty(slice.CodeHelper.GetEvents(typeof(EventHandler)));
       Assert.Empty(slice.CodeErrors);
+      editor.Controls[0].Controls.OfType<RadioButton>().First().Checked = true;
+      Assert.Equal(ComboBoxStyle.DropDown, editor.Controls[0].Controls.OfType<ComboBox>().Single().DropDownStyle);
     }
 
     [Fact]

@@ -484,7 +484,7 @@ namespace FastReport.Olap.Forms
 
     /// <summary>
     /// Disposes one rule row's controls and drops one table row. Callers remove from the end so the
-    /// remaining indices stay valid.
+    /// remaining indices stay valid, and the table's last row and style are this row's.
     /// </summary>
     void RemoveIconRuleControl(int index)
     {
@@ -498,7 +498,7 @@ namespace FastReport.Olap.Forms
       iconRuleControls.rows.RemoveAt(index);
 
       tableControl.RowCount--;
-      tableControl.RowStyles.RemoveAt(index);
+      tableControl.RowStyles.RemoveAt(tableControl.RowCount);
     }
 
     void RemoveIconRuleControls()

@@ -188,11 +188,11 @@ namespace FastReport.Olap.Code.Editor
 
     /// <summary>
     /// Both radio buttons share this handler. The type is read from rbExpression alone, since
-    /// exactly one of the pair is checked.
+    /// exactly one of the pair is checked. The property also sets the combo's style for the type.
     /// </summary>
     private void rbExpression_CheckedChanged(object sender, EventArgs e)
     {
-      calculationType = rbExpression.Checked ? CalculationType.Expression : CalculationType.ScriptMethod;
+      CalculationType = rbExpression.Checked ? CalculationType.Expression : CalculationType.ScriptMethod;
     }
     #endregion Event Handlers
           
