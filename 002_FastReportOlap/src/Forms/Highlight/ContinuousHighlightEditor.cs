@@ -364,7 +364,8 @@ namespace FastReport.Olap.Forms.Highlight
       iconRuleControls.rows[index].edValue.Dispose();
       iconRuleControls.rows[index].cbValueType.Dispose();
       // Each removed row also drops one table row and one row style so RowCount and RowStyles stay
-      // in step with AddTableRow. Rows go from the end, so the table's last row and style are its own.
+      // in step with AddTableRow. Rows go from the end, so the table's last row and style are its
+      // own.
       iconRuleControls.rows.RemoveAt(index);
       tableControl.RowCount--;
       tableControl.RowStyles.RemoveAt(tableControl.RowCount);
